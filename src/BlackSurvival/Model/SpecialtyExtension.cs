@@ -1,0 +1,23 @@
+/*
+ * Looks up the game database record for a specialty, returning null for NONE without querying the
+ * database.
+ */
+using BlackSurvival.Enums;
+using BlackSurvival.Model.CustomData;
+using BlackSurvival.Stage.Element;
+using ArchLogger = PeltaZo.Utils.ArchLogger;
+
+namespace BlackSurvival.Model
+{
+	public static class SpecialtyExtension
+	{
+		public static SpecialtyData data (this Specialty specialty)
+		{
+			if (specialty == Specialty.NONE)
+			{
+				return null;
+			}
+			return GameDB.specialty.Find(specialty);
+		}
+	}
+}

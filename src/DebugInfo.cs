@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public static class DebugInfo
+{
+  public static string email = "anonymous@studio.example";
+  public static string GetEmail()
+  {
+    return email;
+  }
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LocalizationDataLoader : MonoBehaviour 
+{
+    public TextAsset bsLocalizationText = null;
+    public LocalizationData localizationData = null;
+}

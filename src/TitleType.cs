@@ -1,0 +1,37 @@
+/// <summary>
+/// Title codes; HACKING_MASTER is 1 and the rest count up, so KNIGHT is 9, WINNER is 16 and
+/// LICENCE_TO_KILL is 26, and an inserted member shifts every later value.
+/// </summary>
+public enum TitleType
+{
+	NONE = 0,
+	
+	HACKING_MASTER = 1,
+	SWORD_MASTER = 2,
+	SPEAR_OF_NEZHA,
+	FIST_OF_HERCULES,
+	CLUB_OF_DAGDA,
+	FREE_BULLET_OF_FOREST_KEEPER,
+	BOW_OF_RAMA,
+	SHURIKEN_OF_HANZO,
+
+	KNIGHT,
+	LANCER,
+	BOXER,
+	PALADIN,
+	COWBOY,
+	BOWMAN,
+	LOBBER,
+
+	WINNER,
+	GOLIATH,
+	RULER_OF_THE_JUNGLE,
+	BEELZEBUB,
+	REVOLUTIONIST,
+	SERIAL_KILLER,
+	EXPLORER,
+	FIRST_BLOOD,
+	VETERAN,
+	MULTIPLE_PERSONALITY,
+	LICENCE_TO_KILL
+}
