@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using BlackSurvival.Model;
-using Utility;
 
 public class CastingUI : MonoBehaviourInstance<CastingUI> {
     private UILabel lbRestTitle;

@@ -1,4 +1,3 @@
-using SimpleAlgorithms;
 using UnityEngine;
 
 public class FieldMapSkillIcon : MonoBehaviour {

@@ -1,9 +1,6 @@
 using System;
 using BlackSurvival;
-using FacebookHashKeyPlugin;
 using UnityEngine;
-using Battle;
-using LetterProducer;
 
 public class GameInitializeEntry_Login : GameInitializeEntryBase
 {

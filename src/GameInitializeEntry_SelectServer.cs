@@ -1,5 +1,4 @@
 using BlackSurvival;
-using FacebookHashKeyPlugin;
 using UnityEngine;
 using System.Collections.Generic;
 using System;

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using BlackSurvival.Model;
-using Teltetor.Controller;
 
 public class Ingame_Panel<T> : MonoBehaviour, Ingame_Panel_Interface where T : Ingame_Panel<T>
 {

@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 
-using BlackSurvival.Controller;
-using BlackSurvival.Packet;
 using BlackSurvival.Model;
-using Teltetor.Controller;
-using Teltetor.Packet;
 
 
 public class Ingame_RememberBox : Ingame_Panel<Ingame_RememberBox>

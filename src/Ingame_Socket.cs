@@ -3,7 +3,6 @@ using System.Collections;
 using BlackSurvival.Model;
 using System.Collections.Generic;
 using System;
-using ArabicSupport;
 using Newtonsoft.Json;
 using Crosstales.BadWord;
 using Valvador.Http;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using BlackSurvival.Model;
-using BlackSurvival.Model.Mixing.Display.Generic.FixedModel;
 using UnityEngine;
 
 public class Lobby_Notice : Lobby_Panel_Parent

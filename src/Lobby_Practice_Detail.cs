@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using BlackSurvival.Model;
-using BlackSurvival.Conf;
 using System;
 
 public class Lobby_Practice_Detail : Lobby_Panel_Parent{

@@ -6,7 +6,6 @@ using UnityEngine.Advertisements;
 
 #endregion
 
-using ArchLib;
 using Valvador;
 using Valvador.Http;
 using Newtonsoft.Json;

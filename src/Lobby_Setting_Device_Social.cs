@@ -5,15 +5,12 @@ using Valvador;
 using Valvador.Http;
 using Newtonsoft.Json;
 
-using ArchLib;
 using GooglePlayGames.BasicApi;
 
-using MEC;
 using UnityEngine;
 
 using GooglePlayGames;
 
-using Network;
 
 #endregion
 

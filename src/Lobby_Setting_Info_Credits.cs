@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using DrareDex;
 
 public class Lobby_Setting_Info_Credits : Lobby_Panel_Parent
 {

@@ -3,8 +3,6 @@ using System.Text;
 using UnityEngine;
 using System.Collections.Generic;
 using BlackSurvival.Model;
-using BlackSurvival.Api;
-using BlackSurvival.Model.Promotions;
 
 public class Lobby_Tab_Character_Status : MonoBehaviour
 {

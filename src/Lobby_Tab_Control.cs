@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using ProtocolProperty;
 
 /// <summary>
 /// 탭 UI 컨트롤 담당자

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BlackSurvival.Model;
 using DG.Tweening;
 using PathologicalGames;
-using BlackSurvival.Util;
 
 public class Lobby_Tab_Shop_Character : MonoBehaviour
 {

@@ -1,18 +1,10 @@
 using UnityEngine;
 using BlackSurvival;
-using UnitySlang;
 using UnityEngine.UI;
 using DG.Tweening;
 using BlackSurvival.Model;
-using UIStructHelper = BlackSurvival.Project.StructHelper.UIStructHelper;
 using PathologicalGames;
-using BlackSurvival.Api;
-using Game = BlackSurvival.Model.Game;
-using Level = BlackSurvival.Model.Level;
-using JsonExtension = BlackSurvival.Project.Extensions.JsonExtensions;
-using BlackSurvival.Project.Extensions;
 using UnityEngine.Advertisements;
-using Assets.SimpleLocalization;
 using Valvador.Http;
 using Valvador.Http.Extension;
 

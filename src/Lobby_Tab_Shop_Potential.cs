@@ -1,8 +1,5 @@
 using BlackSurvival;
-using BlackSurvival.Api;
-using BlackSurvival.Extension;
 using BlackSurvival.Model;
-using BlackSurvival.Project;
 using Valvador.Http;
 using Valvador.Http.Extension;
 using System.Collections;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProtocolProperty;
 
 public class Lobby_UIData_Refresher : MonoBehaviourInstance<Lobby_UIData_Refresher>
 {

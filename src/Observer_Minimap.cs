@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using BlackSurvival.Model;
-using IngameSocket.proto;
 using System.Linq;
 using System;
 

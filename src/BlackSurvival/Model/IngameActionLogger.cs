@@ -1,4 +1,3 @@
-using BlackSurvival.UI;
 using UnityEngine;
 
 namespace BlackSurvival.Model

@@ -2,9 +2,6 @@
  * Looks up the game database record for a specialty, returning null for NONE without querying the
  * database.
  */
-using BlackSurvival.Enums;
-using BlackSurvival.Model.CustomData;
-using BlackSurvival.Stage.Element;
 using ArchLogger = PeltaZo.Utils.ArchLogger;
 
 namespace BlackSurvival.Model

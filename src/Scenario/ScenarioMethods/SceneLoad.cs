@@ -1,6 +1,5 @@
 using UnityEngine;
 using BlackSurvival.Model;
-using BlackSurvival.Result;
 namespace Scenario.ScenarioMethods
 {
 	class SceneLoad : ScenarioMethod

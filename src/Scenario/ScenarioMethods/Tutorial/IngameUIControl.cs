@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using BlackSurvival.Model;
-using BlackSurvival.Client;
 
 namespace Scenario.ScenarioMethods.Tutorial
 {

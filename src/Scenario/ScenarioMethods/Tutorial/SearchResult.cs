@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Scenario;
 using Scenario.ScenarioMethods;
-using Scenario.ScenarioMethods.Modifier;
 using BlackSurvival.Model;
-using BlackSurvival.Client;
 
 namespace Scenario.ScenarioMethods.Tutorial
 {
