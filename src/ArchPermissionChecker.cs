@@ -33,7 +33,7 @@ public class ArchPermissionChecker : SingletonMonoBehaviour<ArchPermissionChecke
         }
 
         var result = requestResults[0];
-        if (result.Status == ArchAndroidPermissions.StatusResponse.PermissionGranted)
+        if (result.Status == ArchAndroidPermissions.NativeAndroidPermissionStatus.PERMISSION_GRANTED)
         {
             ArchLogger.Debug("permission success");
             callback(true);
@@ -47,7 +47,7 @@ public class ArchPermissionChecker : SingletonMonoBehaviour<ArchPermissionChecke
     public bool HasPermission_Accounts()
     {
         var ret = ArchAndroidLibsBridge.Instance.GetAndroidPermissionStatus("android.permission.GET_ACCOUNTS");
-        if (ret == ArchAndroidPermissions.StatusResponse.PermissionGranted)
+        if (ret == ArchAndroidPermissions.StatusResponse.PERMISSION_RESPONSE_GRANTED)
         {
             ArchLogger.Debug("has permission");
             return true;

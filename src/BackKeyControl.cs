@@ -257,7 +257,7 @@ public class BackKeyControl : MonoBehaviourInstance<BackKeyControl>
 			return;
 		}
 
-		if (SearchManager.inst != null && SearchManager.inst.GetSequence() != SearchManager.Sequence.Ready)
+		if (SearchManager.inst != null && SearchManager.inst.GetSequence() != SearchManager.SequenceSearch.Ready)
 		{
 			return;
 		}

@@ -7,6 +7,7 @@ public static class BattleApi
     public class RunningResult
     {
         public BattleToken battleToken;
+        public bool isChatRestricted;
     }
 
     public class BattleRewardResult

@@ -134,7 +134,7 @@ public class BattleManager : SingletonMonoBehaviour<BattleManager>
 					{
 						return;
 					}
-					if (ctx.characterSpecialtyData.specialtyData.skillEffectType == SkillEffectType.NONE)
+					if (ctx.characterSpecialtyData.specialtyData.skillEffectType == SkillEffectType.None)
 					{
 						return;
 					}
@@ -269,7 +269,7 @@ public class BattleManager : SingletonMonoBehaviour<BattleManager>
 		{
 			Ingame_Panel<EventEffect>.inst.AddNewEventEffect(EventEffectType.HALF_BROKEN_WEAPON);
 		}
-		if (myResult.woundedType != null && myResult.woundedType.Value != WoundType.WOUNDNOT)
+		if (myResult.woundedType != null && myResult.woundedType.Value != WoundType.NONE)
 		{
 			if (myResult.woundedType != null)
 			{

@@ -31,7 +31,7 @@ public class ChattingManager : Ingame_Panel<ChattingManager> {
 	}
 	private Queue<ChatParagraph> listParagraph;
 	private UISprite[] allchatAlpha;
-	private ChatType MyChatType = ChatType.ALL;
+	private ChatType MyChatType = ChatType.NONE;
 	private bool isUpdated = false;
 	private bool opened = false;
 	private int logCount = 0;

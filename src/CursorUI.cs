@@ -107,7 +107,7 @@ public class CursorUI : MonoBehaviour
         
         Vector2 v = Camera.main.WorldToScreenPoint(cursor.transform.position);
 
-        ArchLogger.ArchLogger.Debug("[CursorUI]FakeInput : {0}", v);
+        ArchLogger.Debug("[CursorUI]FakeInput : {0}", v);
         uiCamera.FakeInput(v, true, false, true);
         uiCamera.FakeInput(v, false, true, false);
 

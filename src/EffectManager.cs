@@ -2,14 +2,6 @@ using UnityEngine;
 using System.Collections;
 using DG.Tweening;
 
-public enum EffectType : short
-{
-	ATTACK_PUNCH,
-	ATTACK_SLICE,
-	ATTACK_GUN,
-    ATTACK_THROW
-}
-
 public class EffectManager : Ingame_Panel<EffectManager> {
 	public Transform HighDepthTransform;
 	public Ingame_Monologue	mono;
@@ -120,7 +112,7 @@ public class EffectManager : Ingame_Panel<EffectManager> {
 		m_sprKillCount = HighDepthTransform.FindChild("Effect_Kill/KillCount").GetComponent<UISprite>();
 	}
 
-	public void OnStartKillEffect(int nCount, bool isMonster)
+	public void OnStartKillEffect(int nCount, bool isMonster = false)
 	{
 		KillObject.SetActive(true);
 
@@ -588,19 +580,19 @@ public class EffectManager : Ingame_Panel<EffectManager> {
 
         switch (bType)
         {
-            case (byte)ITEM_GRADE.RARE:
+            case (byte)BlackSurvival.Model.ItemGrade.RARE:
 				SoundManager.Instance.PlaySoundFX(SoundFXType.SEARCH_ITEM_HIGH);
                 FindItemAnim.namePrefix = "Fx_Create_Rare";
                 IsEffectFlag = true;
                 break;
                 
-			case (byte)ITEM_GRADE.LEGEND:
+			case (byte)BlackSurvival.Model.ItemGrade.EPIC:
 				SoundManager.Instance.PlaySoundFX(SoundFXType.SEARCH_ITEM_HIGH);
                 FindItemAnim.namePrefix = "Fx_Create_Epic";
                 IsEffectFlag = true;
                 break;
                 
-			case (byte)ITEM_GRADE.CONTRAST:
+			case (byte)BlackSurvival.Model.ItemGrade.LEGEND:
 				SoundManager.Instance.PlaySoundFX(SoundFXType.SEARCH_ITEM_HIGH);
                 FindItemAnim.namePrefix = "Fx_Create_Legend";
                 IsEffectFlag = true;
@@ -684,7 +676,7 @@ public class EffectManager : Ingame_Panel<EffectManager> {
 		Attack_Trap.SetActive(false);
 	}
 
-	public void SetRestrictionAlert(bool isOn, bool isReservedForeverRestriction)
+	public void SetRestrictionAlert(bool isOn, bool isReservedForeverRestriction = false)
 	{
 		if(isOn)
 		{

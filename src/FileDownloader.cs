@@ -64,7 +64,7 @@ public class FileDownloader : MonoBehaviour
     {
         public WebRequest Create(Uri uri)
         {
-            return new HttpWebRequest(uri);
+            return WebRequest.CreateHttp(uri);
         }
     }
 

@@ -168,7 +168,7 @@ public class GameContext
     {
         return reservedRestrictFieldTypes;
     }
-    public void SetFieldInfo(List<int> restrictedFieldTypes, List<int> warningFieldType, Dictionary<int, int> remainRestrictionCounts, int restrictionFieldStep)
+    public void SetFieldInfo(List<int> restrictedFieldTypes, List<int> warningFieldType = null, Dictionary<int, int> remainRestrictionCounts = null, int restrictionFieldStep = 0)
     {
         this.restrictionFieldStep = restrictionFieldStep;
 

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public static class GameUtil
 {
-    public static T Bind<T>(Transform parent, string path) where T : Component
+    public static T Bind<T>(this Transform parent, string path) where T : Component
     {
         Transform child = parent.FindChild(path);
         if (child == null)

@@ -206,11 +206,11 @@ public class GameWinEffect : Ingame_Panel<GameWinEffect>
 	{
 		if (GlobalData.IsScenarioMode)
 		{
-			EffectControl.Play_UISprite_Animation(objWinText, "Ingame_Win_Font_Clear_", 7, loop: false, setNative: true, repeat: true);
+			EffectControl.Play_UISprite_Animation(objWinText, "Ingame_Win_Font_Clear_", 7, false, true, true);
 		}
 		else
 		{
-			EffectControl.Play_UISprite_Animation(objWinText, "Ingame_Win_Font_Victory_", 7, loop: false, setNative: true, repeat: true);
+			EffectControl.Play_UISprite_Animation(objWinText, "Ingame_Win_Font_Victory_", 7, false, true, true);
 		}
 		CheckBtnActiveState();
 		SetActiveEndBtn(flag: true);

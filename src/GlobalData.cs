@@ -1,5 +1,4 @@
 using BlackSurvival.Model;
-using Valvador.Log;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using UnityEngine;

@@ -54,26 +54,26 @@ public class IngameEventManager
 
     public event BattleEventHandler OnStartBattle;
     public event BattleEventHandler OnEndBattle;
-    public event BattleUpdateEventHandler OnUpdateBattle;
-    public event UseItemHandler OnUseItem;
-    public event UpdateCharacterExpHandler OnUpdateCharacterExp;
-    public event UpdateCharacterLevelHandler OnUpdateCharacterLevel;
-    public event UpdateCharacterOffenceAndDeffenceHandler OnUpdateCharacterOffenceAndDeffence;
-    public event EquipmentsUpdatedHandler OnEquipmentsUpdated;
-    public event UpdateCharacterVitalHandler OnUpdateCharacterHealth;
-    public event UpdateCharacterVitalHandler OnUpdateCharacterStamina;
-    public event UpdateInventoryHandler OnUpdateInventory;
+    public BattleUpdateEventHandler OnUpdateBattle;
+    public UseItemHandler OnUseItem;
+    public UpdateCharacterExpHandler OnUpdateCharacterExp;
+    public UpdateCharacterLevelHandler OnUpdateCharacterLevel;
+    public UpdateCharacterOffenceAndDeffenceHandler OnUpdateCharacterOffenceAndDeffence;
+    public EquipmentsUpdatedHandler OnEquipmentsUpdated;
+    public UpdateCharacterVitalHandler OnUpdateCharacterHealth;
+    public UpdateCharacterVitalHandler OnUpdateCharacterStamina;
+    public UpdateInventoryHandler OnUpdateInventory;
     public event UpdateHealthStatusHandler OnUpdateHealthStatus;
-    public event UpdateBattleAbilityHandler OnUpdateBattleAbility;
-    public event UpdateCharacterStanceHandler OnUpdateCharacterStance;
+    public UpdateBattleAbilityHandler OnUpdateBattleAbility;
+    public UpdateCharacterStanceHandler OnUpdateCharacterStance;
     public event EnemyUpdatedHandler OnEnemyUpdated;
     public event UpdateRestrictedFieldHandler OnUpdateRestrictedField;
     public event FieldUpdateHandler OnFieldUpdate;
     public event FieldUpdateBySkillHandler OnFieldUpdateBySkill;
     public event StartSkillDurationHandler OnStartSkillDuration;
     public event StartSkillCooltimeHandler OnStartSkillCooltime;
-    public event UpdateSkillStatusHandler OnUpdateSkillStatus;
-    public event ChangeSkillButtonHandler OnChangeSkillButton;
+    public UpdateSkillStatusHandler OnUpdateSkillStatus;
+    public ChangeSkillButtonHandler OnChangeSkillButton;
     public event UpdateSkillStackHandler OnUpdateSkillStack;
     public event ItemSkillHandler OnItemSkillActivated;
     public event ItemSkillHandler OnItemSkillUpdated;
@@ -94,7 +94,7 @@ public class IngameEventManager
     public event WoundEvent OnRemoveWound;
 
     public event FamiliarityEvent OnUpdateTopFamiliarity;
-    public event FamiliarityEvent OnUpdateEquipFamiliarity;
+    public FamiliarityEvent OnUpdateEquipFamiliarity;
 
     public event DayAndNightHandler OnDayAndNightUpdated;
     

@@ -66,7 +66,7 @@ public class IngameUIManager : MonoBehaviourInstance<IngameUIManager>
         ingameWifiQualityCheck.gameObject.SetActive(false);
     }
 
-    public void ShowCastingUI(float castingTime, string icon, string text, System.Action callback, bool enableForceCancel)
+    public void ShowCastingUI(float castingTime, string icon, string text, System.Action callback, bool enableForceCancel = false)
     {
         panelSkillCasting.StartProgress(castingTime, icon, text, callback, enableForceCancel);
     }

@@ -622,7 +622,7 @@ public class Ingame_ItemPopup : Ingame_Panel<Ingame_ItemPopup>
 				BtnMessage = "OnClickUseItem";
 				break;
 		}
-		if (_Type == ItemUseType.NONE)
+		if (_Type == ItemUseType.None)
 		{
 			ItemBtnObj[_Select].SetActive(false);
 		}

@@ -971,7 +971,7 @@ public class Ingame_MakeItem : Ingame_Panel<Ingame_MakeItem>
 			}
 		}
 		
-		if(itemData.supplyBoxType != SupplyBoxType.None)
+		if(itemData.supplyBoxType != SupplyBoxType.NONE)
 		{
 			if(strDropInfoBuilder.Length > 0) strDropInfoBuilder.Append(System.Environment.NewLine);
 			strDropInfoBuilder.Append( LocalizationDB.StringFormat ("{0}에서 {1:0.00}% 확률로 등장합니다",itemData.GetSupplyBoxName(),itemData.GetProbabilityFromBox()));

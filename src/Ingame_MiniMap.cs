@@ -448,7 +448,7 @@ public class Ingame_MiniMap : Ingame_Panel<Ingame_MiniMap>
                 else
                     SkillObjects.Add(fields[i], new List<FieldMapSkillIcon> { icon });
             }
-            IngameUIManager.inst.ShowTooltip(string.Format("{0}에 보급상자가 도착했습니다.", sb.ToString()), new Vector2(0, 369.58f), 10);
+            IngameUIManager.inst.ShowTooltip(string.Format("{0}에 보급상자가 도착했습니다.", sb.ToString()), new Vector2(0, 369.58f), 10, PanelTooltip.ArrowDirection.NONE);
         }
     }
 

@@ -14,6 +14,10 @@ public class Ingame_Panel<T> : MonoBehaviour, Ingame_Panel_Interface where T : I
 		Static = ( 1 << 2 ),
 		Closable = ( 1 << 3 ),
 		BlockBackEvent = ( 1 << 4 ),
+		OPEN_DELAY = ( 1 << 5 ),
+		CLOSE_QUICK = ( 1 << 6 ),
+		DestroyOnClose = ( 1 << 7 ),
+		RenderCam = ( 1 << 8 ),
 	}
 
     public static T inst

@@ -61,7 +61,7 @@ public class Ingame_Result : Ingame_Panel<Ingame_Result>
         {
             isRankUp = value;
             // 랭크업을 했으면서, 다이아몬드 이상 등급이 아닌 경우에 n자리 표시
-            if (value == true && LobbyResult.user.league < League.MASTER_I)
+            if (value == true && LobbyResult.user.league < League.DRAGON5)
             {
                 LobbyResult.user.newPostArrived = true;
             }

@@ -657,7 +657,7 @@ public class Ingame_Socket : MonoBehaviour{
         if (skillStatus.itemSpecialty != ItemSpecialty.NONE)
         {
             #region 장비 특수능력 발동
-            if (skillStatus.itemSpecialty == ItemSpecialty.Ability)
+            if (skillStatus.itemSpecialty == ItemSpecialty.UNABLE_GRADE)
                 return;
             Ingame.inst.player.AddItemSkillContext(skillStatus);
             return;

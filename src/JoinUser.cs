@@ -125,7 +125,7 @@ public struct JoinUser
     {
         LeagueData leagueData = GameDB.league.Find(_league);
 
-        if(_league == League.None)
+        if(_league == League.NONE)
         {
             sprJoinUserLeagueLevel.gameObject.SetActive(false);
         }

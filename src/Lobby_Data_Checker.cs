@@ -31,7 +31,7 @@ public class Lobby_Data_Checker : MonoBehaviourInstance<Lobby_Data_Checker>
 
     public bool IsPurchasedCharacter(Character character)
     {
-        if (character.characterPurchaseType != CharacterPurchaseType.LOCK && character.characterPurchaseType != CharacterPurchaseType.TRIAL)
+        if (character.characterPurchaseType != CharacterPurchaseType.NONE && character.characterPurchaseType != CharacterPurchaseType.TRIAL)
         {
             return true;
         }
@@ -40,7 +40,7 @@ public class Lobby_Data_Checker : MonoBehaviourInstance<Lobby_Data_Checker>
 
     public bool IsNotAbleToPlayChar(Character _char)
     {
-        if (_char.characterPurchaseType == CharacterPurchaseType.LOCK)
+        if (_char.characterPurchaseType == CharacterPurchaseType.NONE)
         {
             return true;
         }
@@ -49,7 +49,7 @@ public class Lobby_Data_Checker : MonoBehaviourInstance<Lobby_Data_Checker>
 
     public bool IsPlayableChar(Character _charChar)
     {
-        if (_charChar.characterPurchaseType != CharacterPurchaseType.LOCK)
+        if (_charChar.characterPurchaseType != CharacterPurchaseType.NONE)
         {
             return true;
         }

@@ -607,7 +607,7 @@ public class Lobby_Dictionary_Item_Detail : Lobby_Panel_Parent
 			dropDetailLabel.text = dropInfoBuilder.ToString();
 		}
 
-		if (itemData.supplyBoxType != Unity_ItemDB_Note.SupplyBoxClass.NONE)
+		if (itemData.supplyBoxType != BlackSurvival.Model.SupplyBoxType.NONE)
 		{
 			if(dropInfoBuilder.Length > 0)
 				dropInfoBuilder.Append(System.Environment.NewLine);

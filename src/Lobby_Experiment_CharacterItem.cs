@@ -46,7 +46,7 @@ public class Lobby_Experiment_CharacterItem : MonoBehaviour {
         }
         
         // 해당 캐릭터 보유 유무.
-        if (character.characterPurchaseType == CharacterPurchaseType.TRIAL || character.characterPurchaseType == CharacterPurchaseType.DEFAULT) {    
+        if (character.characterPurchaseType == CharacterPurchaseType.TRIAL || character.characterPurchaseType == CharacterPurchaseType.NONE) {    
             charImg.GrayScale(true);
             status.spriteName = "Common_Icon_Nodata";
             status.transform.localPosition = new Vector3(-30f, 85f, 0f);
@@ -79,7 +79,7 @@ public class Lobby_Experiment_CharacterItem : MonoBehaviour {
     /// </summary>
     public void OnClickItem() {
         // 체험판이거나 정식구매가 아닌 캐릭터일 때 구매창으로 이동
-        if( character.characterPurchaseType == CharacterPurchaseType.TRIAL || character.characterPurchaseType == CharacterPurchaseType.DEFAULT ) {
+        if( character.characterPurchaseType == CharacterPurchaseType.TRIAL || character.characterPurchaseType == CharacterPurchaseType.NONE ) {
             LobbyResult.SetSelctedCharByCharClass(character.characterClass);
             LayerControl.Instance.ChangeCallMethod(string.Empty);
             PopUpControl.inst.CustomSimplePopup(ButtonCountType.TWO, LocalizationDB.Dynamic("알림"), LocalizationDB.Dynamic("보유하지 않은 캐릭터입니다. 구매하러 갈까요?"), "예", "아니오",

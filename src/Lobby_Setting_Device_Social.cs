@@ -243,7 +243,7 @@ public class Lobby_Setting_Device_Social : MonoBehaviour {
 			(err,res) => {
 				if (err != null) {
 					BlockingTouch(false);
-					ApiErrorHandler.Popup(ApiErrorHandler.MSG_NETWORK_ERROR, err.message);
+					ApiErrorHandler.Popup(ApiErrorHandler.MSG_NETWORK_ERROR, err.message, () => { });
 				} else {
 					if (IsGuest()) {
 						if (res.userIdentity == null || res.userIdentity.userNum == 0 ||

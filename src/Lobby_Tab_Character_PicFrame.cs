@@ -107,7 +107,7 @@ public class Lobby_Tab_Character_PicFrame : Lobby_Panel_Parent
         int changeGrade = 0;
 
         // 뽑기권으로 얻은 캐릭터는 등급 강제 변경 불가
-        if (LobbyResult.selectedChar.characterPurchaseType == CharacterPurchaseType.PRODUCT ||
+        if (LobbyResult.selectedChar.characterPurchaseType == CharacterPurchaseType.FREE ||
             LobbyResult.selectedChar.characterPurchaseType == CharacterPurchaseType.TRIAL)
         {
             PopUpControl.inst.Warning(LocalizationDB.Dynamic("진급/강등은 구매한 캐릭터만."));

@@ -99,7 +99,7 @@ public class Lobby_Tab_Character_Skin : MonoBehaviour {
         arrSelectedCharSkinStruct[_selectedCharSkinIndex] = tempSelectedCharSkinStruct;
 
         if(_eCharSkin.product != null) {
-            if(_eCharSkin.product.purchaseMethod == PurchaseMethod.None) {
+            if(_eCharSkin.product.purchaseMethod == PurchaseMethod.NONE) {
                 tempSelectedCharSkinStruct.SetSelectedCharSkinPrice(LocalizationDB.Dynamic("구매불가"));
             }
             else {
@@ -120,7 +120,7 @@ public class Lobby_Tab_Character_Skin : MonoBehaviour {
                         _selectedCharSkinStatus = SelectedCharSkin.SelectedCharSkinStatus.HAVE;
                     }
                     else {
-                        if(_eCharSkin.product != null && _eCharSkin.product.purchaseMethod == PurchaseMethod.None) {
+                        if(_eCharSkin.product != null && _eCharSkin.product.purchaseMethod == PurchaseMethod.NONE) {
                             _selectedCharSkinStatus = SelectedCharSkin.SelectedCharSkinStatus.NONE;
                         }
                         else {
@@ -138,7 +138,7 @@ public class Lobby_Tab_Character_Skin : MonoBehaviour {
                         _selectedCharSkinStatus = SelectedCharSkin.SelectedCharSkinStatus.HAVE;
                     }
                     else {
-                        if(_eCharSkin.product != null && _eCharSkin.product.purchaseMethod == PurchaseMethod.None ) {
+                        if(_eCharSkin.product != null && _eCharSkin.product.purchaseMethod == PurchaseMethod.NONE ) {
                             _selectedCharSkinStatus = SelectedCharSkin.SelectedCharSkinStatus.NONE;
                         }
                         else {
@@ -150,7 +150,7 @@ public class Lobby_Tab_Character_Skin : MonoBehaviour {
         }
         else {
             if(_eCharSkin.product != null) {
-                if(_eCharSkin.product.purchaseMethod == PurchaseMethod.None) {
+                if(_eCharSkin.product.purchaseMethod == PurchaseMethod.NONE) {
                     _selectedCharSkinStatus = SelectedCharSkin.SelectedCharSkinStatus.NONE;
                 }
                 else {
@@ -187,7 +187,7 @@ public class Lobby_Tab_Character_Skin : MonoBehaviour {
 
         void OnClickSetSkinProductAndShowSelectBuyPopUp(CharacterSkin selectedCharSkin)
         {
-            if (selectedCharSkin.product != null && selectedCharSkin.product.purchaseMethod == PurchaseMethod.None)
+            if (selectedCharSkin.product != null && selectedCharSkin.product.purchaseMethod == PurchaseMethod.NONE)
             {
                 PopUpControl.inst.Alert(LocalizationDB.Dynamic("구매 불가"), LocalizationDB.Dynamic("시즌1 사자리그 이상\\n달성한 분들께만\\n지급된 한정 스킨입니다."), null);
             }

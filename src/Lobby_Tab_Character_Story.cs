@@ -25,7 +25,7 @@ public class Lobby_Tab_Character_Story : MonoBehaviour {
 	}
 
 	public void OnclickGoRecord(){
-		if (LobbyResult.selectedChar.characterPurchaseType == CharacterPurchaseType.TRIAL || LobbyResult.selectedChar.characterPurchaseType == CharacterPurchaseType.RENT)
+		if (LobbyResult.selectedChar.characterPurchaseType == CharacterPurchaseType.TRIAL || LobbyResult.selectedChar.characterPurchaseType == CharacterPurchaseType.NONE)
 		{
 			Lobby_Tab_Character.Instance.ReturnStatusTab();
 			

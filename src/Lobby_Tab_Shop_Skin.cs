@@ -200,7 +200,7 @@ public class Lobby_Tab_Shop_Skin : MonoBehaviour {
     {
         disposeRf();
         ClearBeforeShopSkinList(shopSkinList);
-        SkinInfo skin;
+        CharacterSkin skin;
         for (int i = 0; i < LobbyResult.skinList.Count; i++)
         {
             skin = LobbyResult.skinList[i];
@@ -228,7 +228,7 @@ public class Lobby_Tab_Shop_Skin : MonoBehaviour {
     void MakeShopNoneHaveSkinList()
     {
         ClearBeforeShopSkinList(shopSkinList);
-        SkinInfo skin;
+        CharacterSkin skin;
         for (int i = 0; i < LobbyResult.skinList.Count; i++)
         {
             skin = LobbyResult.skinList[i];

@@ -111,7 +111,7 @@ public class Lobby_Tutorial_Upgrade : Lobby_Tutorial, Lobby_Tutorial_Interface
 				ArchLogger.Debug("[Lobby_Tuto_Upgrade] Trigger : enterChar is not hyunwoo");
 				return false;
 			}
-			if (LobbyResult.enterChar.characterGrade < CharacterMaster.Grade.Epic)
+			if (LobbyResult.enterChar.characterGrade < CharacterGrade.FOUR_STAR)
 			{
 				return true;
 			}

@@ -233,9 +233,9 @@ public class Lobby_WaitRoom : Lobby_Panel_Parent
 
                     StopAllCoroutines();
                     if (this.isObserverMode && this.isObserverPlayer) {
-                        GlobalData.LoadScene(BlackSurvival.Model.SceneName.Observer);
+                        GlobalData.LoadScene(SceneName.Observer);
                     } else {
-                        GlobalData.LoadScene(BlackSurvival.Model.SceneName.Ingame);
+                        GlobalData.LoadScene(SceneName.Ingame);
                     }
 
                     break;
@@ -698,7 +698,7 @@ public class Lobby_WaitRoom : Lobby_Panel_Parent
     {
         if (GlobalData.playMode.IsQueueMatch())
         {
-            if (GlobalData.playMode == PlayMode.SOLO)
+            if (GlobalData.playMode == PlayMode.NORMAL)
                 this.SetWaitRoomDescText(LocalizationDB.StringFormat("{0}을 찾고 있습니다.\\n{1}", GlobalData.playMode.GetName(), Lobby_Ready_Duel.Instance.startbuttons.GetSelectedNormalMode.GetLimitedDesc()));
             else
                 this.SetWaitRoomDescText(LocalizationDB.StringFormat("{0}을 찾고 있습니다.", GlobalData.playMode.GetName()));

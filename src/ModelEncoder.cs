@@ -57,7 +57,7 @@ public static class ModelEncoder
         return _skinType/100;
     }
 
-    public static T ConvertToModel<T>(T _converToModelType, string enumString)
+    public static T ConvertToModel<T>(this T _converToModelType, string enumString)
     {
         if (!typeof(T).IsEnum)
             throw new Exception();

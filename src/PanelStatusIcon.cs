@@ -420,7 +420,7 @@ public class PanelStatusIcon : MonoBehaviourInstance<PanelStatusIcon> {
   }
 
   public void StatusEffectUpdate(StatusEffect statusEffectStatus) {
-    if (statusEffectStatus.statusEffectType == StatusEffectType.NONE) {
+    if (statusEffectStatus.statusEffectType == StatusEffectType.None) {
       return;
     }
 
@@ -449,7 +449,7 @@ public class PanelStatusIcon : MonoBehaviourInstance<PanelStatusIcon> {
   }
 
   public void StatusEffectActivated(StatusEffect statusEffectStatus) {
-    if (statusEffectStatus.statusEffectType == StatusEffectType.NONE) {
+    if (statusEffectStatus.statusEffectType == StatusEffectType.None) {
       return;
     }
 
@@ -476,7 +476,7 @@ public class PanelStatusIcon : MonoBehaviourInstance<PanelStatusIcon> {
   }
 
   public void StatusEffectDeactivated(StatusEffectType statusEffectStatusType) {
-    if (statusEffectStatusType == StatusEffectType.NONE) {
+    if (statusEffectStatusType == StatusEffectType.None) {
       return;
     }
 

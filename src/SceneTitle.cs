@@ -137,7 +137,7 @@ public class SceneTitle : MonoBehaviourInstance<SceneTitle>
     public void StartRunningGame()
     {
         SetMainText(LocalizationDB.Dynamic("진행중인 게임으로 재접속합니다."));
-        RequestDelegate.request(BattleApi.BattleRunning(), (err, res) =>
+        RequestDelegate.request<BattleApi.RunningResult>(BattleApi.BattleRunning(), (err, res) =>
         {
             if (err != null)
             {
@@ -237,7 +237,7 @@ public class SceneTitle : MonoBehaviourInstance<SceneTitle>
     {
         if (IsNeedTutorial())
         {
-            RequestDelegate.request(ScenarioApi.GetTaskStatus(10101), (err, res) =>
+            RequestDelegate.request<ScenarioApi.TaskInfoResult>(ScenarioApi.GetTaskStatus(10101), (err, res) =>
             {
                 if (err != null)
                 {

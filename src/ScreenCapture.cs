@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ArchLogger;
 
 public class ScreenCapture : MonoBehaviour 
 {

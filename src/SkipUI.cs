@@ -1,5 +1,4 @@
 using UnityEngine;
-using ArchLogger;
 
 public class SkipUI : MonoBehaviourInstance<SkipUI>
 {

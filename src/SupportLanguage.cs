@@ -27,7 +27,7 @@ public static class SupportLanguageExtension
         return SupportLanguage.Korean;
     }
 
-    public static string FromAppLanguage(SupportLanguage language)
+    public static string FromAppLanguage(this SupportLanguage language)
     {
         switch (language)
         {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ArchLogger;
 using DG.Tweening;
 
 namespace ScenarioUI

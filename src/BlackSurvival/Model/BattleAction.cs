@@ -168,7 +168,8 @@ namespace BlackSurvival.Model
         ARROW_LOAD,
         USE_ITEM,
         TRAP,
-        USE_ITEM_SKILL
+        USE_ITEM_SKILL,
+        TREASUREBOX_BASIC
     }
 
 

@@ -292,7 +292,7 @@ namespace BlackSurvival.Model
         }
 
         public virtual VarietyLocation GetVarietyLocation() {
-            return VarietyLocation.None;
+            return VarietyLocation.NONE;
         }
 
         public virtual CurseType CheckCurseType() {

@@ -7,7 +7,6 @@
  */
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using ArchLogger = PeltaZo.Utils.ArchLogger;
 
 namespace BlackSurvival.Model
 {

@@ -80,6 +80,7 @@ namespace BlackSurvival.Model
         HOMING = 5042,
         MAJESTIC = 5043,
         EXPLOSION_PROOF_LEG = 5044,
+        UNABLE_GRADE = -1,
 
     }
     

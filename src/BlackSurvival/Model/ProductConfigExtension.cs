@@ -3,7 +3,6 @@
  * 1 or 0; a null selection list counts every product as included.
  */
 using System.Collections.Generic;
-using ArchLogger = PeltaZo.Utils.ArchLogger;
 
 namespace BlackSurvival.Model
 {

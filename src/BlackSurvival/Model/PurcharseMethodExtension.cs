@@ -2,7 +2,6 @@
  * Maps a purchase method to the popup button style and the currency icon sprite shown when a
  * purchase is offered.
  */
-using ArchLogger = PeltaZo.Utils.ArchLogger;
 
 namespace BlackSurvival.Model
 {

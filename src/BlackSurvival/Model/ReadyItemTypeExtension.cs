@@ -2,7 +2,6 @@
  * Maps each ready item type to its lobby icon sprite name and to its localized description. The
  * two switches list the same cases and must be kept in step when a type is added.
  */
-using ArchLogger = PeltaZo.Utils.ArchLogger;
 
 namespace BlackSurvival.Model
 {

@@ -2,7 +2,6 @@
  * Looks up the game database record for a specialty, returning null for NONE without querying the
  * database.
  */
-using ArchLogger = PeltaZo.Utils.ArchLogger;
 
 namespace BlackSurvival.Model
 {

@@ -18,7 +18,7 @@ using UnityEngine;
 /// </summary>
 public class Battle {
   [JsonProperty("fields")]
-  public Dictionary<FieldType, Field> fields;
+  public Dictionary<FieldType, FieldTypeStatus> fields;
   [JsonProperty("fieldCharacters")]
   public Dictionary<int, FieldCharacter> fieldCharacters;
   [JsonProperty("characterLocations")]

@@ -145,25 +145,6 @@ namespace BlackSurvival.Model
         public float needTime;
         private FieldCharacter me;
     }
-    //-----------
-    public class ApiResultContainer
-    {
-        [JsonProperty("cod")]
-        public int code;
-        public string msg;
-        /// <summary>
-        /// ErrorAction.NONE: 별다른 처리를 할 필요 없음.
-        /// ErrorAction.CLOSE_APP_AFTER_MESSAGEBOX: 메시지 박스를 출력한 다음 앱 종료.
-        /// ErrorAction.CLOSE_APP_IMMEDIATELY: 메시지 박스를 출력하지 않고 바로 앱 종료.
-        /// </summary>
-        [JsonProperty("eac")]
-        public ErrorAction errorAction;
-    }
-    public class ApiResultContainer<T> : ApiResultContainer
-    {
-        [JsonProperty("rst")]
-        public T results;
-    }
     public class AssetBundle
     {
         [JsonProperty("abn")]
@@ -192,7 +173,7 @@ namespace BlackSurvival.Model
                 }
                 catch (Exception ex)
                 {
-                    Valvador.Log.Logger.Error.Invoke(ex);
+                    ArchLogger.Error(ex);
                 }
                 return false;
             }
@@ -249,7 +230,7 @@ namespace BlackSurvival.Model
             }
             catch (Exception ex)
             {
-                Valvador.Log.Logger.Error.Invoke(ex);
+                ArchLogger.Error(ex);
             }
             return false;
         }
@@ -431,7 +412,7 @@ namespace BlackSurvival.Model
             }
             else
             {
-                Valvador.Log.Logger.Error.Invoke("<color=#FF0000>AssetBundle not exists</color> : {0}", assetBundle.FileName);
+                ArchLogger.Error("<color=#FF0000>AssetBundle not exists</color> : {0}", assetBundle.FileName);
             }
         }
 

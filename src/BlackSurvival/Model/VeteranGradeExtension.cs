@@ -3,7 +3,6 @@
  * status icon. Both switches cover the same five grades and return an empty string for anything
  * else.
  */
-using ArchLogger = PeltaZo.Utils.ArchLogger;
 
 namespace BlackSurvival.Model
 {

@@ -2,7 +2,6 @@
  * Derives a wound's icon sprite, localized name and description from one numeric index per body
  * part, while the part label is looked up by the enum's own name.
  */
-using ArchLogger = PeltaZo.Utils.ArchLogger;
 
 namespace BlackSurvival.Model
 {

@@ -23,7 +23,7 @@ namespace Valvador.Http
             }
             catch( System.Exception exception )
             {
-                Valvador.Log.Logger.Exception( exception );
+                ArchLogger.Exception( exception );
             }   
         }
 
@@ -46,7 +46,7 @@ namespace Valvador.Http
                     }
                     catch( System.Exception exception )
                     {
-                        Valvador.Log.Logger.Exception( exception );
+                        ArchLogger.Exception( exception );
                     }
                 }
             }

@@ -58,7 +58,7 @@ namespace Valvador.Http
                 }
                 catch (System.Exception exception)
                 {
-                    Valvador.Log.Logger.Warning(exception.Message);
+                    ArchLogger.Warning(exception.Message);
                     // skip this error
                 }
             }

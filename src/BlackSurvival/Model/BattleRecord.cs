@@ -1,21 +1,22 @@
 /*
  * Holds a player's cumulative record, mapped from three-letter JSON keys. Every counter is an int
- * except fieldShift, which is a long. A key missing from the JSON leaves its field at 0.
+ * except fieldShift, which is a long. A key missing from the JSON leaves its field at 0. The record
+ * screen also fills one from a character's own battle and win counts.
  */
 namespace BlackSurvival.Model
 {
     using Newtonsoft.Json;
 
-    public class UserRecord
+    public class BattleRecord
     {
         [JsonProperty("unm")]
         public int userNum;
 
         [JsonProperty("btl")]
-        public int battle;
+        public int totalBattle;
 
         [JsonProperty("hrr")]
-        public int highRankRate;
+        public int highRankBattle;
 
         [JsonProperty("avg")]
         public int averageRank;
@@ -37,5 +38,8 @@ namespace BlackSurvival.Model
 
         [JsonProperty("cps")]
         public int characterPurchase;
+        /// <summary>Highest cumulative league points reached.</summary>
+        [JsonProperty("blp")]
+        public int bestLeaguePoint;
     }
 }
