@@ -1,5 +1,5 @@
 // Stand-in for Fabric's Crashlytics and Answers (Fabric.Crashlytics, Fabric.Answers): each call only
-// writes a log line.
+// writes a log line, but Crashlytics.Log, which the game feeds with every log line, writes nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,7 +7,7 @@ namespace Fabric.Crashlytics
 {
     public static class Crashlytics
     {
-        public static void Log(string message) { Debug.Log("[Crashlytics] " + message); }
+        public static void Log(string message) { }
         public static void SetUserIdentifier(string identifier) { Debug.Log("[Crashlytics] user id " + identifier); }
         public static void SetUserEmail(string email) { Debug.Log("[Crashlytics] user email " + email); }
         public static void SetUserName(string name) { Debug.Log("[Crashlytics] user name " + name); }

@@ -36,7 +36,6 @@ public class Api
     }
 
     readonly List<Route> routes = new List<Route>();
-    readonly GameServer server;
     readonly Store store;
 
     void Add(string method, string path, Func<Call, object> run, bool open = false)
@@ -60,7 +59,6 @@ public class Api
         Call call = new Call
         {
             Args = route.Parts.Zip(parts, (p, s) => p.StartsWith("{") ? s : null).Where(s => s != null).ToArray(),
-            Body = body.Trim().Length > 0 ? JToken.Parse(body) : null,
             Host = request.UserHostName,
             Request = request,
         };
@@ -69,15 +67,19 @@ public class Api
         {
             try
             {
+                call.Body = body.Trim().Length > 0 ? JToken.Parse(body) : null;
                 call.A = store.BySession(SessionKey(request));
                 if (call.A == null && !route.Open) throw new ApiError(Codes.SessionExpired, "The session has expired", 1);
                 if (call.A != null) store.Sync(call.A);
                 object result = route.Run(call);
                 envelope = new JObject { ["cod"] = 200, ["msg"] = "OK", ["eac"] = 0, ["rst"] = result == null ? null : JToken.FromObject(result) };
             }
-            catch (ApiError e)
+            catch (Exception e)
             {
-                envelope = new JObject { ["cod"] = e.Code, ["msg"] = e.Message, ["eac"] = e.Action, ["rst"] = null };
+                // A request the handler could not read (a missing field, a bad number) is an unknown error.
+                ApiError error = e as ApiError ?? new ApiError(Codes.Unknown, e.GetType().Name + ": " + e.Message);
+                if (!(e is ApiError)) Console.Error.WriteLine("[server] " + request.HttpMethod + " " + request.Url.AbsolutePath + ": " + e);
+                envelope = new JObject { ["cod"] = error.Code, ["msg"] = error.Message, ["eac"] = error.Action, ["rst"] = null };
             }
             if (call.A != null)
             {
@@ -149,7 +151,6 @@ public class Api
 
     public Api(GameServer server)
     {
-        this.server = server;
         store = server.Store;
         Store s = store;
 
@@ -337,7 +338,7 @@ public class Api
             JObject product = s.Product(c.Args[0]);
             Account friend = s.ByNickname(c.Args[1]);
             if (friend == null || friend == c.A) throw new ApiError(Codes.NoUser, "No other user is called " + c.Args[1]);
-            s.Pay(c.A, product);
+            s.Pay(c.A, product, friend);
             s.AddMail(friend, Obj("mtp", 1, "ttl", "A gift", "stl", "From " + c.A.User["nnm"], "cnt", c.A.User["nnm"] + " sent you a gift.",
                 "att", Obj("gtp", 12, "pdi", c.Args[0], "ccs", product["cls"], "amt", 1, "free", false)));
             return Obj("purchaseResult", Obj("ehc", false, "spa", product["prc"]), "user", c.A.User);
@@ -371,8 +372,9 @@ public class Api
             int task = c.Int(0);
             JObject reward = (JObject)s.TaskRow(task).DeepClone();
             // The reward comes with the first clear; later clears only count.
-            if (c.A.Cleared.ContainsKey(task)) foreach (JProperty p in reward.Properties().Where(p => p.Name != "tsn").ToList()) p.Value = 0;
-            foreach (string k in new[] { "gld", "gem", "obx", "dbx", "ibx", "lbx" }) Store.AddTo(c.A.User, k, (int)reward[k]);
+            string[] keys = { "gld", "gem", "obx", "dbx", "ibx", "lbx", "rpt" };
+            if (c.A.Cleared.ContainsKey(task)) foreach (string k in keys) reward[k] = 0;
+            foreach (string k in keys.Take(6)) Store.AddTo(c.A.User, k, (int)reward[k]);
             Store.AddTo(c.A.User, "lpt", (int)reward["rpt"]);
             c.A.Cleared[task] = c.A.Cleared.GetValueOrDefault(task) + 1;
             return Obj("taskReward", reward, "serverCheck", false);

@@ -58,7 +58,8 @@ public class GameServer : IDisposable
 
     public void Stop()
     {
-        if (listener.IsListening) listener.Stop();
+        if (!listener.IsListening) return;
+        listener.Stop();
         listener.Close();
     }
 

@@ -227,7 +227,7 @@ public class Store
         int type = (int)att["gtp"];
         if (type == 4) AddCharacter(a, (int)att["ccs"], 3);
         else if (type == 5) foreach (string k in new[] { "lbx", "obx", "dbx", "ibx" }) AddTo(a.User, k, amount);
-        else if (type == 12) Grant(a, Product((string)att["pdi"]));
+        else if (type == 12) { JObject product = Product((string)att["pdi"]); Check(a, product); Grant(a, product); }
         else if (type < keys.Length && keys[type] != null) AddTo(a.User, keys[type], amount);
     }
 
@@ -279,9 +279,20 @@ public class Store
         return new JObject { ["cnm"] = c == null ? 0 : (long)c["cnm"], ["ckt"] = skin, ["own"] = a.Skins.Contains(skin), ["prd"] = skin % 100 == 1 ? null : Product("SK" + skin) };
     }
 
-    /// <summary>Takes a price in the product's currency, or refuses it when the user has too little.</summary>
-    public void Pay(Account a, JObject product)
+    /// <summary>Refuses a product the user cannot have: a character owned already, a skin or upgrade of one not owned.</summary>
+    public void Check(Account a, JObject product)
     {
+        int type = (int)product["ptp"], cls = (int)product["cls"];
+        JObject owned = a.Characters.FirstOrDefault(x => (int)x["cls"] == cls);
+        if (type == 7 && owned != null) throw new ApiError(Codes.Unknown, "This character is owned already");
+        if ((type == 5 || type == 8 || type == 9) && owned == null) throw new ApiError(Codes.Unknown, "No character of class " + cls);
+        if (type == 8 && (int)owned["crd"] >= 5) throw new ApiError(Codes.Unknown, "This character has the top grade already");
+    }
+
+    /// <summary>Takes a price in the product's currency, after Check of who gets it; refuses a too low league or too little money.</summary>
+    public void Pay(Account a, JObject product, Account receiver = null)
+    {
+        Check(receiver ?? a, product);
         int method = (int)product["pmt"];
         int price = (int)Math.Ceiling((double)product["prc"]);
         if ((int)product["mpl"] > (int)a.User["leg"]) throw new ApiError(Codes.LeagueTooLow, "Your league is too low for this product");
@@ -314,7 +325,6 @@ public class Store
                 result["rlr"] = new JArray(new JObject { ["amt"] = prize["amt"], ["rrt"] = prize["rrt"], ["ctc"] = 0 });
                 break;
             case 7:
-                if (a.Characters.Any(x => (int)x["cls"] == cls)) throw new ApiError(Codes.Unknown, "This character is owned already");
                 result["cha"] = AddCharacter(a, cls, 3);
                 break;
             case 8:
