@@ -55,6 +55,8 @@ public class Store
     public readonly JObject Shop, NewUser;
     public readonly JArray Tasks, Notices;
     public readonly Dictionary<string, Ticket> Tickets = new Dictionary<string, Ticket>();
+    /// <summary>The battle socket's rooms, waiting or being played.</summary>
+    public readonly List<BattleRoom> Rooms = new List<BattleRoom>();
     readonly Dictionary<long, Account> byNum = new Dictionary<long, Account>();
     readonly Dictionary<string, Account> bySession = new Dictionary<string, Account>(), byPlayer = new Dictionary<string, Account>(), byCode = new Dictionary<string, Account>();
     readonly byte[] key = RandomNumberGenerator.GetBytes(32);
@@ -114,6 +116,8 @@ public class Store
         foreach (JToken cls in NewUser["characters"]) AddCharacter(a, (int)cls, 2);
         a.User["acn"] = a.Characters[0]["cnm"];
         foreach (JToken mail in NewUser["mails"]) AddMail(a, (JObject)mail.DeepClone());
+        // The activated potential a new user starts with is theirs to use (the lobby shows its icon).
+        if ((int)a.User["aps"] != 0) a.Potentials.Add(new JObject { ["skillId"] = a.User["aps"], ["remainTime"] = 7L * 86400, ["freeItem"] = true });
         a.Record = new JObject { ["unm"] = a.Num, ["btl"] = 0, ["hrr"] = 0, ["avg"] = 0, ["win"] = 0, ["hss"] = 0, ["ckl"] = 0, ["dea"] = 0, ["fst"] = 0, ["cps"] = 0, ["blp"] = 0 };
     }
 
@@ -379,6 +383,8 @@ public class Store
     public JObject Token(Account a, string host, int mode, string roomKey, int task, List<string> products)
     {
         string token = Guid.NewGuid().ToString("N");
+        // A private room (mode 2) or a practice against AIs (mode 5) asked for without a key gets a new one.
+        if (roomKey == null && (mode == 2 || mode == 5)) roomKey = random.Next(100000, 999999).ToString();
         Tickets[token] = new Ticket { Account = a, Mode = mode, RoomKey = roomKey, Task = task, Products = products };
         return new JObject
         {
