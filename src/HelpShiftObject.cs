@@ -50,7 +50,7 @@ public class HelpShiftObject : Singleton<HelpShiftObject> {
 			Init();
 		}
 		ArchLogger.Log ("[Helpshift] Login: id {0}, name {1}, email {2}", id, name, email);
-		helpshiftSdk.login (id, name, email);
+		helpshiftSdk?.login (id, name, email);
 	}
 
 	/**

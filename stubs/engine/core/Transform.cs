@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Transform: the hierarchy and local position, rotation and scale (world
-// values through the parents). Find/FindChild make a missing child along the asked path on demand.
+// values through the parents). Find/FindChild make a missing child along the asked path on demand, and
+// GetChild one at a missing index.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -81,7 +82,12 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
 
-        public Transform GetChild(int index) { return children[index]; }
+        // A child that a prefab would hold at that index is made on demand, as Find makes one by name.
+        public Transform GetChild(int index)
+        {
+            while (index >= 0 && children.Count <= index) new GameObject("Child").transform.Attach(this);
+            return children[index];
+        }
 
         // Each name along the path finds a child, inactive ones too; a missing one is made.
         public Transform Find(string path)

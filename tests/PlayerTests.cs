@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The player stand-in runs the game from its first scene as a person would: typed commands between
+// frames, against the server stand-in in this process.
+public class PlayerTests
+{
+	// Game time passes a second a step until the command's answer shows the wanted text; bounded.
+	static string Until(PlayerSession session, string command, string wanted, int seconds = 60)
+	{
+		string output = session.Execute(command);
+		for (int i = 0; i < seconds && !output.Contains(wanted); i++)
+		{
+			session.Execute("wait 1");
+			output = session.Execute(command);
+		}
+		Assert.Contains(wanted, output);
+		return output;
+	}
+
+	[Fact]
+	public void NewUserGoesThroughStoryAndSignsInAgainIntoTheLobby()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
+		using (GameServer server = GameServer.Start(0))
+		{
+			PlayerSession session = new PlayerSession();
+			GlobalData.isSigninSession = false; // as in a new process: no signed-in session to restore yet
+			// First start: the bundle download prompt, the guest sign-in, the terms, then Story asks a nickname.
+			session.Start(server.Url, data);
+			Until(session, "find LOCAL", "ServerButton");
+			session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
+			Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
+			session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+			Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_2");
+			session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+			Until(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy");
+			session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
+			session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
+			Until(session, "show UI Root/Camera/PopUp", "PopupInput");
+			Assert.Equal("Story", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
+			session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+			Until(session, "show UI Root/Camera/PopUp", "Tester");
+			session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+			Account account = null;
+			foreach (Account a in server.Store.Accounts) account = a;
+			Assert.True(EngineHost.RunUntil(() => (string)account.User["nnm"] == "Tester", 10f));
+
+			// Second start with the same data folder: the stored user number signs in, and Lobby loads. In one
+			// process the game's statics stay, so the title restores the session as on a return to it (no
+			// server picker, no plugin set-up) before it signs in again.
+			session.Start(server.Url, data);
+			session.Execute("wait 20");
+			session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1"); // a bundle to fetch again, if any
+			Until(session, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "label \"Tester\"");
+			Assert.Equal("Lobby", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			string currency = session.Execute("show UI Root/Camera/Panel_Main_Currency");
+			Assert.Contains("Label_Main_Currency_Gold  label \"" + account.User["gld"] + "\"", currency);
+			Assert.Contains("Label_Main_Currency_Gem  label \"" + account.User["gem"] + "\"", currency);
+			Assert.Single(server.Store.Accounts);
+		}
+		EngineHost.Reset();
+		GlobalData.ModeStatus = default(GameMode); // the game's statics stay in this process; other tests start from none
+		Directory.Delete(data, true);
+	}
+}
