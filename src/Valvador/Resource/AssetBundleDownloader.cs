@@ -201,7 +201,8 @@ namespace Valvador.Resource
                 Predicate<HttpRequest> condition = (req) => req.State.IsFinal();
                 if (0 <= requests.FindIndex(condition))
                 {   // done or error
-                    foreach (var req in requests.FindAll(condition) )
+                    var finished = requests.FindAll(condition);
+                    foreach (var req in finished )
                     {
                         try
                         {
@@ -213,7 +214,7 @@ namespace Valvador.Resource
                         }
                     }
                     // Finished requests are removed only after every one of them has been handled.
-                    requests.RemoveAll(condition);
+                    requests.RemoveAll(finished.Contains);
 
                     // Any failure ends the whole download; the cleanup after the loop disposes the
                     // requests still running.
