@@ -54,7 +54,6 @@ public class PlayerTests
 			// server picker, no plugin set-up) before it signs in again.
 			session.Start(server.Url, data);
 			session.Execute("wait 20");
-			session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1"); // a bundle to fetch again, if any
 			Until(session, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "label \"Tester\"");
 			Assert.Equal("Lobby", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 			string currency = session.Execute("show UI Root/Camera/Panel_Main_Currency");
