@@ -18,7 +18,9 @@ public class Fighter
     public BattleRoom Room;
     /// <summary>The Character the waiting room shows; Row is the class's ability row for its grade.</summary>
     public JObject Character, Row, DeadReason;
-    public int Field = 23, Stance = 1, Kills, Rank, Moves;
+    public int Field = 23, Stance = 1, Kills, Rank, Moves, ClueField;
+    /// <summary>A monster's class (0 for a player); a monster carries what it leaves in its Bag.</summary>
+    public int Monster;
     public float Hp, MaxHp, Sta, MaxSta, Exp, Damage;
     public bool Dead, Ready, Recorded, StartEquip;
     public long RestSince;
@@ -27,7 +29,7 @@ public class Fighter
     public readonly List<JObject> Bag = new List<JObject>(), Memory = new List<JObject>(), Found = new List<JObject>();
     public readonly Dictionary<int, float> Mastery = new Dictionary<int, float>();
     public readonly HashSet<string> Known = new HashSet<string>(), Muted = new HashSet<string>();
-    public Fighter Corpse;
+    public Fighter Corpse, DeadMonster;
     public bool Ai { get { return Account == null; } }
     public IEnumerable<JObject> Belongings { get { return Equips.Values.Concat(Bag); } }
 }
@@ -43,7 +45,7 @@ public class BattleRoom
     readonly Store store;
     public readonly int Mode;
     public readonly string RoomKey;
-    public readonly List<Fighter> Fighters = new List<Fighter>();
+    public readonly List<Fighter> Fighters = new List<Fighter>(), Monsters = new List<Fighter>();
     readonly Dictionary<int, List<JObject>> ground = new Dictionary<int, List<JObject>>();
     public List<int> Restricted = new List<int>(), Warned = new List<int>();
     public bool Started, Over;
@@ -283,7 +285,12 @@ public class BattleRoom
         List<JObject> here = Ground(f.Field);
         JObject item = wanted != null ? here.FirstOrDefault(i => Code(i) == Code(wanted)) : here.Count > 0 ? here[random.Next(here.Count)] : null;
         JObject r = new JObject { ["searchResultType"] = 0 };
-        if (enemy != null && random.Next(2) == 0)
+        if (f.Field == 11 && f.ClueField == 0 && wanted == null)
+        {
+            f.ClueField = f.Field;
+            r = new JObject { ["searchResultType"] = 9, ["clue"] = true };
+        }
+        else if (enemy != null && random.Next(2) == 0)
         {
             f.Known.Add(enemy.Nick);
             r = new JObject { ["searchResultType"] = 3, ["enemyNickname"] = enemy.Nick, ["enemySkinType"] = enemy.Character["ast"], ["healthStatus"] = Health(enemy) };
@@ -400,7 +407,7 @@ public class BattleRoom
         if (Restricted.Contains(field)) throw new ApiError(4046, "Area " + field + " is restricted");
         ReturnFound(f);
         f.Field = field;
-        f.Corpse = null;
+        f.Corpse = f.DeadMonster = null;
         f.Moves++;
     }
 
@@ -428,7 +435,8 @@ public class BattleRoom
         int damage = Math.Max(1, (int)(Offence(a) * 3 - Defence(d)) + random.Next(4));
         d.Hp = Math.Max(0, d.Hp - damage);
         a.Damage += damage;
-        if (d.Hp <= 0) Die(d, 3, a);
+        if (d.Hp <= 0 && d.Monster > 0) { d.Dead = true; a.Exp += 10; }
+        else if (d.Hp <= 0) Die(d, a.Monster > 0 ? 11 : 3, a);
         return damage;
     }
 
@@ -436,7 +444,7 @@ public class BattleRoom
     {
         return new JObject
         {
-            ["unn"] = f.Nick, ["moc"] = 0, ["esp"] = new JArray(), ["drr"] = f.DeadReason, ["dma"] = damage, ["oga"] = damage, ["ogd"] = 0,
+            ["unn"] = f.Nick, ["moc"] = f.Monster, ["esp"] = new JArray(), ["drr"] = f.DeadReason, ["dma"] = damage, ["oga"] = damage, ["ogd"] = 0,
             ["frt"] = f.Dead ? 1 : !attacked ? 4 : damage > 0 ? 2 : 3, ["fak"] = first, ["wde"] = false, ["wus"] = false, ["cad"] = false, ["wdt"] = 0,
             ["hst"] = Health(f), ["fri"] = new JArray(), ["wab"] = false, ["exw"] = false, ["frp"] = 0,
         };
@@ -462,6 +470,41 @@ public class BattleRoom
             ["items"] = d.Dead ? new JArray(d.Belongings) : null });
     }
 
+    /// <summary>
+    /// One exchange, by the same rule, with the monster of that class living in the fighter's area (the
+    /// monster table's afd); it has its class's atk, def and hea and carries one item of the area's fit,
+    /// which it leaves when it dies, for takeMonsterItem. A dead monster stays dead.
+    /// </summary>
+    public JObject AttackMonster(Fighter f, int cls)
+    {
+        Fighter mon = Monsters.FirstOrDefault(x => x.Field == f.Field && x.Monster == cls);
+        if (mon == null)
+        {
+            if (!store.Tables["monster"]["monsters"].Any(x => (int)x["mcs"] == cls && x["afd"].Any(a => (int)a == f.Field)))
+                throw new ApiError(4036, "No monster of class " + cls + " lives in area " + f.Field);
+            JToken c = store.Tables["monster"]["monsterClasses"].First(x => (int)x["mcs"] == cls);
+            mon = new Fighter { Nick = "", Monster = cls, Room = this, Field = f.Field, Character = new JObject(), Row = new JObject { ["off"] = c["atk"], ["def"] = c["def"] } };
+            mon.Hp = mon.MaxHp = (float)c["hea"];
+            string[] fit = ((JObject)store.Tables["field"]["fields"].First(x => (int)x["cod"] == f.Field)["fit"]).Properties().Select(x => x.Name).ToArray();
+            if (fit.Length > 0) mon.Bag.Add(NewItem(int.Parse(fit[random.Next(fit.Length)]), 1));
+            Monsters.Add(mon);
+        }
+        if (mon.Dead) throw new ApiError(4010, "The monster of class " + cls + " here is dead");
+        int toMonster = Hit(f, mon), toAttacker = mon.Dead ? 0 : Hit(mon, f);
+        if (mon.Dead) f.DeadMonster = mon;
+        return Act(f, new JObject { ["myFightResult"] = Result(f, toAttacker, !mon.Dead, true), ["enemyFightResult"] = Result(mon, toMonster, true, false),
+            ["monsterClass"] = cls, ["monsterHealthStatus"] = Health(mon), ["items"] = mon.Dead ? new JArray(mon.Belongings) : null });
+    }
+
+    /// <summary>The pass code works where its clue was found (a first search in the laboratory finds it): every other one drops and the fighter wins.</summary>
+    public JObject EnterPassCode(Fighter f)
+    {
+        if (f.ClueField == 0 || f.ClueField != f.Field) throw new ApiError(4038, "No pass code is known here");
+        foreach (Fighter x in Alive.Where(x => x != f)) Die(x, 6, null);
+        CheckEnd();
+        return Act(f);
+    }
+
     void AiTurn(Fighter ai)
     {
         Fighter target = Alive.Where(x => x != ai && x.Field == ai.Field).OrderBy(x => random.Next()).FirstOrDefault();
@@ -476,13 +519,13 @@ public class BattleRoom
         f.Dead = true;
         f.Hp = 0;
         f.Killer = killer == null ? null : killer.Nick;
-        f.DeadReason = new JObject { ["drt"] = reason, ["dds"] = 0, ["kwi"] = weapon == null ? 0 : Code(weapon), ["knn"] = f.Killer ?? "", ["klm"] = 0 };
+        f.DeadReason = new JObject { ["drt"] = reason, ["dds"] = 0, ["kwi"] = weapon == null ? 0 : Code(weapon), ["knn"] = f.Killer ?? "", ["klm"] = killer == null ? 0 : killer.Monster };
         if (killer != null) { killer.Kills++; killer.Exp += 20; }
         f.Rank = Alive.Count + 1;
-        JObject death = new JObject { ["drr"] = f.DeadReason, ["nnm"] = f.Nick, ["knn"] = f.Killer, ["mcs"] = 0, ["cst"] = f.Character["ast"] };
+        JObject death = new JObject { ["drr"] = f.DeadReason, ["nnm"] = f.Nick, ["knn"] = f.Killer, ["mcs"] = killer == null ? 0 : killer.Monster, ["cst"] = f.Character["ast"] };
         foreach (Fighter u in Users.Where(x => x != f))
             Push(u, "dead", new JObject { ["leftUserCount"] = Alive.Count, ["deadReasonResult"] = null, ["deathInformations"] = new JArray(death) });
-        if (reason == 4) Push(f, "dead", new JObject { ["leftUserCount"] = Alive.Count, ["deadReasonResult"] = f.DeadReason, ["deathInformations"] = null });
+        if (reason == 4 || reason == 6) Push(f, "dead", new JObject { ["leftUserCount"] = Alive.Count, ["deadReasonResult"] = f.DeadReason, ["deathInformations"] = null });
         if (!Scenario) Record(f);
     }
 

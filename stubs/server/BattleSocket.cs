@@ -226,8 +226,14 @@ public static class BattleSocket
                 if (f.Corpse == null) throw new ApiError(4031, "No body was found");
                 return m.Take(f, Text(p, "fieldItemCode"), f.Corpse);
             case "abandonDeadEnemy": f.Corpse = null; break;
-            case "attackMonster": throw new ApiError(4036, "No monster is here");
-            case "takeMonsterItem": throw new ApiError(4032, "No dead monster is here");
+            case "attackMonster":
+                JObject monsterFight = m.AttackMonster(f, Int(p, "monsterClass"));
+                m.CheckEnd();
+                return monsterFight;
+            case "takeMonsterItem":
+                if (f.DeadMonster == null) throw new ApiError(4032, "No dead monster is here");
+                return m.Take(f, Text(p, "fieldItemCode"), f.DeadMonster);
+            case "abandonDeadMonster": f.DeadMonster = null; break;
             case "dropMyItem": return m.Drop(f, Text(p, "fieldItemCode"), false);
             case "unEquip": return m.Unequip(f, Text(p, "fieldItemCode"));
             case "useMyItem": return m.Use(f, Int(p, "itemCode"));
@@ -248,8 +254,8 @@ public static class BattleSocket
             case "useFieldSkill": return m.Act(f, new JObject { ["fieldSkillResult"] = false });
             case "finishSkillDuration": return new JObject { ["me"] = m.Me(f), ["skillStatus"] = null };
             case "unlockMap": m.Restricted.Clear(); m.Warned.Clear(); break;
-            case "enterPassCode": throw new ApiError(4038, "No pass code is known");
-            case "targetingEnemy": case "potentialDeactivate": case "makeWound": case "checkHackStatus": case "abandonDeadMonster": break;
+            case "enterPassCode": return m.EnterPassCode(f);
+            case "targetingEnemy": case "potentialDeactivate": case "makeWound": case "checkHackStatus": break;
             // The development build's buttons set a value of the character or its weapon.
             case "adminLevel": f.Exp = Math.Max(0, Int(p, "point") - 1) * 50; break;
             case "adminExp": f.Exp = Int(p, "point"); break;
