@@ -2,8 +2,8 @@
  * Runs a request on the ApiRequestHandler object and hands the callback either the result or an
  * error. The reply goes through ApiRequestHandler.Process with an error callback, so a server
  * error code reaches the caller as a ClientError (Process leaves the ApiException in req.Tag)
- * instead of the handler's popup; an HTTP failure still gets the handler's popup and then reaches
- * the caller as an HttpError.
+ * instead of the handler's popup, unless the reply asks for an action (eac), which ApiErrorHandler
+ * takes instead; an HTTP failure still gets the handler's popup and then reaches the caller as an HttpError.
  */
 using System;
 using System.Collections;
@@ -35,6 +35,10 @@ public static class RequestDelegate
             var exception = (ApiException)req.Tag;
             error = new RequestDelegateError(RequestDelegateError.Type.ClientError, (BlackSurvival.Model.ErrorType)exception.Code, exception.Message);
         });
+
+        // A reply that asks for an action (sign in again, update, resume the running match) is the error handler's.
+        if (error != null && ((ApiException)req.Tag).ErrorAction != ErrorAction.NONE && ApiErrorHandler.OnServerError(error.errorType, ((ApiException)req.Tag).ErrorAction, error.message))
+            yield break;
 
         if (result == null && error == null)
         {

@@ -71,6 +71,8 @@ public class Api
                 call.A = store.BySession(SessionKey(request));
                 if (call.A == null && !route.Open) throw new ApiError(Codes.SessionExpired, "The session has expired", 1);
                 if (call.A != null) store.Sync(call.A);
+                // While the user's match is played without them, every call but the match's own asks the client to resume it (eac 3).
+                if (call.A != null && parts[0] != "battle" && BattleRoom.Away(store, call.A)) throw new ApiError(9030, "A match of yours is being played", 3);
                 object result = route.Run(call);
                 envelope = new JObject { ["cod"] = 200, ["msg"] = "OK", ["eac"] = 0, ["rst"] = result == null ? null : JToken.FromObject(result) };
             }

@@ -19,6 +19,8 @@ public class Fighter
     /// <summary>The Character the waiting room shows; Row is the class's ability row for its grade.</summary>
     public JObject Character, Row, DeadReason;
     public int Field = 23, Stance = 1, Kills, Rank, Moves, ClueField;
+    /// <summary>The searches since the fighter came to its area, and the monster class that killed it.</summary>
+    public int Searches, KillerMonster;
     /// <summary>A monster's class (0 for a player); a monster carries what it leaves in its Bag.</summary>
     public int Monster;
     public float Hp, MaxHp, Sta, MaxSta, Exp, Damage;
@@ -28,7 +30,10 @@ public class Fighter
     public readonly Dictionary<int, JObject> Equips = new Dictionary<int, JObject>();
     public readonly List<JObject> Bag = new List<JObject>(), Memory = new List<JObject>(), Found = new List<JObject>();
     public readonly Dictionary<int, float> Mastery = new Dictionary<int, float>();
-    public readonly HashSet<string> Known = new HashSet<string>(), Muted = new HashSet<string>();
+    public readonly HashSet<string> Muted = new HashSet<string>();
+    /// <summary>The bodies this fighter has found (a body is found once) and the field skills used: specialty to when its cooldown ends.</summary>
+    public readonly HashSet<Fighter> SeenBodies = new HashSet<Fighter>();
+    public readonly Dictionary<int, long> Skills = new Dictionary<int, long>();
     public Fighter Corpse, DeadMonster;
     public bool Ai { get { return Account == null; } }
     public IEnumerable<JObject> Belongings { get { return Equips.Values.Concat(Bag); } }
@@ -37,7 +42,7 @@ public class Fighter
 public class BattleRoom
 {
     public const int MaxPlayers = 10, QueuePlayers = 6, QueueWaitSeconds = 5, ReadyWaitSeconds = 20, RestrictSeconds = 60, AiSeconds = 6,
-        BagSize = 6, MemorySize = 5;
+        BagSize = 6, MemorySize = 5, RejoinWaitSeconds = 180, SkillCooldownSeconds = 60;
     // Mastery keys of the character table's ability rows, by weapon type.
     static readonly string[] masteryKeys = { null, "bld", "bow", null, "blt", "gun", "stb", "pch", "thr" };
     static readonly Random random = new Random();
@@ -52,6 +57,7 @@ public class BattleRoom
     /// <summary>The restriction step (1 before the first) and the seconds the match has been played.</summary>
     public int Step = 1, Clock;
     readonly long createdAt = Store.Now();
+    long lastConnected = Store.Now();
     long startedAt;
     int nextItem, nextAi;
 
@@ -74,15 +80,19 @@ public class BattleRoom
 
     /// <summary>The user's character in a match still being played.</summary>
     public static Fighter Of(Store store, Account a) { return store.Rooms.SelectMany(m => m.Fighters).FirstOrDefault(x => x.Account == a && !x.Dead && !x.Recorded); }
+    /// <summary>Whether the user's match is being played without them connected: they are to resume it.</summary>
+    public static bool Away(Store store, Account a) { Fighter f = Of(store, a); return f != null && f.Room.Started && !f.Room.Over && f.Peer == null; }
     public Fighter Find(string nick) { return Fighters.FirstOrDefault(x => x.Nick == nick); }
     public void Push(Fighter f, string method, JObject prm) { if (f.Peer != null) f.Peer.Push(method, prm); }
 
     // Once a second: a queue room starts a while after it opened, filled with AIs; a started match runs its
-    // clock once every user is ready (or after a wait). A room nobody is connected to any more ends.
+    // clock once every user is ready (or after a wait). A waiting room nobody is connected to any more ends; a
+    // match waits that long for one of its users to come back (reJoinRoom), and goes on meanwhile.
     void Tick()
     {
         if (Over) return;
-        if (!Users.Any(x => x.Peer != null)) { End(null); return; }
+        if (Users.Any(x => x.Peer != null)) lastConnected = Store.Now();
+        else if (!Started || Store.Now() - lastConnected > RejoinWaitSeconds * 1000) { End(null); return; }
         if (!Started)
         {
             if (!Queue || Store.Now() - createdAt < QueueWaitSeconds * 1000) return;
@@ -181,9 +191,9 @@ public class BattleRoom
             ["unn"] = f.Nick, ["lwd"] = f.Character["lwd"], ["wwd"] = f.Character["wwd"], ["cls"] = f.Character["cls"], ["crd"] = f.Character["crd"], ["ast"] = f.Character["ast"],
             ["psi"] = f.Ai ? 0 : f.Account.User["aps"], ["ctt"] = f.Dead ? 3 : 1, ["cab"] = Ability(f), ["hst"] = Health(f), ["stc"] = f.Stance,
             ["cto"] = Offence(f), ["ctd"] = Defence(f), ["ckc"] = f.Kills, ["lfn"] = f.LastFight, ["wtp"] = new JArray(), ["eqp"] = Equipments(f),
-            ["inv"] = new JObject { ["cpc"] = BagSize, ["fos"] = new JArray(f.Bag) }, ["mfi"] = new JArray(f.Memory), ["ssl"] = new JArray(),
+            ["inv"] = new JObject { ["cpc"] = BagSize, ["fos"] = new JArray(f.Bag) }, ["mfi"] = new JArray(f.Memory), ["ssl"] = new JArray(f.Skills.Keys.Select(k => SkillStatus(f, k))),
             ["wvg"] = new JArray(f.Mastery.Select(m => new JObject { ["wtp"] = m.Key, ["bfy"] = m.Value, ["afy"] = 0, ["vgd"] = 0 })),
-            ["eis"] = new JObject(f.Known.Select(Find).Where(x => x != null).Select(x => new JProperty(x.Nick, Enemy(x, f)))),
+            ["eis"] = new JObject(Fighters.Where(x => x != f).Select(x => new JProperty(x.Nick, Enemy(x, f)))),
         };
     }
 
@@ -276,12 +286,18 @@ public class BattleRoom
 
     void ReturnFound(Fighter f) { Ground(f.Field).AddRange(f.Found); f.Found.Clear(); }
 
-    /// <summary>A search: an enemy in the area may be met, a body found, or else an item the area holds (the one asked for, if any).</summary>
+    /// <summary>
+    /// A search: the lab's clue on the first there; a body lying in the area that the fighter has not found yet; on
+    /// the second search of a visit, the living monster of the area (the monster table's afd); an enemy in the area
+    /// half the time; or else an item the area holds (the one asked for, if any).
+    /// </summary>
     public JObject Search(Fighter f, JObject wanted)
     {
         ReturnFound(f);
+        f.Searches++;
         Fighter enemy = wanted != null ? null : Alive.Where(x => x != f && x.Field == f.Field).OrderBy(x => random.Next()).FirstOrDefault();
-        Fighter body = wanted != null ? null : Fighters.FirstOrDefault(x => x.Dead && x != f && x.Field == f.Field && x.Belongings.Any());
+        Fighter body = wanted != null ? null : Fighters.Concat(Monsters).FirstOrDefault(x => x.Dead && x != f && x.Field == f.Field && !f.SeenBodies.Contains(x));
+        Fighter monster = wanted != null || f.Searches != 2 ? null : MonstersOf(f.Field).Select(c => MonsterAt(f.Field, c)).FirstOrDefault(x => !x.Dead);
         List<JObject> here = Ground(f.Field);
         JObject item = wanted != null ? here.FirstOrDefault(i => Code(i) == Code(wanted)) : here.Count > 0 ? here[random.Next(here.Count)] : null;
         JObject r = new JObject { ["searchResultType"] = 0 };
@@ -290,17 +306,19 @@ public class BattleRoom
             f.ClueField = f.Field;
             r = new JObject { ["searchResultType"] = 9, ["clue"] = true };
         }
+        else if (body != null)
+        {
+            f.SeenBodies.Add(body);
+            if (body.Monster > 0) f.DeadMonster = body; else f.Corpse = body;
+            r = body.Monster > 0
+                ? new JObject { ["searchResultType"] = 6, ["monsterClass"] = body.Monster, ["killerNickname"] = body.Killer, ["items"] = new JArray(body.Belongings) }
+                : new JObject { ["searchResultType"] = 5, ["deadNickname"] = body.Nick, ["killerNickname"] = body.Killer, ["enemySkinType"] = body.Character["ast"],
+                    ["killerMonsterClass"] = body.KillerMonster > 0 ? body.KillerMonster : (int?)null, ["items"] = new JArray(body.Belongings) };
+        }
+        else if (monster != null)
+            r = new JObject { ["searchResultType"] = 4, ["monsterClass"] = monster.Monster, ["monsterHealthStatus"] = Health(monster) };
         else if (enemy != null && random.Next(2) == 0)
-        {
-            f.Known.Add(enemy.Nick);
             r = new JObject { ["searchResultType"] = 3, ["enemyNickname"] = enemy.Nick, ["enemySkinType"] = enemy.Character["ast"], ["healthStatus"] = Health(enemy) };
-        }
-        else if (body != null && (item == null || random.Next(2) == 0))
-        {
-            f.Corpse = body;
-            r = new JObject { ["searchResultType"] = 5, ["deadNickname"] = body.Nick, ["killerNickname"] = body.Killer, ["enemySkinType"] = body.Character["ast"],
-                ["items"] = new JArray(body.Belongings) };
-        }
         else if (item != null)
         {
             here.Remove(item);
@@ -408,6 +426,7 @@ public class BattleRoom
         ReturnFound(f);
         f.Field = field;
         f.Corpse = f.DeadMonster = null;
+        f.Searches = 0;
         f.Moves++;
     }
 
@@ -435,7 +454,7 @@ public class BattleRoom
         int damage = Math.Max(1, (int)(Offence(a) * 3 - Defence(d)) + random.Next(4));
         d.Hp = Math.Max(0, d.Hp - damage);
         a.Damage += damage;
-        if (d.Hp <= 0 && d.Monster > 0) { d.Dead = true; a.Exp += 10; }
+        if (d.Hp <= 0 && d.Monster > 0) { d.Dead = true; d.Killer = a.Nick; a.Exp += 10; }
         else if (d.Hp <= 0) Die(d, a.Monster > 0 ? 11 : 3, a);
         return damage;
     }
@@ -458,7 +477,7 @@ public class BattleRoom
     {
         int toDefender = Hit(a, d), toAttacker = d.Dead ? 0 : Hit(d, a);
         a.LastFight = d.Nick; d.LastFight = a.Nick;
-        a.Known.Add(d.Nick); d.Known.Add(a.Nick);
+        if (d.Dead) { a.Corpse = d; a.SeenBodies.Add(d); }
         JObject mine = Result(a, toAttacker, !d.Dead, true), theirs = Result(d, toDefender, true, false), weapon = Weapon(a);
         Push(d, "fight", new JObject
         {
@@ -477,23 +496,49 @@ public class BattleRoom
     /// </summary>
     public JObject AttackMonster(Fighter f, int cls)
     {
-        Fighter mon = Monsters.FirstOrDefault(x => x.Field == f.Field && x.Monster == cls);
-        if (mon == null)
-        {
-            if (!store.Tables["monster"]["monsters"].Any(x => (int)x["mcs"] == cls && x["afd"].Any(a => (int)a == f.Field)))
-                throw new ApiError(4036, "No monster of class " + cls + " lives in area " + f.Field);
-            JToken c = store.Tables["monster"]["monsterClasses"].First(x => (int)x["mcs"] == cls);
-            mon = new Fighter { Nick = "", Monster = cls, Room = this, Field = f.Field, Character = new JObject(), Row = new JObject { ["off"] = c["atk"], ["def"] = c["def"] } };
-            mon.Hp = mon.MaxHp = (float)c["hea"];
-            string[] fit = ((JObject)store.Tables["field"]["fields"].First(x => (int)x["cod"] == f.Field)["fit"]).Properties().Select(x => x.Name).ToArray();
-            if (fit.Length > 0) mon.Bag.Add(NewItem(int.Parse(fit[random.Next(fit.Length)]), 1));
-            Monsters.Add(mon);
-        }
+        if (!MonstersOf(f.Field).Contains(cls)) throw new ApiError(4036, "No monster of class " + cls + " lives in area " + f.Field);
+        Fighter mon = MonsterAt(f.Field, cls);
         if (mon.Dead) throw new ApiError(4010, "The monster of class " + cls + " here is dead");
         int toMonster = Hit(f, mon), toAttacker = mon.Dead ? 0 : Hit(mon, f);
-        if (mon.Dead) f.DeadMonster = mon;
+        if (mon.Dead) { f.DeadMonster = mon; f.SeenBodies.Add(mon); }
         return Act(f, new JObject { ["myFightResult"] = Result(f, toAttacker, !mon.Dead, true), ["enemyFightResult"] = Result(mon, toMonster, true, false),
             ["monsterClass"] = cls, ["monsterHealthStatus"] = Health(mon), ["items"] = mon.Dead ? new JArray(mon.Belongings) : null });
+    }
+
+    /// <summary>
+    /// A field skill of the character's class (the character table's spc) works at once and then cools down for a
+    /// minute; its SkillStatus (csp, isa, rdu, rco) is in the answer and in the fighter's ssl.
+    /// </summary>
+    public JObject UseFieldSkill(Fighter f, int specialty)
+    {
+        JToken cls = store.Tables["character"]["characters"].First(x => (int)x["cod"] == (int)f.Character["cls"]);
+        if (!cls["spc"].Any(x => (int)x == specialty)) throw new ApiError(4042, "The class has no specialty " + specialty);
+        if (f.Skills.GetValueOrDefault(specialty) > Store.Now()) throw new ApiError(4054, "The skill is cooling down");
+        f.Skills[specialty] = Store.Now() + SkillCooldownSeconds * 1000;
+        return Act(f, new JObject { ["fieldSkillResult"] = true, ["activatedSpecialty"] = specialty, ["skillStatus"] = SkillStatus(f, specialty) });
+    }
+
+    public JObject SkillStatus(Fighter f, int specialty)
+    {
+        return new JObject { ["csp"] = specialty, ["isp"] = 0, ["isa"] = false, ["stc"] = 0, ["stm"] = 0, ["lta"] = null, ["rdu"] = 0,
+            ["rco"] = Math.Max(0, f.Skills.GetValueOrDefault(specialty) - Store.Now()) / 1000f };
+    }
+
+    /// <summary>The classes of the monsters living in an area, by the monster table.</summary>
+    IEnumerable<int> MonstersOf(int field) { return store.Tables["monster"]["monsters"].Where(x => x["afd"].Any(a => (int)a == field)).Select(x => (int)x["mcs"]); }
+
+    /// <summary>The monster of that class in the area, made when first met, with one item of the area's fit to leave.</summary>
+    Fighter MonsterAt(int field, int cls)
+    {
+        Fighter mon = Monsters.FirstOrDefault(x => x.Field == field && x.Monster == cls);
+        if (mon != null) return mon;
+        JToken c = store.Tables["monster"]["monsterClasses"].First(x => (int)x["mcs"] == cls);
+        mon = new Fighter { Nick = "", Monster = cls, Room = this, Field = field, Character = new JObject(), Row = new JObject { ["off"] = c["atk"], ["def"] = c["def"] } };
+        mon.Hp = mon.MaxHp = (float)c["hea"];
+        string[] fit = ((JObject)store.Tables["field"]["fields"].First(x => (int)x["cod"] == field)["fit"]).Properties().Select(x => x.Name).ToArray();
+        if (fit.Length > 0) mon.Bag.Add(NewItem(int.Parse(fit[random.Next(fit.Length)]), 1));
+        Monsters.Add(mon);
+        return mon;
     }
 
     /// <summary>The pass code works where its clue was found (a first search in the laboratory finds it): every other one drops and the fighter wins.</summary>
@@ -519,6 +564,7 @@ public class BattleRoom
         f.Dead = true;
         f.Hp = 0;
         f.Killer = killer == null ? null : killer.Nick;
+        f.KillerMonster = killer == null ? 0 : killer.Monster;
         f.DeadReason = new JObject { ["drt"] = reason, ["dds"] = 0, ["kwi"] = weapon == null ? 0 : Code(weapon), ["knn"] = f.Killer ?? "", ["klm"] = killer == null ? 0 : killer.Monster };
         if (killer != null) { killer.Kills++; killer.Exp += 20; }
         f.Rank = Alive.Count + 1;

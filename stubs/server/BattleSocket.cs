@@ -137,8 +137,8 @@ public static class BattleSocket
         peer.Fighter = f;
         if (m.Queue) foreach (Fighter u in m.Users) m.Push(u, "characters", new JObject { ["joinCharacters"] = m.Characters });
         if (m.Scenario) { m.AddAi(); m.Start(); }
-        // The client shows its waiting room with this list for a private room, and without one for a queue.
-        return new JObject { ["isObserver"] = false, ["observer"] = null, ["characters"] = m.Queue || m.Scenario ? null : m.Characters, ["roomKey"] = m.RoomKey };
+        // The client shows its waiting room with this list for a private room or a practice, and without one for a queue.
+        return new JObject { ["isObserver"] = false, ["observer"] = null, ["characters"] = m.Queue ? null : m.Characters, ["roomKey"] = m.RoomKey };
     }
 
     static JObject Answer(Store store, Peer peer, string method, JObject p)
@@ -190,13 +190,16 @@ public static class BattleSocket
                 if (playing && !f.Dead) { m.Die(f, 8, null); m.CheckEnd(); }
                 return null;
             case "sendChatMessage":
-                foreach (Fighter u in m.Users.Where(x => x != f))
+                foreach (Fighter u in m.Users.Where(x => x != f && !x.Muted.Contains(f.Nick)))
                     m.Push(u, "userChat", new JObject { ["message"] = p["msg"], ["userNick"] = f.Nick, ["chatType"] = p["chatType"], ["chatSubType"] = p["chatSubType"] });
                 return null;
             case "cancelHackingProgress":
                 return null;
             case "muteChat":
-                if (!f.Muted.Remove(Text(p, "name"))) f.Muted.Add(Text(p, "name"));
+                // type 1 mutes that player's chat to this one, 2 lets it through again (PushUtil.MuteValue).
+                if (Int(p, "type") == 1) f.Muted.Add(Text(p, "name"));
+                else if (Int(p, "type") == 2) f.Muted.Remove(Text(p, "name"));
+                else throw new ApiError(4045, "The parameter type is 1 or 2");
                 return m.Act(f);
             case "showBattleStatus":
                 return new JObject { ["fieldCharacterStatus"] = new JArray(m.Fighters.Select(x => new JObject { ["unn"] = x.Nick, ["ast"] = x.Character["ast"],
@@ -251,8 +254,8 @@ public static class BattleSocket
                 JObject fight = m.Attack(f, enemy);
                 m.CheckEnd();
                 return fight;
-            case "useFieldSkill": return m.Act(f, new JObject { ["fieldSkillResult"] = false });
-            case "finishSkillDuration": return new JObject { ["me"] = m.Me(f), ["skillStatus"] = null };
+            case "useFieldSkill": return m.UseFieldSkill(f, Int(p, "specialty"));
+            case "finishSkillDuration": return new JObject { ["me"] = m.Me(f), ["skillStatus"] = m.SkillStatus(f, Int(p, "specialty")) };
             case "unlockMap": m.Restricted.Clear(); m.Warned.Clear(); break;
             case "enterPassCode": return m.EnterPassCode(f);
             case "targetingEnemy": case "potentialDeactivate": case "makeWound": case "checkHackStatus": break;
