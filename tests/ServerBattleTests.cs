@@ -257,7 +257,10 @@ public class ServerBattleTests : IDisposable
         Assert.Equal(2, muted.me.enemyInformations.Count);
         Assert.True(muted.me.enemyInformations[nick].mute);
         Assert.True(first.Ask<ActionResult>(cb => first.Client.MuteChat(nick, 1, cb)).me.enemyInformations[nick].mute);
+        Assert.NotNull(second.Ask<object>(cb => second.Client.SendChatMessage("muted", ChatType.SHOUT, 0, cb)));
         Assert.False(first.Ask<ActionResult>(cb => first.Client.MuteChat(nick, 2, cb)).me.enemyInformations[nick].mute);
+        Assert.NotNull(second.Ask<object>(cb => second.Client.SendChatMessage("heard", ChatType.SHOUT, 0, cb)));
+        Assert.Equal("heard", first.Heard<ChatModel>("userChat").message);
 
         // The second gives up in area 15; the first's search there finds the body, the next does not.
         Assert.NotNull(second.Ask<ActionResult>(cb => second.Client.MoveMap(15, cb)));
