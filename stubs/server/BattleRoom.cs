@@ -515,7 +515,7 @@ public class BattleRoom
         if (!cls["spc"].Any(x => (int)x == specialty)) throw new ApiError(4042, "The class has no specialty " + specialty);
         if (f.Skills.GetValueOrDefault(specialty) > Store.Now()) throw new ApiError(4054, "The skill is cooling down");
         f.Skills[specialty] = Store.Now() + SkillCooldownSeconds * 1000;
-        return Act(f, new JObject { ["fieldSkillResult"] = true, ["activatedSpecialty"] = specialty, ["skillStatus"] = SkillStatus(f, specialty) });
+        return Act(f, new JObject { ["fieldSkillResult"] = true, ["skillStatus"] = SkillStatus(f, specialty) });
     }
 
     public JObject SkillStatus(Fighter f, int specialty)
