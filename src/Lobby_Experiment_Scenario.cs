@@ -143,7 +143,7 @@ public class Lobby_Experiment_Scenario : Lobby_Panel_Parent
         character_items =
             character_index.transform.FindChild("Character_Grid").GetComponentsInChildren<Lobby_Experiment_CharacterItem
                 >
-                ().ToList();
+                (true).ToList();
 
         nadjaSpeech = menu.transform.FindChild("Common/Character/Bubble/Content").GetComponent<UILabel>();
 

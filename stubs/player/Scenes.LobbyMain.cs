@@ -4,9 +4,87 @@ public static partial class Scenes
 {
     const string LobbyMain = @"
 UI Root/Camera:
-  Panel_Main:
+  Panel_Main: Lobby_Main(matchDisableButtons=[Btn_Main_SelectCharacter, Btn_Main_Frame, Btn_Main_Shop, Btn_Main_Setting]; matchDisableSprites=[]; matchDisableLabels=[])
+    Btn_Main_Chat: >OnClickMain
+    Btn_Main_Dictionary: >OnClickMain
+    Btn_Main_Title: >OnClickMain
     Btn_Main_Shop: >OnClickMain
     Btn_Main_Setting: >OnClickMain
+    Btn_Main_MailBox: >OnClickMain
+    Btn_Main_League: >OnClickMain
+    Btn_Main_SelectCharacter: >OnClickMain
+    Btn_Main_GameMode: >OnClickMain
+    Btn_Main_Frame: >OnClickMain
+    Btn_Main_Notice: >OnClickMain
+    Btn_Main_ArrowLeft: >OnClickMain
+    Btn_Main_ArrowRight: >OnClickMain
+    Obj_Main_SpeechBox: >OnClickMain
+    Obj_Main_User_NickName_Record: >OnClickMain
+    Obj_Main_Experiment: >OnClickMain
+    Potential/PotentialIcon/Icon: >GoPotentialList
+  Panel_Main_Currency:
+    Btn_Main_Currency_Gold: >OnClickMainCurrency
+    Btn_Main_Currency_Gem: >OnClickMainCurrency
+    Btn_Main_Currency_BearPoint: >OnClickMainCurrency
+    Btn_Main_Currency_Admin: >OnClickAdmin
+  Panel_Notice:
+    Btn_Notice_Close: >OnClickNotice
+    Btn_Notice_Event1: >OnClickNotice
+    Btn_Notice_Event2: >OnClickNotice
+    Btn_Notice_ArrowLeft: >OnClickNotice
+    Btn_Notice_ArrowRight: >OnClickNotice
+  Panel_Speech:
+    Btn_Speech_Close: >OnClickSpeech
+    Btn_Speech_ModifyWill: >OnClickSpeech
+    Btn_Speech_ModifyBattle: >OnClickSpeech
+  Panel_Mail: Lobby_Mail(mailList=[Scroll_Mail/Wrap_Mail/Item_Mail_0, Scroll_Mail/Wrap_Mail/Item_Mail_1, Scroll_Mail/Wrap_Mail/Item_Mail_2, Scroll_Mail/Wrap_Mail/Item_Mail_3, Scroll_Mail/Wrap_Mail/Item_Mail_4])
+    Scroll_Mail/Wrap_Mail: UIWrapContent
+      Item_Mail_0: Lobby_Mail_Item
+      Item_Mail_1: Lobby_Mail_Item
+      Item_Mail_2: Lobby_Mail_Item
+      Item_Mail_3: Lobby_Mail_Item
+      Item_Mail_4: Lobby_Mail_Item
+    Btn_Mail_Close: >OnClickClose
+  Panel_BearPoint:
+    Btn_BearPoint_Close: >OnClickBearPoint
+    Btn_BearPoint_OldGun: >OnClickBearPoint
+    Btn_BearPoint_NewGun: >OnClickBearPoint
+  Panel_New_Record:
+    Btn_NewRecord_JumpRecord: >OnClickJumpRecord
+    Btn_NewRecord_Close: >OnClickClose
+  Panel_Experiment_Scenario:
+    Main_Menu:
+      Beginner/Label:
+      Background/Label:
+      Record/Label:
+      FAQ/Label:
+      Beginner: >OnMenuClick
+      Background: >OnMenuClick
+      Record: >OnMenuClick
+      FAQ: >OnMenuClick
+      Btn_Close: >OnClickClose
+    Common/Buttons:
+      Button_Prev: >OnClickPrev
+      Button_Next: >OnClickNext
+      Button_Back: >OnClickBack
+    Select/Buttons_Grid: UIGrid
+      Button[0]/Label:
+      Button[1]/Label:
+      Button[2]/Label:
+      Button[3]/Label:
+      Button[4]/Label:
+      Button[5]/Label:
+    Character_Index/Character_Grid: UIGrid
+      Item[0]: Lobby_Experiment_CharacterItem >OnClickItem
+      Item[1]: Lobby_Experiment_CharacterItem >OnClickItem
+      Item[2]: Lobby_Experiment_CharacterItem >OnClickItem
+      Item[3]: Lobby_Experiment_CharacterItem >OnClickItem
+      Item[4]: Lobby_Experiment_CharacterItem >OnClickItem
+      Item[5]: Lobby_Experiment_CharacterItem >OnClickItem
+      Item[6]: Lobby_Experiment_CharacterItem >OnClickItem
+      Item[7]: Lobby_Experiment_CharacterItem >OnClickItem
+    Pages/Page_Left/Type_0/Content:
+    Pages/Page_Right/Type_0/Content:
   Panel_Tab_Character/Obj_Tab_Character_Btn_List:
     Btn_Tab_Character_STATUS:
     Btn_Tab_Character_STORY:
