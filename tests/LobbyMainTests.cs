@@ -95,4 +95,106 @@ public class LobbyMainTests
 			Assert.DoesNotContain("touchCollider", session.Execute("show Lobby_Tutorial_Manager"));
 		});
 	}
+
+	const string Camera = "UI Root/Camera/";
+	const string Rows = Camera + "Panel_Mail/Scroll_Mail/Wrap_Mail/";
+
+	[Fact]
+	public void MailShowsFiveRowsAndClaimsReadsAndDeletesThroughTheServer()
+	{
+		InLobby(true, (session, account) =>
+		{
+			long gold = (long)account.User["gld"];
+			session.Execute("tap " + Camera + "Panel_Main/Btn_Main_MailBox");
+			string rows = Until(session, "show " + Rows, "Item_Mail_4");
+			Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(rows, "mailTitle_label  label \"[^\"]+\"").Count);
+
+			// The first row is the gold gift: its popup's button claims it.
+			Assert.Contains("Welcome", session.Execute("show " + Rows + "Item_Mail_0"));
+			session.Execute("tap " + Rows + "Item_Mail_0/button");
+			Until(session, "show " + Camera + "Panel_PopUp", "Btn_1");
+			session.Execute("tap " + Camera + "Panel_PopUp/ButtonPivot/Btn_1");
+			Assert.True(EngineHost.RunUntil(() => (long)account.User["gld"] == gold + 1000, 10f));
+			Assert.DoesNotContain("Item_Mail_4", Until(session, "show " + Rows, "Item_Mail_3"));
+
+			// The notice mail is read when opened and deleted by its popup's button.
+			string notice = null;
+			foreach (string line in session.Execute("find Notice").Split('\n'))
+				if (line.Contains("Wrap_Mail/")) notice = line.Substring(0, line.LastIndexOf('/'));
+			Assert.NotNull(notice);
+			long num = (long)account.Mails.Find(m => (string)m["ttl"] == "Notice")["mnm"];
+			session.Execute("tap " + notice + "/button");
+			Assert.True(EngineHost.RunUntil(() => (int)account.Mails.Find(m => (long)m["mnm"] == num)["mst"] == 2, 10f));
+			Until(session, "show " + Camera + "Panel_PopUp", "Btn_1");
+			session.Execute("tap " + Camera + "Panel_PopUp/ButtonPivot/Btn_1");
+			Assert.True(EngineHost.RunUntil(() => !account.Mails.Exists(m => (long)m["mnm"] == num), 10f));
+			Assert.DoesNotContain("Item_Mail_3", Until(session, "show " + Rows, "Item_Mail_2"));
+		});
+	}
+
+	[Fact]
+	public void BearPointRouletteSpinsAndShowsItsReward()
+	{
+		InLobby(true, (session, account) =>
+		{
+			long points = (long)account.User["bpt"];
+			session.Execute("tap " + Camera + "Panel_Main_Currency/Btn_Main_Currency_BearPoint");
+			Until(session, "show " + Camera + "Panel_BearPoint", "Btn_BearPoint_OldGun");
+			session.Execute("tap " + Camera + "Panel_BearPoint/Btn_BearPoint_OldGun");
+			Until(session, "show " + Camera + "Panel_Ani_Roulette", "Img_Ani_Roulette_BearPoint_Reward_6");
+			Assert.True((long)account.User["bpt"] < points);
+			Until(session, "show " + Camera + "Panel_PopUp", "Bearpoint_Reward", 20);
+			session.Execute("tap " + Camera + "Panel_PopUp/ButtonPivot/Btn_1");
+			Until(session, "show " + Camera + "Panel_Ani_Roulette", "no active object");
+			Assert.Contains("Btn_BearPoint_Close", session.Execute("show " + Camera + "Panel_BearPoint"));
+			session.Execute("tap " + Camera + "Panel_BearPoint/Btn_BearPoint_Close");
+			Until(session, "show " + Camera + "Panel_BearPoint", "no active object");
+		});
+	}
+
+	[Fact]
+	public void NoticeOpensFromTheMiniNoticeAndTurnsPages()
+	{
+		InLobby(true, (session, account) =>
+		{
+			// The mini notice's first page is the help desk's, not a promotion: it opens no notice panel.
+			Lobby_MiniNotice mini = Lobby_Main.Instance.miniNotice;
+			for (int i = 0; i < 10 && mini.GetCurNoiceIndex() != 0; i++) session.Execute("tap " + Camera + "Panel_Main/Btn_Main_ArrowLeft");
+			session.Execute("tap " + Camera + "Panel_Main/Btn_Main_Notice");
+			Assert.Contains("no active object", session.Execute("show " + Camera + "Panel_Notice"));
+			session.Execute("tap " + Camera + "Panel_Main/Btn_Main_ArrowRight");
+			Assert.Equal(1, mini.GetCurNoiceIndex());
+			session.Execute("tap " + Camera + "Panel_Main/Btn_Main_Notice");
+			Until(session, "show " + Camera + "Panel_Notice", "Texture_Notice");
+			long first = Lobby_Notice.Instance.Selected_Notice.id;
+			session.Execute("tap " + Camera + "Panel_Notice/Btn_Notice_ArrowRight");
+			Assert.NotEqual(first, Lobby_Notice.Instance.Selected_Notice.id);
+			session.Execute("tap " + Camera + "Panel_Notice/Btn_Notice_ArrowLeft");
+			Assert.Equal(first, Lobby_Notice.Instance.Selected_Notice.id);
+			session.Execute("tap " + Camera + "Panel_Notice/Btn_Notice_Close");
+			Until(session, "show " + Camera + "Panel_Notice", "no active object");
+		});
+	}
+
+	[Fact]
+	public void ExperimentJournalOpensACharacterRecordAndItsPages()
+	{
+		InLobby(true, (session, account) =>
+		{
+			const string Journal = Camera + "Panel_Experiment_Scenario/";
+			session.Execute("tap " + Camera + "Panel_Main/Obj_Main_Experiment");
+			Until(session, "show " + Journal + "Main_Menu", "Record");
+			session.Execute("tap " + Journal + "Main_Menu/Record");
+			string first = Until(session, "show " + Journal + "Character_Index/Character_Grid/1", "label \"Jackie\"");
+			Assert.Contains("percent  label \"0%\"", first);
+			session.Execute("tap " + Journal + "Character_Index/Character_Grid/1");
+			Until(session, "show " + Journal + "Select/Buttons_Grid", "  5");
+			session.Execute("tap " + Journal + "Select/Buttons_Grid/0");
+			Until(session, "show " + Journal + "Pages", "Page_Right");
+			session.Execute("tap " + Journal + "Common/Buttons/Button_Back");
+			Until(session, "show " + Journal + "Pages", "no active object");
+			session.Execute("tap " + Journal + "Main_Menu/Btn_Close");
+			Until(session, "show " + Camera + "Panel_Experiment_Scenario", "no active object");
+		});
+	}
 }
