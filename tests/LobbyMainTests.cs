@@ -1,0 +1,200 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The Lobby's main screen, its tutorial, mail, notices, roulette and experiment journal, reached by taps
+// from a first start, against the server stand-in in this process.
+public class LobbyMainTests
+{
+	const string Touch = "tap Lobby_Tutorial_Manager/touchCollider/";
+
+	// Game time passes a second a step until the command's answer shows the wanted text; bounded.
+	static string Until(PlayerSession session, string command, string wanted, int seconds = 60)
+	{
+		string output = session.Execute(command);
+		for (int i = 0; i < seconds && !output.Contains(wanted); i++)
+		{
+			session.Execute("wait 1");
+			output = session.Execute(command);
+		}
+		Assert.Contains(wanted, output);
+		return output;
+	}
+
+	// A first start through Story and the tutorial match into the Lobby, where the lobby tutorial opens;
+	// with finishTutorial, it is tapped through to its end. Runs the test, then clears what it left.
+	static void InLobby(bool finishTutorial, Action<PlayerSession, Account> test)
+	{
+		string data = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			using (GameServer server = GameServer.Start(0))
+			{
+				PlayerSession session = new PlayerSession();
+				GlobalData.isSigninSession = false;
+				session.Start(server.Url, data);
+				Until(session, "find LOCAL", "ServerButton");
+				session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
+				Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
+				session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+				Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_2");
+				session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+				Until(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy");
+				session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
+				session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
+				Until(session, "show UI Root/Camera/PopUp", "PopupInput");
+				session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
+				session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+				Until(session, "show UI Root/Camera/PopUp", "Tester");
+				session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+				Until(session, "show UI Root/Camera", "GameWinEffect", 40);
+				session.Execute("wait 3");
+				session.Execute("back");
+				session.Execute("wait 8");
+				session.Execute("back");
+				Until(session, "show UI Root/Camera/PopUp", "Btn_1");
+				session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+				Until(session, "show Lobby_Tutorial_Manager", "MiddleButton");
+				Account account = null;
+				foreach (Account a in server.Store.Accounts) account = a;
+				if (finishTutorial) FinishTutorial(session);
+				test(session, account);
+			}
+		}
+		finally
+		{
+			EngineHost.Reset();
+			GlobalData.ModeStatus = default(GameMode);
+			Directory.Delete(data, true);
+		}
+	}
+
+	// The first lobby tutorial: the entered character, its profile in the picker, the free upgrade.
+	static void FinishTutorial(PlayerSession session)
+	{
+		session.Execute(Touch + "MiddleButton");
+		Until(session, "show Lobby_Tutorial_Manager", "Profile");
+		session.Execute(Touch + "Profile");
+		Until(session, "show Lobby_Tutorial_Manager", "SmallButon");
+		session.Execute(Touch + "SmallButon");
+		Until(session, "show UI Root/Camera/Panel_PopUp", "Btn_1");
+		session.Execute("tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1");
+	}
+
+	[Fact]
+	public void LobbyTutorialRunsToItsEndByTapsAndStartsTheLobby()
+	{
+		InLobby(false, (session, account) =>
+		{
+			Assert.NotEmpty(LobbyResult.scenarioData.GetScenarioData()); // the tutorial match's script is still held
+			FinishTutorial(session);
+			Assert.True(EngineHost.RunUntil(() => LobbyResult.scenarioData.GetScenarioData().Count == 0, 10f));
+			Assert.True((bool)account.User["lt1"]);
+			Assert.Equal(2, (int)account.Characters[0]["crd"]);
+			Assert.DoesNotContain("touchCollider", session.Execute("show Lobby_Tutorial_Manager"));
+		});
+	}
+
+	const string Camera = "UI Root/Camera/";
+	const string Rows = Camera + "Panel_Mail/Scroll_Mail/Wrap_Mail/";
+
+	[Fact]
+	public void MailShowsFiveRowsAndClaimsReadsAndDeletesThroughTheServer()
+	{
+		InLobby(true, (session, account) =>
+		{
+			long gold = (long)account.User["gld"];
+			session.Execute("tap " + Camera + "Panel_Main/Btn_Main_MailBox");
+			string rows = Until(session, "show " + Rows, "Item_Mail_4");
+			Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(rows, "mailTitle_label  label \"[^\"]+\"").Count);
+
+			// The first row is the gold gift: its popup's button claims it.
+			Assert.Contains("Welcome", session.Execute("show " + Rows + "Item_Mail_0"));
+			session.Execute("tap " + Rows + "Item_Mail_0/button");
+			Until(session, "show " + Camera + "Panel_PopUp", "Btn_1");
+			session.Execute("tap " + Camera + "Panel_PopUp/ButtonPivot/Btn_1");
+			Assert.True(EngineHost.RunUntil(() => (long)account.User["gld"] == gold + 1000, 10f));
+			Assert.DoesNotContain("Item_Mail_4", Until(session, "show " + Rows, "Item_Mail_3"));
+
+			// The notice mail is read when opened and deleted by its popup's button.
+			string notice = null;
+			foreach (string line in session.Execute("find Notice").Split('\n'))
+				if (line.Contains("Wrap_Mail/")) notice = line.Substring(0, line.LastIndexOf('/'));
+			Assert.NotNull(notice);
+			long num = (long)account.Mails.Find(m => (string)m["ttl"] == "Notice")["mnm"];
+			session.Execute("tap " + notice + "/button");
+			Assert.True(EngineHost.RunUntil(() => (int)account.Mails.Find(m => (long)m["mnm"] == num)["mst"] == 2, 10f));
+			Until(session, "show " + Camera + "Panel_PopUp", "Btn_1");
+			session.Execute("tap " + Camera + "Panel_PopUp/ButtonPivot/Btn_1");
+			Assert.True(EngineHost.RunUntil(() => !account.Mails.Exists(m => (long)m["mnm"] == num), 10f));
+			Assert.DoesNotContain("Item_Mail_3", Until(session, "show " + Rows, "Item_Mail_2"));
+		});
+	}
+
+	[Fact]
+	public void BearPointRouletteSpinsAndShowsItsReward()
+	{
+		InLobby(true, (session, account) =>
+		{
+			long points = (long)account.User["bpt"];
+			session.Execute("tap " + Camera + "Panel_Main_Currency/Btn_Main_Currency_BearPoint");
+			Until(session, "show " + Camera + "Panel_BearPoint", "Btn_BearPoint_OldGun");
+			session.Execute("tap " + Camera + "Panel_BearPoint/Btn_BearPoint_OldGun");
+			Until(session, "show " + Camera + "Panel_Ani_Roulette", "Img_Ani_Roulette_BearPoint_Reward_6");
+			Assert.True((long)account.User["bpt"] < points);
+			Until(session, "show " + Camera + "Panel_PopUp", "Bearpoint_Reward", 20);
+			session.Execute("tap " + Camera + "Panel_PopUp/ButtonPivot/Btn_1");
+			Until(session, "show " + Camera + "Panel_Ani_Roulette", "no active object");
+			Assert.Contains("Btn_BearPoint_Close", session.Execute("show " + Camera + "Panel_BearPoint"));
+			session.Execute("tap " + Camera + "Panel_BearPoint/Btn_BearPoint_Close");
+			Until(session, "show " + Camera + "Panel_BearPoint", "no active object");
+		});
+	}
+
+	[Fact]
+	public void NoticeOpensFromTheMiniNoticeAndTurnsPages()
+	{
+		InLobby(true, (session, account) =>
+		{
+			// The mini notice's first page is the help desk's, not a promotion: it opens no notice panel.
+			Lobby_MiniNotice mini = Lobby_Main.Instance.miniNotice;
+			for (int i = 0; i < 10 && mini.GetCurNoiceIndex() != 0; i++) session.Execute("tap " + Camera + "Panel_Main/Btn_Main_ArrowLeft");
+			session.Execute("tap " + Camera + "Panel_Main/Btn_Main_Notice");
+			Assert.Contains("no active object", session.Execute("show " + Camera + "Panel_Notice"));
+			session.Execute("tap " + Camera + "Panel_Main/Btn_Main_ArrowRight");
+			Assert.Equal(1, mini.GetCurNoiceIndex());
+			session.Execute("tap " + Camera + "Panel_Main/Btn_Main_Notice");
+			Until(session, "show " + Camera + "Panel_Notice", "Texture_Notice");
+			long first = Lobby_Notice.Instance.Selected_Notice.id;
+			session.Execute("tap " + Camera + "Panel_Notice/Btn_Notice_ArrowRight");
+			Assert.NotEqual(first, Lobby_Notice.Instance.Selected_Notice.id);
+			session.Execute("tap " + Camera + "Panel_Notice/Btn_Notice_ArrowLeft");
+			Assert.Equal(first, Lobby_Notice.Instance.Selected_Notice.id);
+			session.Execute("tap " + Camera + "Panel_Notice/Btn_Notice_Close");
+			Until(session, "show " + Camera + "Panel_Notice", "no active object");
+		});
+	}
+
+	[Fact]
+	public void ExperimentJournalOpensACharacterRecordAndItsPages()
+	{
+		InLobby(true, (session, account) =>
+		{
+			const string Journal = Camera + "Panel_Experiment_Scenario/";
+			session.Execute("tap " + Camera + "Panel_Main/Obj_Main_Experiment");
+			Until(session, "show " + Journal + "Main_Menu", "Record");
+			session.Execute("tap " + Journal + "Main_Menu/Record");
+			string first = Until(session, "show " + Journal + "Character_Index/Character_Grid/1", "label \"Jackie\"");
+			Assert.Contains("percent  label \"0%\"", first);
+			session.Execute("tap " + Journal + "Character_Index/Character_Grid/1");
+			Until(session, "show " + Journal + "Select/Buttons_Grid", "  5");
+			session.Execute("tap " + Journal + "Select/Buttons_Grid/0");
+			Until(session, "show " + Journal + "Pages", "Page_Right");
+			session.Execute("tap " + Journal + "Common/Buttons/Button_Back");
+			Until(session, "show " + Journal + "Pages", "no active object");
+			session.Execute("tap " + Journal + "Main_Menu/Btn_Close");
+			Until(session, "show " + Camera + "Panel_Experiment_Scenario", "no active object");
+		});
+	}
+}
