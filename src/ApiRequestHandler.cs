@@ -80,6 +80,8 @@ public class ApiRequestHandler : SingletonMonoBehaviour<ApiRequestHandler>
                 if (typeof(T) == typeof(UserApi.LoginResult))
                     HandleLoginResult(resultContainer.results as UserApi.LoginResult);
 
+                CurrencyApi.CheckChangeCurrency(req.ResponseHeaders);
+
                 return resultContainer.results;
             }
             else

@@ -68,6 +68,10 @@ namespace Valvador.Http
 
         public HttpRequestStates State { get { return state; } }
         public int StatusCode { get; private set; }
+        /// <summary>
+        /// The reply's headers by name in any case; null before a reply.
+        /// </summary>
+        public Dictionary<string, string> ResponseHeaders { get; private set; }
         public Exception Exception { get; private set; }
         /// <summary>
         /// Content-Length of the response as sent, -1 when the server gave none.
@@ -123,6 +127,7 @@ namespace Valvador.Http
         public void Send()
         {
             StatusCode = 0;
+            ResponseHeaders = null;
             Exception = null;
             ExpectedResponseLength = -1;
             Interlocked.Exchange( ref totalRead, 0 );
@@ -204,6 +209,7 @@ namespace Valvador.Http
         protected void OnInternalHeaderReceived( int statusCode, Dictionary<string, string> headers, int contentLength, out string contentEncoding, out bool supportsResume )
         {
             StatusCode = statusCode;
+            ResponseHeaders = new Dictionary<string, string>( headers, StringComparer.OrdinalIgnoreCase );
             ExpectedResponseLength = contentLength;
             contentEncoding = DecompressGZip ? "gzip" : FindHeader( headers, "Content-Encoding" );
             supportsResume = FindHeader( headers, "Accept-Ranges" ) == "bytes";
