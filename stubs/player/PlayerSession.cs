@@ -21,10 +21,11 @@ public class PlayerSession
     public bool QuitRequested { get; private set; }
 
     // Starts the game: serverUrl null starts the server stand-in in this process; dataFolder null is a
-    // folder under the user's home.
-    public void Start(string serverUrl, string dataFolder)
+    // folder under the user's home; googleAccount puts that Google account on the device (null: none).
+    public void Start(string serverUrl, string dataFolder, string googleAccount = null)
     {
         EngineHost.Reset();
+        GooglePlayGames.PlayGamesPlatform.SetDeviceAccount(googleAccount);
         EngineHost.DataFolder = dataFolder ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game-player");
         EngineHost.ContentFolder = Path.Combine(AppContext.BaseDirectory, "Data");
         Directory.CreateDirectory(EngineHost.DataFolder);

@@ -1,6 +1,9 @@
 // Stand-in for the Unibill in-app billing plug-in (Unibiller, Unibill): no store behind it. Initialise
-// reports ready with no items; every purchase is answered unpaid (failed, cancelled by the user).
+// lists the products of the game's inventory (the text resource unibillInventory.json, as Unibill reads
+// it) and reports ready; every purchase is answered unpaid (failed, cancelled by the user).
 using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Unibill;
 
@@ -53,7 +56,17 @@ public static class Unibiller
 
     public static void Initialise()
     {
-        Debug.Log("[Unibill] Initialise: no store, no items");
+        TextAsset inventory = Resources.Load<TextAsset>("unibillInventory.json");
+        JObject items = inventory != null && inventory.text.Length > 0 ? (JObject)JObject.Parse(inventory.text)["purchasableItems"] : new JObject();
+        AllPurchasableItems = items.Properties().Select(p => new PurchasableItem
+        {
+            Id = p.Name, LocalId = p.Name, name = (string)p.Value["name"], localizedTitle = (string)p.Value["name"],
+            localizedDescription = (string)p.Value["description"], isoCurrencySymbol = (string)p.Value["currency"],
+            priceInLocalCurrency = (decimal)p.Value["price"], localizedPrice = (decimal)p.Value["price"],
+            localizedPriceString = (string)p.Value["currency"] + " " + (string)p.Value["price"], AvailableToPurchase = true,
+            PurchaseType = (PurchaseType)Enum.Parse(typeof(PurchaseType), (string)p.Value["@purchaseType"]),
+        }).ToArray();
+        Debug.Log("[Unibill] Initialise: no store; " + AllPurchasableItems.Length + " items");
         if (onBillerReady != null) onBillerReady(UnibillState.SUCCESS);
     }
 

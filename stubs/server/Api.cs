@@ -118,6 +118,19 @@ public class Api
             "userStatus", "NORMAL", "user", a.User, "encryptedUserNum", store.Encrypt(a.Num));
     }
 
+    // A Google (1) sign-in stands on its ID token: the e-mail in the token's payload must be the player id.
+    static string GooglePlayerId(Call c)
+    {
+        string id = c.Text("playerId"), token = (string)c.Body["attributes"]?["authorizationCode"];
+        if ((int)c.Body["authProvider"] != 1) return id;
+        string[] parts = (token ?? "").Split('.');
+        string payload = parts.Length == 3 ? parts[1].Replace('-', '+').Replace('_', '/') : "";
+        try { if ((string)JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(payload.PadRight((payload.Length + 3) / 4 * 4, '='))))["email"] == id) return id; }
+        catch (FormatException) { }
+        catch (JsonException) { }
+        throw new ApiError(9012, "The Google token does not identify " + id);
+    }
+
     static JObject Identity(Account a) { return Obj("unm", a.Num, "apd", a.Provider, "pid", a.PlayerId); }
 
     static Account Self(Call c)
@@ -173,7 +186,7 @@ public class Api
             if (a == null) throw new ApiError(Codes.DecryptFailed, "The saved user number is not known here");
             return Login(c.A = s.SignIn(a.Provider, a.PlayerId, a.Num));
         }, true);
-        Add("POST", "/users/authenticate", c => Login(c.A = s.SignIn((int)c.Body["authProvider"], c.Text("playerId"), (long)(c.Body["userNum"] ?? 0))), true);
+        Add("POST", "/users/authenticate", c => Login(c.A = s.SignIn((int)c.Body["authProvider"], GooglePlayerId(c), (long)(c.Body["userNum"] ?? 0))), true);
         Add("GET", "/users/nickname/{nickname}", c => { s.CheckNickname(c.A, c.Args[0]); return Obj(); }, true);
         Add("GET", "/users/honor/{season}", c => Obj("honor", Ranks(s.Accounts, (x, rank) =>
             Obj("num", rank, "sou", x.Num, "nic", x.User["nnm"], "sop", x.User["lpt"], "rank", rank))));

@@ -1,0 +1,37 @@
+// For development only (dropped at merge): the few Lobby buttons the SDK and currency checks tap, until the
+// Lobby's parts hold them. The lines follow the table's form in Scenes.cs.
+public static partial class Scenes
+{
+    const string LobbySdkDev = @"
+UI Root/Camera:
+  Panel_Main:
+    Btn_Main_Title: >OnClickMain
+    Btn_Main_Notice: >OnClickMain
+  Panel_Main_Currency:
+    Btn_Main_Currency_Gold: >OnClickMainCurrency
+    Btn_Main_Currency_Gem: >OnClickMainCurrency
+  Panel_Tab_Purchase:
+    Obj_Tab_Purchase_Btn_List:
+      Btn_Tab_VIP:
+      Btn_Tab_CURRENCY:
+    Panel_Tab_Purchase_Currency:
+      Scroll_Purchase_Currency:
+        Obj_Buy_Currency_Gold_2:
+          Btn_Buy_GDGM002: >OnClickPurchaseCurrency
+        Obj_Buy_Currency_Gold_3:
+          Btn_Buy_GDGM003: >OnClickPurchaseCurrency
+        Obj_Purchase_InApp_Currency_Gem_1:
+          Btn_Buy_GMIP001: >OnClickPurchaseCurrency
+  Panel_Tab_Title:
+    Obj_Tab_Title_Btn_List:
+      Btn_Tab_HAVE: >OnClickTitle
+      Btn_Tab_NONEHAVE: >OnClickTitle
+  Panel_Setting:
+    Panel_Setting_Main:
+      Obj_Setting_Main_Options_Bottom:
+        Btn_Setting_FAQ: >OnClickSettingMain
+        Btn_Setting_Report: >OnClickSettingMain
+      social: Lobby_Setting_Device_Social(connectionPlace=SETTING)
+        Btn_Social_Google: >OnClickSocial
+";
+}
