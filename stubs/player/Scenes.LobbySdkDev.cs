@@ -16,12 +16,9 @@ UI Root/Camera:
       Btn_Tab_CURRENCY:
     Panel_Tab_Purchase_Currency:
       Scroll_Purchase_Currency:
-        Obj_Buy_Currency_Gold_2:
-          Btn_Buy_GDGM002: >OnClickPurchaseCurrency
-        Obj_Buy_Currency_Gold_3:
-          Btn_Buy_GDGM003: >OnClickPurchaseCurrency
-        Obj_Purchase_InApp_Currency_Gem_1:
-          Btn_Buy_GMIP001: >OnClickPurchaseCurrency
+        Obj_Buy_Currency_Gold_2: >OnClickPurchaseCurrency
+        Obj_Buy_Currency_Gold_3: >OnClickPurchaseCurrency
+        Obj_Purchase_InApp_Currency_Gem_1: >OnClickPurchaseCurrency
   Panel_Tab_Title:
     Obj_Tab_Title_Btn_List:
       Btn_Tab_HAVE: >OnClickTitle
@@ -29,8 +26,10 @@ UI Root/Camera:
   Panel_Setting:
     Panel_Setting_Main:
       Obj_Setting_Main_Options_Bottom:
-        Btn_Setting_FAQ: >OnClickSettingMain
-        Btn_Setting_Report: >OnClickSettingMain
+        Obj_Setting_Info_Problem:
+          Obj_YN_Detail_Problem:
+            Btn_Detail_FAQ: >OnClickSettingMain
+            Btn_Detail_Report: >OnClickSettingMain
       social: Lobby_Setting_Device_Social(connectionPlace=SETTING)
         Btn_Social_Google: >OnClickSocial
 ";

@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The platform's parts as a player meets them in the Lobby: currencies that follow the server's reply
+// headers, the support desk, store purchases for real money, and a Google account on the device.
+public class PlatformTests
+{
+	const string Purchase = "UI Root/Camera/Panel_Tab_Purchase/Panel_Tab_Purchase_Currency/Scroll_Purchase_Currency/Content_Shop_Item_";
+	const string PopUpOk = "tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1";
+	const string NickName = "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record";
+
+	// Game time passes a second a step until the command's answer shows the wanted text; bounded.
+	static string Until(PlayerSession session, string command, string wanted, int seconds = 60)
+	{
+		string output = session.Execute(command);
+		for (int i = 0; i < seconds && !output.Contains(wanted); i++)
+		{
+			session.Execute("wait 1");
+			output = session.Execute(command);
+		}
+		Assert.Contains(wanted, output);
+		return output;
+	}
+
+	// A first start into the Lobby, as the README's walkthrough: a guest, or the Google account on the device.
+	static PlayerSession FirstStart(GameServer server, string data, string google = null)
+	{
+		PlayerSession session = new PlayerSession();
+		GlobalData.isSigninSession = false; // as in a new process
+		session.Start(server.Url, data, google);
+		Until(session, "find LOCAL", "ServerButton");
+		session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
+		Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
+		session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+		if (google == null)
+		{
+			Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_2");
+			session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+		}
+		Until(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy");
+		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
+		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
+		Until(session, "show UI Root/Camera/PopUp", "PopupInput");
+		session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
+		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		Until(session, "show UI Root/Camera/PopUp", "Tester");
+		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		session.Execute("wait 20");
+		session.Execute("back");
+		session.Execute("wait 8");
+		session.Execute("back");
+		Until(session, "find", "PopUp/ButtonPivot/Btn_1");
+		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		Until(session, NickName, "label \"Tester\"");
+		return session;
+	}
+
+	static void InLobby(Action<PlayerSession, GameServer, List<string>> run, string google = null)
+	{
+		string data = Path.Combine(Path.GetTempPath(), "platform-" + Guid.NewGuid().ToString("N"));
+		List<string> log = new List<string>();
+		Application.LogCallback keep = (text, stack, type) => { lock (log) log.Add(type + " " + text); };
+		Application.logMessageReceived += keep;
+		try
+		{
+			using (GameServer server = GameServer.Start(0))
+			{
+				PlayerSession session = FirstStart(server, data, google);
+				lock (log) log.Clear();
+				run(session, server, log);
+			}
+		}
+		finally
+		{
+			Application.logMessageReceived -= keep;
+			EngineHost.Reset();
+			GlobalData.ModeStatus = default(GameMode); // the game's statics stay in this process
+			GooglePlayGames.PlayGamesPlatform.SetDeviceAccount(null);
+			Directory.Delete(data, true);
+		}
+	}
+
+	static string Currency(PlayerSession session, string name)
+	{
+		string bar = session.Execute("show UI Root/Camera/Panel_Main_Currency");
+		return bar.Split('\n').First(l => l.Contains("Label_Main_Currency_" + name + " ")).Split('"')[1];
+	}
+
+	[Fact]
+	public void CurrencyBarShowsTheServersAmountsAndTooFewGemsAreRefusedByTheGame()
+	{
+		InLobby((session, server, log) =>
+		{
+			Account account = server.Store.Accounts.Single();
+			session.Execute("tap UI Root/Camera/Panel_Main_Currency/Btn_Main_Currency_Gem");
+			Until(session, "show " + Purchase + "GDGM003", "Label_Shop_Item_Price  label \"100\"");
+			session.Execute("tap " + Purchase + "GDGM003");
+			Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
+			session.Execute(PopUpOk);
+			Assert.True(EngineHost.RunUntil(() => (int)account.User["gem"] == 10, 10f));
+			session.Execute("wait 2");
+			Assert.Equal((string)account.User["gld"], Currency(session, "Gold"));
+			Assert.Equal("10", Currency(session, "Gem"));
+			session.Execute(PopUpOk);
+
+			// 50 gems asked, 10 held: the game's own check answers, and nothing goes to the server.
+			session.Execute("tap " + Purchase + "GDGM002");
+			Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
+			session.Execute(PopUpOk);
+			Until(session, "show UI Root/Camera/Panel_PopUp", "보석부족", 5);
+			Assert.Equal(10, (int)account.User["gem"]);
+			Assert.Equal("10", Currency(session, "Gem"));
+		});
+	}
+
+	[Fact]
+	public void GemsForRealMoneyAreAnsweredUnpaidAndTheGameFailsThePurchase()
+	{
+		InLobby((session, server, log) =>
+		{
+			Account account = server.Store.Accounts.Single();
+			int gems = (int)account.User["gem"];
+			session.Execute("tap UI Root/Camera/Panel_Main_Currency/Btn_Main_Currency_Gem");
+			Until(session, "show " + Purchase + "GMIP001", "Label_Shop_Item_Price  label \"USD 1.99\"");
+			session.Execute("tap " + Purchase + "GMIP001");
+			Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
+			session.Execute(PopUpOk);
+			session.Execute("wait 3");
+			lock (log)
+			{
+				Assert.Contains(log, l => l.Contains("[Unibill] initiatePurchase GMIP001: unpaid"));
+				Assert.Contains(log, l => l.Contains("Purchase failed: id = GMIP001  / reason = USER_CANCELLED"));
+				Assert.DoesNotContain(log, l => l.Contains("Purchase OK"));
+			}
+			Assert.Equal(gems, (int)account.User["gem"]);
+		});
+	}
+
+	[Fact]
+	public void SupportDeskEntriesReachHelpshiftAndTitlesAskForGoogleWithoutAnAccount()
+	{
+		InLobby((session, server, log) =>
+		{
+			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Notice");
+			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Title");
+			Until(session, "show UI Root/Camera/Panel_PopUp", "Google Id");
+			session.Execute(PopUpOk);
+			string problem = "tap UI Root/Camera/Panel_Setting/Panel_Setting_Main/Obj_Setting_Main_Options_Bottom/Obj_Setting_Info_Problem/Obj_YN_Detail_Problem/";
+			session.Execute(problem + "Btn_Detail_FAQ");
+			session.Execute(problem + "Btn_Detail_Report");
+			lock (log)
+			{
+				Assert.Contains(log, l => l.EndsWith("[Helpshift] showFAQSection 17"));
+				Assert.Contains(log, l => l.EndsWith("[Helpshift] showFAQs"));
+				Assert.Contains(log, l => l.EndsWith("[Helpshift] showConversation"));
+				Assert.DoesNotContain(log, l => l.Contains("Exception"));
+			}
+			Assert.False(GooglePlayGames.PlayGamesPlatform.Instance.IsAuthenticated());
+		});
+	}
+
+	[Fact]
+	public void GuestLinkedToGoogleSignsInAsTheSameUserFromAnotherDataFolder()
+	{
+		const string google = "tester@example.com";
+		InLobby((session, server, log) =>
+		{
+			Account account = server.Store.Accounts.Single();
+			string data = Path.Combine(Path.GetTempPath(), "platform-" + Guid.NewGuid().ToString("N"));
+			try
+			{
+				// The same device, now with a Google account: the guest signs in as before and links it; the
+				// game then restarts from the title.
+				session.Start(server.Url, EngineHost.DataFolder, google);
+				session.Execute("wait 20");
+				Until(session, NickName, "label \"Tester\"");
+				session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Setting");
+				session.Execute("tap UI Root/Camera/Panel_Setting/Panel_Setting_Main/social/Btn_Social_Google");
+				Until(session, "show UI Root/Camera/Panel_PopUp", "계정 연동이 성공적으로");
+				Assert.Equal(1, account.Provider);
+				Assert.Equal(google, account.PlayerId);
+				session.Execute(PopUpOk);
+				Until(session, "find LOCAL", "ServerButton");
+				session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
+				Until(session, NickName, "label \"Tester\"");
+				session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Title");
+				session.Execute("tap UI Root/Camera/Panel_Tab_Title/Obj_Tab_Title_Btn_List/Btn_Tab_NONEHAVE");
+				Until(session, "show UI Root/Camera/Panel_Tab_Title", "Title_ACHIEVEMENT_ID_KNIGHT_LV1", 5);
+
+				// Another device with the same Google account signs in as the same user.
+				GlobalData.isSigninSession = false;
+				session.Start(server.Url, data, google);
+				Until(session, "find LOCAL", "ServerButton");
+				session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
+				Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
+				session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+				Until(session, NickName, "label \"Tester\"");
+				Assert.Single(server.Store.Accounts);
+			}
+			finally
+			{
+				if (Directory.Exists(data)) Directory.Delete(data, true);
+			}
+		});
+	}
+}
