@@ -1,0 +1,48 @@
+// For development only (dropped at merge): the few Lobby buttons the SDK and currency checks tap, until the
+// Lobby's parts hold them. The lines follow the table's form in Scenes.cs.
+public static partial class Scenes
+{
+    const string LobbySdkDev = @"
+UI Root/Camera:
+  Panel_Main:
+    Btn_Main_Title: >OnClickMain
+    Btn_Main_Notice: >OnClickMain
+    Btn_Main_MailBox: >OnClickMain
+  Panel_Mail: Lobby_Mail(mailList=[Scroll_Mail/Wrap/Item0, Scroll_Mail/Wrap/Item1, Scroll_Mail/Wrap/Item2, Scroll_Mail/Wrap/Item3, Scroll_Mail/Wrap/Item4])
+    Scroll_Mail: UIScrollView
+      Wrap: UIWrapContent
+        Item0: Lobby_Mail_Item
+        Item1: Lobby_Mail_Item
+        Item2: Lobby_Mail_Item
+        Item3: Lobby_Mail_Item
+        Item4: Lobby_Mail_Item
+  Panel_Main_Currency:
+    Btn_Main_Currency_Gold: >OnClickMainCurrency
+    Btn_Main_Currency_Gem: >OnClickMainCurrency
+    Btn_Main_Currency_BearPoint: >OnClickMainCurrency
+  Panel_BearPoint:
+    Btn_BearPoint_OldGun: >OnClickBearPoint
+  Panel_Tab_Purchase:
+    Obj_Tab_Purchase_Btn_List:
+      Btn_Tab_VIP:
+      Btn_Tab_CURRENCY:
+    Panel_Tab_Purchase_Currency:
+      Scroll_Purchase_Currency:
+        Obj_Buy_Currency_Gold_2: >OnClickPurchaseCurrency
+        Obj_Buy_Currency_Gold_3: >OnClickPurchaseCurrency
+        Obj_Purchase_InApp_Currency_Gem_1: >OnClickPurchaseCurrency
+  Panel_Tab_Title:
+    Obj_Tab_Title_Btn_List:
+      Btn_Tab_HAVE: >OnClickTitle
+      Btn_Tab_NONEHAVE: >OnClickTitle
+  Panel_Setting:
+    Panel_Setting_Main:
+      Obj_Setting_Main_Options_Bottom:
+        Obj_Setting_Info_Problem:
+          Obj_YN_Detail_Problem:
+            Btn_Detail_FAQ: >OnClickSettingMain
+            Btn_Detail_Report: >OnClickSettingMain
+      social: Lobby_Setting_Device_Social(connectionPlace=SETTING)
+        Btn_Social_Google: >OnClickSocial
+";
+}
