@@ -4,24 +4,6 @@ public static partial class Scenes
 {
     const string LobbySdkDev = @"
 UI Root/Camera:
-  Panel_Main:
-    Btn_Main_Title: >OnClickMain
-    Btn_Main_Notice: >OnClickMain
-    Btn_Main_MailBox: >OnClickMain
-  Panel_Mail: Lobby_Mail(mailList=[Scroll_Mail/Wrap/Item0, Scroll_Mail/Wrap/Item1, Scroll_Mail/Wrap/Item2, Scroll_Mail/Wrap/Item3, Scroll_Mail/Wrap/Item4])
-    Scroll_Mail: UIScrollView
-      Wrap: UIWrapContent
-        Item0: Lobby_Mail_Item
-        Item1: Lobby_Mail_Item
-        Item2: Lobby_Mail_Item
-        Item3: Lobby_Mail_Item
-        Item4: Lobby_Mail_Item
-  Panel_Main_Currency:
-    Btn_Main_Currency_Gold: >OnClickMainCurrency
-    Btn_Main_Currency_Gem: >OnClickMainCurrency
-    Btn_Main_Currency_BearPoint: >OnClickMainCurrency
-  Panel_BearPoint:
-    Btn_BearPoint_OldGun: >OnClickBearPoint
   Panel_Tab_Purchase:
     Obj_Tab_Purchase_Btn_List:
       Btn_Tab_VIP:
