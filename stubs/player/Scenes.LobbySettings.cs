@@ -113,7 +113,7 @@ UI Root/Camera:
     Btn_Record_Close: >OnClickRecord
     Panel_Tab_Record_Recent:
       Btn_Recent_Close: >OnClickTabRecordRcent
-    Panel_Tab_Record_Score:
+    Panel_Tab_Record_Score: Lobby_Tab_Record_Score(uIPart_Detail=UIPart_Record_Score_Total; uIPart_Selected=UIPart_Record_Score_Selected; uIPart_Characters=recordCharacters; uIPart_Selected_Char=UIPart_Record_Score_Selected/Obj_YN_Record_Score_Selected_Character; uIPart_Selected_Rank=UIPart_Record_Score_Selected/Obj_YN_Record_Score_Selected_TopRankPoint)
       Btn_Score_Close: >OnClickTabRecordScore
       recordCharacters/Scroll_Record_Score_Character/Grid_Rcord_Score_Character:
         Obj_Record_Character_1: >OnClickCharacterRecord
