@@ -1,0 +1,171 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The Lobby's settings, league, records and dictionary, reached by taps from a new user's Lobby.
+public class LobbySettingsTests
+{
+	const string Setting = "UI Root/Camera/Panel_Setting/Panel_Setting_Main/";
+	const string Device = Setting + "Obj_Setting_Main_Options_Right/Obj_Setting_Device/";
+	const string League = "UI Root/Camera/Panel_Tab_League/";
+	const string Dictionary = "UI Root/Camera/Panel_Tab_Dictionary/";
+
+	// Game time passes a second a step until the command's answer shows the wanted text; bounded.
+	static string Until(PlayerSession session, string command, string wanted, int seconds = 30)
+	{
+		string output = session.Execute(command);
+		for (int i = 0; i < seconds && !output.Contains(wanted); i++)
+		{
+			session.Execute("wait 1");
+			output = session.Execute(command);
+		}
+		Assert.Contains(wanted, output);
+		return output;
+	}
+
+	// A new user named in Story, then a second start with the same data folder into the Lobby.
+	static PlayerSession Lobby(GameServer server, string data, out Account account)
+	{
+		PlayerSession session = new PlayerSession();
+		GlobalData.isSigninSession = false;
+		session.Start(server.Url, data);
+		Until(session, "find LOCAL", "ServerButton");
+		session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
+		Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
+		session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+		Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_2");
+		session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+		Until(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy");
+		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
+		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
+		Until(session, "show UI Root/Camera/PopUp", "PopupInput");
+		session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
+		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		Until(session, "show UI Root/Camera/PopUp", "Tester");
+		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		account = null;
+		foreach (Account a in server.Store.Accounts) account = a;
+		Account named = account;
+		Assert.True(EngineHost.RunUntil(() => (string)named.User["nnm"] == "Tester", 10f));
+		session.Start(server.Url, data);
+		Until(session, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "label \"Tester\"");
+		return session;
+	}
+
+	static void Run(Action<PlayerSession, Account> test)
+	{
+		string data = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			using (GameServer server = GameServer.Start(0))
+			{
+				Account account;
+				PlayerSession session = Lobby(server, data, out account);
+				test(session, account);
+			}
+		}
+		finally
+		{
+			EngineHost.Reset();
+			GlobalData.ModeStatus = default(GameMode);
+			Directory.Delete(data, true);
+		}
+	}
+
+	[Fact]
+	public void SettingsTurnMusicOffCopyTheAccountCodeAndResetTheUser()
+	{
+		Run((session, account) =>
+		{
+			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Setting");
+			string shown = Until(session, "show " + Setting, "Btn_YN_Setting_Status_BgmOn");
+			Assert.DoesNotContain("Obj_YN_Detail_", shown);
+			session.Execute("tap " + Setting + "Obj_Setting_Main_Options_Left/Obj_Setting_BGM/Btn_YN_Setting_Status_BgmOn");
+			Until(session, "show " + Setting + "Obj_Setting_Main_Options_Left", "Btn_YN_Setting_Status_BgmOff");
+			Assert.Equal(false, account.User["bgm"]);
+			Until(session, "show UI Root/Camera/Panel_PopUp", "Btn_1");
+			session.Execute("tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1");
+
+			session.Execute("tap " + Device + "Btn_YN_Device");
+			Assert.Contains("lbBtnGoogle  label \"구글연결안됨\"", session.Execute("show " + Device + "Obj_YN_Detail_Device"));
+			// The code this device hands out does not move the account onto itself.
+			session.Execute("tap " + Device + "Obj_YN_Detail_Device/Btn_Detail_CopyID");
+			Assert.True(EngineHost.RunUntil(() => Lobby_Setting_Device_Copy_ID.Instance.transform.FindChild("label_key").GetComponent<UILabel>().text.Length == 6, 10f));
+			string code = Lobby_Setting_Device_Copy_ID.Instance.transform.FindChild("label_key").GetComponent<UILabel>().text;
+			session.Execute("wait 1");
+			session.Execute("tap UI Root/Camera/Panel_Setting/Panel_Setting_Device_Copy_ID/btn_close");
+			session.Execute("wait 2");
+			session.Execute("tap " + Device + "Obj_YN_Detail_Device/Btn_Detail_LoadID");
+			Until(session, "show UI Root/Camera/Panel_Setting/Panel_Setting_Device_Load_ID", "input_key");
+			session.Execute("type UI Root/Camera/Panel_Setting/Panel_Setting_Device_Load_ID/input_key " + code);
+			Until(session, "show UI Root/Camera/Panel_PopUp/ContentPivot", "코드가 맞지 않습니다");
+			session.Execute("tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1");
+			session.Execute("tap UI Root/Camera/Panel_Setting/Panel_Setting_Device_Load_ID/btn_close");
+
+			session.Execute("wait 2");
+			session.Execute("tap " + Device + "Obj_YN_Detail_Device/Btn_Detail_UserInfo");
+			Until(session, "show UI Root/Camera/Panel_PopUp", "Btn_1");
+			session.Execute("tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1");
+			Assert.True(EngineHost.RunUntil(() => string.IsNullOrEmpty((string)account.User["nnm"]), 10f));
+		});
+	}
+
+	[Fact]
+	public void LeagueShowsMyRankAndTheTop100AndSwitchesTabs()
+	{
+		Run((session, account) =>
+		{
+			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_League");
+			Until(session, "show " + League + "Panel_Tab_League_MyInfo", "Label_League_MyInfo_NickName  label \"Tester\"");
+			session.Execute("tap " + League + "Obj_Tab_League_Btn_List/Btn_Tab_League_TOP100");
+			Until(session, "show " + League + "Panel_Tab_League_Top100", "Label_League_Top100_NickName  label \"Tester\"");
+			Assert.Contains("no active object", session.Execute("show " + League + "Panel_Tab_League_MyInfo"));
+			session.Execute("tap " + League + "Obj_Tab_League_Btn_List/Btn_Tab_League_MYINFO");
+			Until(session, "show " + League + "Panel_Tab_League_MyInfo", "Tester");
+			Assert.False(Lobby_Tab_League.Instance.GetComponent<Lobby_Tab_Control>().IsDoing_Tab_Animation);
+			session.Execute("tap " + League + "Btn_League_Close");
+			Until(session, "show " + League, "no active object");
+		});
+	}
+
+	[Fact]
+	public void RecordsOpenOnRecentGamesAndLockScoresBeforeTheCarnivorousLeague()
+	{
+		Run((session, account) =>
+		{
+			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Record");
+			Until(session, "show UI Root/Camera/Panel_Tab_Record", "Panel_Tab_Record_Recent");
+			session.Execute("tap UI Root/Camera/Panel_Tab_Record/Obj_Tab_Record_Btn_List/Btn_Tab_Record_SCORE");
+			string score = Until(session, "show UI Root/Camera/Panel_Tab_Record/Panel_Tab_Record_Score", "Label_Record_Score_Total_Title");
+			Assert.Contains("육식 리그 진입 이후", score);
+			Assert.DoesNotContain("Obj_Record_Character_1", score);
+		});
+	}
+
+	[Fact]
+	public void DictionaryListsItemsFieldsAndMonstersWithTheirDetails()
+	{
+		Run((session, account) =>
+		{
+			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Dictionary");
+			Until(session, "show " + Dictionary + "Panel_Tab_Item/SearchList/Grid/SearchItem_01", "Kitchen Knife");
+			session.Execute("tap " + Dictionary + "Panel_Tab_Item/BigType_02");
+			Until(session, "show " + Dictionary + "Panel_Tab_Item/SearchList/Grid/SearchItem_01", "Bandage");
+			session.Execute("tap " + Dictionary + "Panel_Tab_Item/SearchList/Grid/SearchItem_01");
+			Until(session, "show UI Root/Camera/Panel_Dictionary_Item_Detail/CurrentItem/Name", "Bandage");
+			session.Execute("tap UI Root/Camera/Panel_Dictionary_Item_Detail/Btn_Item_Detail_Close");
+
+			session.Execute("wait 1");
+			session.Execute("tap " + Dictionary + "Obj_Tab_Dictionary_Btn_List/Btn_Tab_Dic_FIELD");
+			session.Execute("tap " + Dictionary + "Panel_Tab_Field/Panel_Tab_Field_Map/11");
+			Until(session, "show " + Dictionary + "Panel_Tab_Field", "Label_Place_Name  label \"Laboratory\"");
+
+			session.Execute("tap " + Dictionary + "Obj_Tab_Dictionary_Btn_List/Btn_Tab_Dic_MONSTER");
+			session.Execute("tap " + Dictionary + "Panel_Tab_Monster/Grid_Dic_Monster/Pool_Dic_Monster_03");
+			Until(session, "show UI Root/Camera/Panel_Dictionary_Monster_Detail/UIPart_PicFrame", "Hunting Dog");
+			session.Execute("tap UI Root/Camera/Panel_Dictionary_Monster_Detail/Btn_Monster_Right");
+			Until(session, "show UI Root/Camera/Panel_Dictionary_Monster_Detail/UIPart_PicFrame", "Gorilla");
+		});
+	}
+}
