@@ -11,7 +11,7 @@ UI Root/Camera:
     Btn_Main_Title: >OnClickMain
     socialMain: Lobby_Setting_Device_Social(connectionPlace=MAIN) >OnClickSocial
   Panel_Setting:
-    Panel_Setting_Main: Lobby_Setting_Main(social=Obj_Setting_Main_Options_Right/Obj_Setting_Device/Obj_YN_Detail_Device/Btn_Detail_Google; userInit=Obj_Setting_Main_Options_Right/Obj_Setting_Device/Obj_YN_Detail_Device/Btn_Detail_UserInfo; btnJapanese=[Obj_Setting_Main_Options_Right/Obj_Setting_Language/Obj_YN_Detail_Language/Btn_Detail_Japanese]; btnPropertyFAQ=Obj_Setting_Main_Options_Bottom/Obj_Setting_Info_Problem/Obj_YN_Detail_Problem/Btn_Detail_BackCollider)
+    Panel_Setting_Main: Lobby_Setting_Main(social=Obj_Setting_Main_Options_Right/Obj_Setting_Device/Obj_YN_Detail_Device/Btn_Detail_Google; userInit=Obj_Setting_Main_Options_Right/Obj_Setting_Device/Obj_YN_Detail_Device/Btn_Detail_UserInfo; btnJapanese=[Obj_Setting_Main_Options_Right/Obj_Setting_Language/Obj_YN_Detail_Language/Btn_Detail_Japanese]; btnPropertyFAQ=Obj_Setting_Main_Options_Bottom/Obj_Setting_Info_Problem/Obj_YN_Detail_Problem/Btn_Detail_BackCollider; btnForum=Obj_Setting_Main_Options_Bottom/Obj_Setting_Info_Forum/Obj_YN_Detail_Forum/Btn_Detail_NaverCafe; btnInven=Obj_Setting_Main_Options_Bottom/Obj_Setting_Info_Forum/Obj_YN_Detail_Forum/Btn_Detail_Inven; lbForum=Obj_Setting_Main_Options_Bottom/Obj_Setting_Info_Forum/Obj_YN_Detail_Forum/Btn_Detail_NaverCafe/Label_Detail_NaverCafe)
       Btn_Setting_Close: >OnClickSettingMain
       Obj_Setting_Main_Options_Left:
         Obj_Setting_BGM/Btn_YN_Setting_Status_BgmOn: >OnClickSettingMain
@@ -32,7 +32,7 @@ UI Root/Camera:
         Obj_Setting_Device:
           Btn_YN_Device: >OnClickSettingMain
           -Obj_YN_Detail_Device: >OnClickDetailBackCollider
-            Btn_Detail_Google: Lobby_Setting_Device_Social(connectionPlace=SETTING; isOption_GrayScale=true) >OnClickSocial
+            Btn_Detail_Google: Lobby_Setting_Device_Social(connectionPlace=SETTING) >OnClickSocial
             Btn_Detail_CopyID: UIButton(onClick=[Open@UI Root/Camera/Panel_Setting/Panel_Setting_Device_Copy_ID])
             Btn_Detail_LoadID: UIButton(onClick=[Open@UI Root/Camera/Panel_Setting/Panel_Setting_Device_Load_ID])
             Btn_Detail_UserInfo: >OnClickSettingMain
