@@ -149,7 +149,9 @@ public class PlatformTests
 			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Title");
 			Until(session, "show UI Root/Camera/Panel_PopUp", "Google Id");
 			session.Execute(PopUpOk);
-			string problem = "tap UI Root/Camera/Panel_Setting/Panel_Setting_Main/Obj_Setting_Main_Options_Bottom/Obj_Setting_Info_Problem/Obj_YN_Detail_Problem/";
+			string problem = "tap UI Root/Camera/Panel_Setting/Panel_Setting_Main/Obj_Setting_Main_Options_Bottom/Obj_Setting_Info_Problem/";
+			session.Execute(problem + "Btn_Info_Problem");
+			problem += "Obj_YN_Detail_Problem/";
 			session.Execute(problem + "Btn_Detail_FAQ");
 			session.Execute(problem + "Btn_Detail_Report");
 			lock (log)
@@ -179,7 +181,9 @@ public class PlatformTests
 				session.Execute("wait 20");
 				Until(session, NickName, "label \"Tester\"");
 				session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Setting");
-				session.Execute("tap UI Root/Camera/Panel_Setting/Panel_Setting_Main/social/Btn_Social_Google");
+				string device = "tap UI Root/Camera/Panel_Setting/Panel_Setting_Main/Obj_Setting_Main_Options_Right/Obj_Setting_Device/";
+				session.Execute(device + "Btn_YN_Device");
+				session.Execute(device + "Obj_YN_Detail_Device/Btn_Detail_Google");
 				Until(session, "show UI Root/Camera/Panel_PopUp", "계정 연동이 성공적으로");
 				Assert.Equal(1, account.Provider);
 				Assert.Equal(google, account.PlayerId);
@@ -188,7 +192,7 @@ public class PlatformTests
 				session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
 				Until(session, NickName, "label \"Tester\"");
 				session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Title");
-				session.Execute("tap UI Root/Camera/Panel_Tab_Title/Obj_Tab_Title_Btn_List/Btn_Tab_NONEHAVE");
+				session.Execute("tap UI Root/Camera/Panel_Tab_Title/Obj_Tab_Title_Btn_List/Btn_Tab_Title_NONEHAVE");
 				Until(session, "show UI Root/Camera/Panel_Tab_Title", "Title_ACHIEVEMENT_ID_KNIGHT_LV1", 5);
 
 				// Another device with the same Google account signs in as the same user.
