@@ -175,8 +175,13 @@ public class Api
         }, true);
         Add("POST", "/users/authenticate", c => Login(c.A = s.SignIn((int)c.Body["authProvider"], c.Text("playerId"), (long)(c.Body["userNum"] ?? 0))), true);
         Add("GET", "/users/nickname/{nickname}", c => { s.CheckNickname(c.A, c.Args[0]); return Obj(); }, true);
-        Add("GET", "/users/honor/{season}", c => Obj("honor", Ranks(s.Accounts, (x, rank) =>
-            Obj("num", rank, "sou", x.Num, "nic", x.User["nnm"], "sop", x.User["lpt"], "rank", rank))));
+        // The hall of fame is shown two a row: an even count of the top ranks.
+        Add("GET", "/users/honor/{season}", c =>
+        {
+            JArray honor = Ranks(s.Accounts, (x, rank) => Obj("num", rank, "sou", x.Num, "nic", x.User["nnm"], "sop", x.User["lpt"], "rank", rank));
+            if (honor.Count % 2 != 0) honor.RemoveAt(honor.Count - 1);
+            return Obj("honor", honor);
+        });
         Add("GET", "/users/{n}/check", c =>
         {
             Account a = s.ByNum(long.Parse(c.Args[0]));
@@ -260,8 +265,7 @@ public class Api
         });
         Add("GET", "/users/{n}/deadCharacter", c =>
         {
-            JObject character = Self(c).Characters.First(x => (long)x["cnm"] == (long)c.A.User["acn"]);
-            character["ctt"] = 3; character["ddm"] = Store.Now();
+            s.Kill(Self(c), (long)c.A.User["acn"]);
             return Obj();
         });
         Add("GET", "/users/{n}/selectDairyCharacter/{class}", c =>
@@ -277,7 +281,7 @@ public class Api
         Add("GET", "/lobby", c => Obj("activatedPotentialSkillId", c.A.User["aps"], "expiredPotentialSkillId", 0,
             "activeCharacter", c.A.Characters.FirstOrDefault(x => (long)x["cnm"] == (long)c.A.User["acn"]),
             "carnivorousTenPlay", 0, "herivCount", 0, "newDiaryCheck", false, "goldReward", new[] { 0, 0 }));
-        Add("GET", "/characters", c => Obj("characters", List(c.A.Characters)));
+        Add("GET", "/characters", c => Obj("characters", List(s.AllCharacters(c.A))));
         Add("GET", "/characters/skins", c => Obj("skins", new JArray(c.A.Characters.SelectMany(x => s.SkinsOf((int)x["cls"])).Select(k => s.Skin(c.A, k)))));
         Add("GET", "/characters/skins/product/{pid}", c =>
         {

@@ -163,7 +163,7 @@ public class Store
         return true;
     }
 
-    /// <summary>Derived fields: the league by the points, the mail flag, and the user's names on the characters.</summary>
+    /// <summary>Derived fields: the league by the points, the mail flag, the user's names on the characters and their recovery.</summary>
     public void Sync(Account a)
     {
         int points = (int)a.User["lpt"], league = 50;
@@ -174,6 +174,7 @@ public class Store
         foreach (JObject c in a.Characters)
         {
             c["unn"] = a.User["nnm"]; c["lwd"] = a.User["lwd"]; c["wwd"] = a.User["wwd"]; c["leg"] = league;
+            Recover(c);
         }
     }
 
@@ -188,15 +189,47 @@ public class Store
 
     public JObject AddCharacter(Account a, int cls, int purchaseType)
     {
-        JObject c = new JObject
-        {
-            ["cnm"] = nextCharacter++, ["unm"] = a.Num, ["cls"] = cls, ["crd"] = 1, ["ast"] = cls * 100 + 1, ["ehx"] = 0, ["cpt"] = purchaseType,
-            ["ddm"] = 0, ["ctt"] = 1, ["nrs"] = 0, ["bct"] = 0, ["bwt"] = 0, ["gbd"] = 0, ["ptn"] = false, ["wks"] = false, ["lik"] = false,
-            ["itr"] = false, ["ptt"] = 0, ["wkn"] = 0, ["crl"] = 0, ["itv"] = 0, ["rck"] = false, ["prg"] = 0, ["potentialSkillId"] = 0,
-        };
+        JObject c = NewCharacter(a, cls, purchaseType, nextCharacter++);
         a.Characters.Add(c);
         a.Skins.Add(cls * 100 + 1);
         return c;
+    }
+
+    JObject NewCharacter(Account a, int cls, int purchaseType, long num)
+    {
+        return new JObject
+        {
+            ["cnm"] = num, ["unm"] = a.Num, ["cls"] = cls, ["crd"] = 1, ["ast"] = cls * 100 + 1, ["ehx"] = 0, ["cpt"] = purchaseType,
+            ["ddm"] = 0, ["ctt"] = 1, ["nrs"] = 0, ["bct"] = 0, ["bwt"] = 0, ["gbd"] = 0, ["ptn"] = false, ["wks"] = false, ["lik"] = false,
+            ["itr"] = false, ["ptt"] = 0, ["wkn"] = 0, ["crl"] = 0, ["itv"] = 0, ["rck"] = false, ["prg"] = 0, ["potentialSkillId"] = 0,
+        };
+    }
+
+    /// <summary>Every class of the character table by class: the user's own, and the others as number 0, purchase type NONE.</summary>
+    public List<JObject> AllCharacters(Account a)
+    {
+        return Tables["character"]["characters"].Select(x => (int)x["cod"]).OrderBy(cls => cls)
+            .Select(cls => a.Characters.FirstOrDefault(x => (int)x["cls"] == cls) ?? NewCharacter(a, cls, 0, 0)).ToList();
+    }
+
+    /// <summary>Minutes a dead character needs to recover, by grade 1-5 (the client's Lobby_Data_Checker times).</summary>
+    static readonly int[] RecoveryMinutes = { 30, 30, 60, 120, 240 };
+
+    /// <summary>The character dies now: DEAD, with its recovery time by grade left in nrs (Sync counts it down).</summary>
+    public JObject Kill(Account a, long characterNum)
+    {
+        JObject c = a.Characters.First(x => (long)x["cnm"] == characterNum);
+        c["ctt"] = 3; c["ddm"] = Now();
+        Recover(c);
+        return c;
+    }
+
+    static void Recover(JObject c)
+    {
+        if ((int)c["ctt"] == 1) return;
+        long left = (long)c["ddm"] + RecoveryMinutes[Math.Max(1, Math.Min(5, (int)c["crd"])) - 1] * 60000L - Now();
+        if (left > 0) { c["nrs"] = (left + 999) / 1000; return; }
+        c["ctt"] = 1; c["nrs"] = 0; c["ddm"] = 0;
     }
 
     public JObject Character(Account a, int cls)
@@ -322,11 +355,17 @@ public class Store
                 result["csk"] = new JArray(SkinsOf(cls).Select(s => Skin(a, s)));
                 break;
             case 6:
+                // A prize of several kinds (the supply boxes) gives the amount of each, one reward a kind.
                 JArray prizes = (JArray)Shop["roulette"];
                 JObject prize = (JObject)prizes[random.Next(prizes.Count)];
                 string[] keys = { null, "obx", "dbx", "ibx", "lbx", "gld", "gem" };
-                AddTo(a.User, keys[(int)prize["rrt"]], (int)prize["amt"]);
-                result["rlr"] = new JArray(new JObject { ["amt"] = prize["amt"], ["rrt"] = prize["rrt"], ["ctc"] = 0 });
+                JArray rewards = new JArray();
+                foreach (JToken kind in prize["rrt"] is JArray kinds ? kinds : new JArray(prize["rrt"]))
+                {
+                    AddTo(a.User, keys[(int)kind], (int)prize["amt"]);
+                    rewards.Add(new JObject { ["amt"] = prize["amt"], ["rrt"] = kind, ["ctc"] = 0 });
+                }
+                result["rlr"] = rewards;
                 break;
             case 7:
                 result["cha"] = AddCharacter(a, cls, 3);
