@@ -1,0 +1,170 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using BlackSurvival.Model;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Valvador.Http;
+using Xunit;
+
+// The HTTP rules of the server stand-in that the lobby's jobs rely on, reached through the client's own
+// request classes against a server in this process: the character list, a dead character's recovery and the
+// hall of fame; and the Story's skip step, played as a new user.
+public class ServerHttpTests : IDisposable
+{
+    readonly string folder = Path.Combine(Path.GetTempPath(), "server-http-tests-" + Guid.NewGuid().ToString("N"));
+    readonly GameServer server;
+
+    public ServerHttpTests()
+    {
+        EngineHost.Reset();
+        EngineHost.DataFolder = folder;
+        TitlePopup.Create();
+        server = GameServer.Start(0);
+        ApiConstants.SetServerUrl(server.Url);
+        LobbyResult.userLoginInfo = null;
+        GameInitializeEntry_Login entry = new GameInitializeEntry_Login();
+        entry.Init(SingletonMonoBehaviour<GameInitializeHelper_Mono>.Instance, new InitializeProgressUIDelegate());
+        entry.Start();
+        Assert.True(LoopbackServer.StepUntil(() =>
+        {
+            if (TitlePopup.IsOpen) TitlePopup.Tap(1);
+            return entry.IsDone();
+        }, 10), "no sign-in");
+    }
+
+    public void Dispose()
+    {
+        server.Stop();
+        EngineHost.Reset();
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+    }
+
+    // A lobby request: the result, or null with the server's code in LobbyResult.resultCode.
+    static T Lobby<T>(HttpRequest request) where T : class
+    {
+        bool done = false;
+        T result = null;
+        IEnumerator Run()
+        {
+            using (request)
+            {
+                yield return ApiRequestHandler.Instance.StartCoroutine(request);
+                result = ApiRequestHandler.Process<T>(request);
+                done = true;
+            }
+        }
+        ApiRequestHandler.Instance.StartCoroutine(Run());
+        Assert.True(LoopbackServer.StepUntil(() => done), "no answer");
+        return result;
+    }
+
+    static Character Active() { return Lobby<CharacterApi.CharactersResult>(CharacterApi.characters()).characters.Single(c => c.characterNum == LobbyResult.user.activeCharacterNum); }
+
+    [Fact]
+    public void EveryClassIsListedAndAnUnownedOneCanBeBoughtIntoTheList()
+    {
+        new GameObject("Lobby_Data_Checker").AddComponent<Lobby_Data_Checker>();
+        LobbyResult.charList = Lobby<CharacterApi.CharactersResult>(CharacterApi.characters()).characters;
+        Assert.Equal(Enumerable.Range(1, 18), LobbyResult.charList.Select(c => c.characterClass));
+        Assert.Equal(new[] { 1, 4 }, LobbyResult.charList.Where(Lobby_Data_Checker.Instance.IsPurchasedCharacter).Select(c => c.characterClass));
+        Character unowned = LobbyResult.charList.First(c => !Lobby_Data_Checker.Instance.IsPurchasedCharacter(c));
+        Assert.Equal(CharacterPurchaseType.NONE, unowned.characterPurchaseType);
+
+        // The shop buys it with gold, and the bought character takes its class's place in the list.
+        LobbyResult.UpdateCharacterRecoveringTimes();
+        Product product = Lobby<CharacterApi.ProductsResult>(CharacterApi.products(unowned.characterClass)).products
+            .First(p => p.productType == ProductType.CHARACTER && p.purchaseMethod == PurchaseMethod.GOLD);
+        Character bought = Lobby<ProductApi.PurchaseResult>(ProductApi.purchase(product.productId)).purchaseResult.character;
+        LobbyResult.SetSelctedCharacter(bought);
+        Assert.True(Lobby_Data_Checker.Instance.IsPurchasedCharacter(LobbyResult.charList[unowned.characterClass - 1]));
+        Assert.Equal(18, Lobby<CharacterApi.CharactersResult>(CharacterApi.characters()).characters.Count);
+        Assert.Equal(3, Lobby<CharacterApi.CharactersResult>(CharacterApi.characters()).characters.Count(Lobby_Data_Checker.Instance.IsPurchasedCharacter));
+    }
+
+    [Fact]
+    public void ADeadCharacterCountsDownItsRecoveryTimeThenIsNormal()
+    {
+        Lobby<object>(CharacterApi.deadCharacter(LobbyResult.user.userNum));
+        Character dead = Active();
+        Assert.Equal(CharacterStatus.DEAD, dead.characterStatus);
+        Assert.InRange(dead.toNormalRemainSeconds, 30 * 60 - 5, 30 * 60);
+
+        // Thirty-one minutes later (a one-star character recovers in thirty) it is normal again.
+        JObject stored = server.Store.ByNum(LobbyResult.user.userNum).Characters.Single(c => (long)c["cnm"] == dead.characterNum);
+        stored["ddm"] = (long)stored["ddm"] - 31 * 60000L;
+        Character recovered = Active();
+        Assert.Equal(CharacterStatus.NORMAL, recovered.characterStatus);
+        Assert.Equal(0, recovered.toNormalRemainSeconds);
+    }
+
+    [Fact]
+    public void HallOfFameAnswersAnEvenCountBestFirst()
+    {
+        foreach (int points in new[] { 300, 200, 100 })
+        {
+            Account other = server.Store.SignIn(0, "other" + points, 0);
+            other.User["nnm"] = "Other" + points;
+            other.User["lpt"] = points;
+        }
+        // Three named users: the list is shown two a row, so the last one is left off.
+        Assert.Equal(new[] { "Other300", "Other200" }, Lobby<UserApi.HonorResult>(UserApi.honorInLastSeason(1)).honor.Select(h => h.nickname));
+
+        Assert.NotNull(Lobby<object>(UserApi.modifyShopNickName("Me")));
+        Assert.Equal(new[] { "Other300", "Other200", "Other100", "Me" }, Lobby<UserApi.HonorResult>(UserApi.honorInLastSeason(1)).honor.Select(h => h.nickname));
+    }
+}
+
+// The Story's script offers the skip while the new user picks a nickname; taking it plays the intro without the
+// tutorial, which leads to the Lobby instead of the tutorial match.
+public class StorySkipTests
+{
+    static string Until(PlayerSession session, string command, string wanted, int seconds = 60)
+    {
+        string output = session.Execute(command);
+        for (int i = 0; i < seconds && !output.Contains(wanted); i++)
+        {
+            session.Execute("wait 1");
+            output = session.Execute(command);
+        }
+        Assert.Contains(wanted, output);
+        return output;
+    }
+
+    [Fact]
+    public void TheStoryOffersASkipThatLeadsPastTheTutorialToTheLobby()
+    {
+        string data = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
+        using (GameServer server = GameServer.Start(0))
+        {
+            PlayerSession session = new PlayerSession();
+            GlobalData.isSigninSession = false;
+            session.Start(server.Url, data);
+            Until(session, "find LOCAL", "ServerButton");
+            session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
+            Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
+            session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+            Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_2");
+            session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+            Until(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy");
+            session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
+            session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
+            Until(session, "show UI Root/Camera/PopUp", "PopupInput");
+
+            session.Execute("back");
+            Until(session, "show UI Root/Camera/PopUp", "Skip the tutorial?");
+            session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+            Until(session, "show UI Root/Camera/PopUp", "PopupInput");
+            session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
+            session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+            Until(session, "show UI Root/Camera/PopUp", "Tester");
+            session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+            Until(session, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "label \"Tester\"");
+            Assert.Equal("Lobby", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+        EngineHost.Reset();
+        GlobalData.ModeStatus = default(GameMode);
+        Directory.Delete(data, true);
+    }
+}
