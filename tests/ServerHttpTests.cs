@@ -92,11 +92,41 @@ public class ServerHttpTests : IDisposable
         Assert.InRange(dead.toNormalRemainSeconds, 30 * 60 - 5, 30 * 60);
 
         // Thirty-one minutes later (a one-star character recovers in thirty) it is normal again.
-        JObject stored = server.Store.ByNum(LobbyResult.user.userNum).Characters.Single(c => (long)c["cnm"] == dead.characterNum);
+        Account account = server.Store.ByNum(LobbyResult.user.userNum);
+        JObject stored = account.Characters.Single(c => (long)c["cnm"] == dead.characterNum);
         stored["ddm"] = (long)stored["ddm"] - 31 * 60000L;
         Character recovered = Active();
         Assert.Equal(CharacterStatus.NORMAL, recovered.characterStatus);
         Assert.Equal(0, recovered.toNormalRemainSeconds);
+
+        // In a carnivorous league a gold revival costs what the status tab shows for the time left.
+        account.User["lpt"] = 2500;
+        Lobby<object>(CharacterApi.deadCharacter(LobbyResult.user.userNum));
+        long left = Active().toNormalRemainSeconds;
+        int gold = Lobby<UserApi.newPostResult>(UserApi.newPostArrived(LobbyResult.user.userNum)).user.gold;
+        Product revival = Lobby<CharacterApi.ProductsResult>(CharacterApi.products(dead.characterClass)).products
+            .Single(p => p.productType == ProductType.CHARACTER_RECOVER && p.purchaseMethod == PurchaseMethod.GOLD);
+        ProductApi.PurchaseResult revived = Lobby<ProductApi.PurchaseResult>(ProductApi.purchase(revival.productId));
+        Assert.Equal(CharacterStatus.NORMAL, revived.purchaseResult.character.characterStatus);
+        Assert.Equal(gold - (int)((left / 3600.0 * 1.10 + 1) * 50 + 45), revived.user.gold);
+    }
+
+    [Fact]
+    public void ARouletteBoxPrizeGivesTheThreeKindsAlike()
+    {
+        // The client shows a box prize as the three kinds, each a third of the rewards' sum.
+        server.Store.ByNum(LobbyResult.user.userNum).User["bpt"] = 100000;
+        for (int spin = 0; spin < 200; spin++)
+        {
+            Purchase purchase = Lobby<ProductApi.PurchaseResult>(ProductApi.purchase("RLBP001")).purchaseResult;
+            if (purchase.rouletteRewards.Count == 1) continue;
+            Assert.Equal(new[] { RouletteRewardType.OFFENSIVE_SUPPLY_BOX, RouletteRewardType.DEFFENSIVE_SUPPLY_BOX, RouletteRewardType.ICE_BOX },
+                purchase.rouletteRewards.Select(r => r.rouletteRewardType));
+            Assert.Single(purchase.rouletteRewards.Select(r => r.amount).Distinct());
+            Assert.True(purchase.rouletteRewards[0].amount > 0);
+            return;
+        }
+        Assert.Fail("no box prize in 200 spins");
     }
 
     [Fact]

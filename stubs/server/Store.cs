@@ -334,6 +334,9 @@ public class Store
         int price = (int)Math.Ceiling((double)product["prc"]);
         if ((int)product["mpl"] > (int)a.User["leg"]) throw new ApiError(Codes.LeagueTooLow, "Your league is too low for this product");
         if (method == 1) throw new ApiError(Codes.InvalidReceipt, "In-app products are paid through the store");
+        // A gold revival costs what the client shows for the time left; nothing in a herbivore league or while the free-revival timer runs.
+        if ((int)product["ptp"] == 9 && method == 2)
+            price = (int)a.User["leg"] <= 25 || (long)a.User["rts"] > 0 ? 0 : (int)(((long)Character(a, (int)product["cls"])["nrs"] / 3600.0 * 1.10 + 1) * 50 + 45);
         string[] keys = { null, null, "gld", "gem", "bpt" };
         if (method >= keys.Length || keys[method] == null || price <= 0) return;
         int have = (int)a.User[keys[method]];
