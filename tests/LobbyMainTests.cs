@@ -1,7 +1,7 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static LobbyWalk;
 
 // The Lobby's main screen, its tutorial, mail, notices, roulette and experiment journal, reached by taps
 // from a first start, against the server stand-in in this process.
@@ -9,65 +9,16 @@ public class LobbyMainTests
 {
 	const string Touch = "tap Lobby_Tutorial_Manager/touchCollider/";
 
-	// Game time passes a second a step until the command's answer shows the wanted text; bounded.
-	static string Until(PlayerSession session, string command, string wanted, int seconds = 60)
-	{
-		string output = session.Execute(command);
-		for (int i = 0; i < seconds && !output.Contains(wanted); i++)
-		{
-			session.Execute("wait 1");
-			output = session.Execute(command);
-		}
-		Assert.Contains(wanted, output);
-		return output;
-	}
-
-	// A first start through Story and the tutorial match into the Lobby, where the lobby tutorial opens;
-	// with finishTutorial, it is tapped through to its end. Runs the test, then clears what it left.
+	// A first start into the Lobby, where the lobby tutorial opens; with finishTutorial, it is tapped
+	// through to its end.
 	static void InLobby(bool finishTutorial, Action<PlayerSession, Account> test)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
-		try
+		LobbyWalk.InLobby((session, server, log) =>
 		{
-			using (GameServer server = GameServer.Start(0))
-			{
-				PlayerSession session = new PlayerSession();
-				GlobalData.isSigninSession = false;
-				session.Start(server.Url, data);
-				Until(session, "find LOCAL", "ServerButton");
-				session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
-				Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
-				session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
-				Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_2");
-				session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
-				Until(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy");
-				session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
-				session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
-				Until(session, "show UI Root/Camera/PopUp", "PopupInput");
-				session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
-				session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-				Until(session, "show UI Root/Camera/PopUp", "Tester");
-				session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-				Until(session, "show UI Root/Camera", "GameWinEffect", 40);
-				session.Execute("wait 3");
-				session.Execute("back");
-				session.Execute("wait 8");
-				session.Execute("back");
-				Until(session, "show UI Root/Camera/PopUp", "Btn_1");
-				session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-				Until(session, "show Lobby_Tutorial_Manager", "MiddleButton");
-				Account account = null;
-				foreach (Account a in server.Store.Accounts) account = a;
-				if (finishTutorial) FinishTutorial(session);
-				test(session, account);
-			}
-		}
-		finally
-		{
-			EngineHost.Reset();
-			GlobalData.ModeStatus = default(GameMode);
-			Directory.Delete(data, true);
-		}
+			Until(session, "show Lobby_Tutorial_Manager", "MiddleButton");
+			if (finishTutorial) FinishTutorial(session);
+			test(session, System.Linq.Enumerable.Single(server.Store.Accounts));
+		});
 	}
 
 	// The first lobby tutorial: the entered character, its profile in the picker, the free upgrade.

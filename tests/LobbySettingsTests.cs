@@ -1,7 +1,7 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static LobbyWalk;
 
 // The Lobby's settings, league, records and dictionary, reached by taps from a new user's Lobby.
 public class LobbySettingsTests
@@ -11,66 +11,9 @@ public class LobbySettingsTests
 	const string League = "UI Root/Camera/Panel_Tab_League/";
 	const string Dictionary = "UI Root/Camera/Panel_Tab_Dictionary/";
 
-	// Game time passes a second a step until the command's answer shows the wanted text; bounded.
-	static string Until(PlayerSession session, string command, string wanted, int seconds = 30)
-	{
-		string output = session.Execute(command);
-		for (int i = 0; i < seconds && !output.Contains(wanted); i++)
-		{
-			session.Execute("wait 1");
-			output = session.Execute(command);
-		}
-		Assert.Contains(wanted, output);
-		return output;
-	}
-
-	// A new user named in Story, then a second start with the same data folder into the Lobby.
-	static PlayerSession Lobby(GameServer server, string data, out Account account)
-	{
-		PlayerSession session = new PlayerSession();
-		GlobalData.isSigninSession = false;
-		session.Start(server.Url, data);
-		Until(session, "find LOCAL", "ServerButton");
-		session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
-		Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
-		session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
-		Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_2");
-		session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
-		Until(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy");
-		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
-		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
-		Until(session, "show UI Root/Camera/PopUp", "PopupInput");
-		session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
-		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-		Until(session, "show UI Root/Camera/PopUp", "Tester");
-		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-		account = null;
-		foreach (Account a in server.Store.Accounts) account = a;
-		Account named = account;
-		Assert.True(EngineHost.RunUntil(() => (string)named.User["nnm"] == "Tester", 10f));
-		session.Start(server.Url, data);
-		Until(session, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "label \"Tester\"");
-		return session;
-	}
-
 	static void Run(Action<PlayerSession, Account> test)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
-		try
-		{
-			using (GameServer server = GameServer.Start(0))
-			{
-				Account account;
-				PlayerSession session = Lobby(server, data, out account);
-				test(session, account);
-			}
-		}
-		finally
-		{
-			EngineHost.Reset();
-			GlobalData.ModeStatus = default(GameMode);
-			Directory.Delete(data, true);
-		}
+		InLobby((session, server, log) => test(session, System.Linq.Enumerable.Single(server.Store.Accounts)));
 	}
 
 	[Fact]

@@ -4,85 +4,13 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static LobbyWalk;
 
 // The platform's parts as a player meets them in the Lobby: currencies that follow the server's reply
 // headers, the support desk, store purchases for real money, and a Google account on the device.
 public class PlatformTests
 {
 	const string Purchase = "UI Root/Camera/Panel_Tab_Purchase/Panel_Tab_Purchase_Currency/Scroll_Purchase_Currency/Content_Shop_Item_";
-	const string PopUpOk = "tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1";
-	const string NickName = "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record";
-
-	// Game time passes a second a step until the command's answer shows the wanted text; bounded.
-	static string Until(PlayerSession session, string command, string wanted, int seconds = 60)
-	{
-		string output = session.Execute(command);
-		for (int i = 0; i < seconds && !output.Contains(wanted); i++)
-		{
-			session.Execute("wait 1");
-			output = session.Execute(command);
-		}
-		Assert.Contains(wanted, output);
-		return output;
-	}
-
-	// A first start into the Lobby, as the README's walkthrough: a guest, or the Google account on the device.
-	static PlayerSession FirstStart(GameServer server, string data, string google = null)
-	{
-		PlayerSession session = new PlayerSession();
-		GlobalData.isSigninSession = false; // as in a new process
-		session.Start(server.Url, data, google);
-		Until(session, "find LOCAL", "ServerButton");
-		session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
-		Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
-		session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
-		if (google == null)
-		{
-			Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_2");
-			session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
-		}
-		Until(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy");
-		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
-		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
-		Until(session, "show UI Root/Camera/PopUp", "PopupInput");
-		session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
-		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-		Until(session, "show UI Root/Camera/PopUp", "Tester");
-		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-		session.Execute("wait 20");
-		session.Execute("back");
-		session.Execute("wait 8");
-		session.Execute("back");
-		Until(session, "find", "PopUp/ButtonPivot/Btn_1");
-		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-		Until(session, NickName, "label \"Tester\"");
-		return session;
-	}
-
-	static void InLobby(Action<PlayerSession, GameServer, List<string>> run, string google = null)
-	{
-		string data = Path.Combine(Path.GetTempPath(), "platform-" + Guid.NewGuid().ToString("N"));
-		List<string> log = new List<string>();
-		Application.LogCallback keep = (text, stack, type) => { lock (log) log.Add(type + " " + text); };
-		Application.logMessageReceived += keep;
-		try
-		{
-			using (GameServer server = GameServer.Start(0))
-			{
-				PlayerSession session = FirstStart(server, data, google);
-				lock (log) log.Clear();
-				run(session, server, log);
-			}
-		}
-		finally
-		{
-			Application.logMessageReceived -= keep;
-			EngineHost.Reset();
-			GlobalData.ModeStatus = default(GameMode); // the game's statics stay in this process
-			GooglePlayGames.PlayGamesPlatform.SetDeviceAccount(null);
-			Directory.Delete(data, true);
-		}
-	}
 
 	static string Currency(PlayerSession session, string name)
 	{

@@ -2,24 +2,12 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static LobbyWalk;
 
 // The player stand-in runs the game from its first scene as a person would: typed commands between
 // frames, against the server stand-in in this process.
 public class PlayerTests
 {
-	// Game time passes a second a step until the command's answer shows the wanted text; bounded.
-	static string Until(PlayerSession session, string command, string wanted, int seconds = 60)
-	{
-		string output = session.Execute(command);
-		for (int i = 0; i < seconds && !output.Contains(wanted); i++)
-		{
-			session.Execute("wait 1");
-			output = session.Execute(command);
-		}
-		Assert.Contains(wanted, output);
-		return output;
-	}
-
 	[Fact]
 	public void NewUserGoesThroughStoryAndSignsInAgainIntoTheLobby()
 	{

@@ -629,7 +629,8 @@ public class BattleRoom
         }
     }
 
-    /// <summary>The user's result, a history row and the record; gold for the rank and kills, league points in ranked play.</summary>
+    /// <summary>The user's result, a history row and the record; gold for the rank and kills, league points in ranked play;
+    /// a character that died, outside practice, is dead in the lobby until it recovers.</summary>
     void Record(Fighter f)
     {
         Account a = f.Account;
@@ -638,6 +639,7 @@ public class BattleRoom
         int players = Fighters.Count, rank = f.Rank, gold = 10 * f.Kills + 10 * (players - rank + 1), points = Mode == 3 ? 5 * (players + 1 - 2 * rank) : 0;
         JToken before = a.User["leg"];
         Store.AddTo(a.User, "gld", gold);
+        if (f.Dead && Mode != 5) store.Kill(a, (long)f.Character["cnm"]);
         a.User["lpt"] = Math.Max(0, (int)a.User["lpt"] + points);
         store.Sync(a);
         a.LastResult = new JObject { ["rnk"] = rank, ["srk"] = rank, ["pct"] = players, ["pkc"] = f.Kills, ["mkc"] = 0, ["grp"] = points, ["ggd"] = gold,

@@ -1,0 +1,87 @@
+// How tests reach the Lobby as a player does: the README's first start, typed commands between frames,
+// against the server stand-in in this process; afterwards, what the game's statics and the device keep
+// in this process is cleared.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public static class LobbyWalk
+{
+	public const string PopUpOk = "tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1";
+	public const string NickName = "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record";
+
+	// Game time passes a second a step until the command's answer shows the wanted text; bounded.
+	public static string Until(PlayerSession session, string command, string wanted, int seconds = 60)
+	{
+		string output = session.Execute(command);
+		for (int i = 0; i < seconds && !output.Contains(wanted); i++)
+		{
+			session.Execute("wait 1");
+			output = session.Execute(command);
+		}
+		Assert.Contains(wanted, output);
+		return output;
+	}
+
+	// The server picker, the bundles, a guest sign-in (or the Google account on the device), the terms, the
+	// Story's nickname and the tutorial match, into the Lobby.
+	public static PlayerSession FirstStart(GameServer server, string data, string google = null)
+	{
+		PlayerSession session = new PlayerSession();
+		GlobalData.isSigninSession = false; // as in a new process
+		session.Start(server.Url, data, google);
+		Until(session, "find LOCAL", "ServerButton");
+		session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
+		Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
+		session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+		if (google == null)
+		{
+			Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_2");
+			session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+		}
+		Until(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy");
+		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
+		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
+		Until(session, "show UI Root/Camera/PopUp", "PopupInput");
+		session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
+		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		Until(session, "show UI Root/Camera/PopUp", "Tester");
+		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		session.Execute("wait 20");
+		session.Execute("back");
+		session.Execute("wait 8");
+		session.Execute("back");
+		Until(session, "find", "PopUp/ButtonPivot/Btn_1");
+		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		Until(session, NickName, "label \"Tester\"");
+		return session;
+	}
+
+	// A first start on a new server and data folder; the test gets the log since the Lobby loaded.
+	public static void InLobby(Action<PlayerSession, GameServer, List<string>> test, string google = null)
+	{
+		string data = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
+		List<string> log = new List<string>();
+		Application.LogCallback keep = (text, stack, type) => { lock (log) log.Add(type + " " + text); };
+		Application.logMessageReceived += keep;
+		try
+		{
+			using (GameServer server = GameServer.Start(0))
+			{
+				PlayerSession session = FirstStart(server, data, google);
+				lock (log) log.Clear();
+				test(session, server, log);
+			}
+		}
+		finally
+		{
+			Application.logMessageReceived -= keep;
+			EngineHost.Reset();
+			GlobalData.ModeStatus = default(GameMode);
+			GooglePlayGames.PlayGamesPlatform.SetDeviceAccount(null);
+			Directory.Delete(data, true);
+		}
+	}
+}
