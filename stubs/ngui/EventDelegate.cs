@@ -1,5 +1,5 @@
 // Stand-in for NGUI's EventDelegate (a callback, or a target MonoBehaviour and the name of its
-// parameterless method) and BetterList (only its size is read).
+// method, with the parameters the scene gives it) and BetterList (only its size is read).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -9,6 +9,26 @@ using UnityEngine;
 public class EventDelegate
 {
     public delegate void Callback();
+
+    // A method's argument as the scene file sets it: the member field of obj, read when it runs.
+    public class Parameter
+    {
+        public UnityEngine.Object obj;
+        public string field;
+
+        public Parameter(UnityEngine.Object obj, string field) { this.obj = obj; this.field = field; }
+
+        public object value
+        {
+            get
+            {
+                PropertyInfo p = obj.GetType().GetProperty(field);
+                return p != null ? p.GetValue(obj) : obj.GetType().GetField(field).GetValue(obj);
+            }
+        }
+    }
+
+    public Parameter[] parameters;
 
     MonoBehaviour mTarget;
     string mMethodName;
@@ -26,13 +46,16 @@ public class EventDelegate
         if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
         for (Type t = mTarget.GetType(); t != null; t = t.BaseType)
         {
-            MethodInfo m = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+            object[] args = parameters == null ? null : Array.ConvertAll(parameters, p => p.value);
+            MethodInfo m = null;
+            foreach (MethodInfo c in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (c.Name == mMethodName && c.GetParameters().Length == (args == null ? 0 : args.Length)) m = c;
             if (m == null) continue;
-            try { m.Invoke(mTarget, null); }
+            try { m.Invoke(mTarget, args); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             return true;
         }
-        Debug.LogWarning("EventDelegate: " + mTarget.GetType().Name + " has no method " + mMethodName + "()");
+        Debug.LogWarning("EventDelegate: " + mTarget.GetType().Name + " has no method " + mMethodName);
         return false;
     }
 
