@@ -4,7 +4,7 @@ public static partial class Scenes
 {
     const string LobbyMatch = @"
 UI Root/Camera:
-  Panel_Main:
+  Panel_Main: Lobby_Main(matchDisableButtons=[]; matchDisableSprites=[]; matchDisableLabels=[])
     Btn_Main_GameMode: >OnClickMain
   Panel_Tab_GameMode:
     Btn_GameMode_Close: >OnClickGameMode
