@@ -56,7 +56,7 @@ UI Root/Camera:
   Panel_Chat:
     Btn_Chat_Close: >OnClickClose
     Spr_InputBox/Label_Input: UIInput(onSubmit=[SendChatMessage|UI Root/Camera/Panel_Chat/Spr_InputBox/Label_Input.UIInput.value])
-  -Panel_Waiting_Match:
+  -Panel_Waiting_Match: FadeControl
     ui/Btn_Waiting_Match_Close: >OnClickWaitingMatch
   -Panel_Waiting_Bonus:
     objButton: >OnClickBonusButton
