@@ -171,7 +171,7 @@ public class LobbyMatchTests
 	}
 
 	[Fact]
-	public void QueueWaitGoesOnInTheLobbyAndIsCancelledFromItsBar()
+	public void QueueWaitGoesOnInTheLobbyUntilTheMatchIsFound()
 	{
 		Run((session, server) =>
 		{
@@ -181,14 +181,11 @@ public class LobbyMatchTests
 			Until(session, "show " + Room + "Obj_WaitRoom_Rank", "Btn_WaitRoom_Waiting");
 			session.Execute("tap " + Room + "Obj_WaitRoom_Rank/Btn_WaitRoom_Waiting");
 			Until(session, "show UI Root/Camera/Panel_Waiting_Match", "Btn_Waiting_Match_Close");
+			Assert.True(Lobby_WaitingMatch.Instance.IsWaiting());
 			Assert.StartsWith("show: no active object", session.Execute("show " + Room.TrimEnd('/')));
-			session.Execute("tap UI Root/Camera/Panel_Waiting_Match/ui/Btn_Waiting_Match_Close");
-			Until(session, "show UI Root/Camera/Panel_PopUp", "Btn_2");
-			session.Execute("tap " + PopUpOk);
-			Until(session, "show UI Root/Camera/Panel_Waiting_Match", "no active object");
+			Until(session, () => SceneManager.GetActiveScene().name == "Ingame", 200);
+			Assert.True(RoomOf(server).Started);
 			Assert.False(Lobby_WaitingMatch.Instance.IsWaiting());
-			Until(session, () => RoomOf(server) == null);
-			Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
 		}, "PVP");
 	}
 }
