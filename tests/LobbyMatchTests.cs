@@ -130,6 +130,7 @@ public class LobbyMatchTests
 			Until(session, "show " + Room + "Obj_WaitRoom_Hidden/Obj_WaitRoom_Chat", "\"Tester : hello room\"");
 			Assert.DoesNotContain("hello", session.Execute("show UI Root/Camera/Panel_Chat/Spr_InputBox"));
 			session.Execute("tap UI Root/Camera/Panel_Chat/Btn_Chat_Close");
+			Until(session, "show UI Root/Camera/Panel_Chat", "no active object");
 
 			session.Execute("tap " + Owner + "AI/Btn_WaitRoom_Hidden_Owner_AI");
 			Until(session, "show " + Room + "Obj_WaitRoom_JoinUser_List/Obj_WaitRoom_JoinUser_2", "label \"AI 1\"");

@@ -53,13 +53,14 @@ UI Root/Camera:
       Obj_WaitRoom_JoinUser_8: UIButton(onClick=[OnclickBan|Label_WaitRoom_JoinUser_Name.UILabel.text])
       Obj_WaitRoom_JoinUser_9: UIButton(onClick=[OnclickBan|Label_WaitRoom_JoinUser_Name.UILabel.text])
       Obj_WaitRoom_JoinUser_10: UIButton(onClick=[OnclickBan|Label_WaitRoom_JoinUser_Name.UILabel.text])
-  Panel_Chat:
+  -Panel_Chat:
     Btn_Chat_Close: >OnClickClose
     Spr_InputBox/Label_Input: UIInput(onSubmit=[SendChatMessage|UI Root/Camera/Panel_Chat/Spr_InputBox/Label_Input.UIInput.value])
   -Panel_Waiting_Match: FadeControl
     ui/Btn_Waiting_Match_Close: >OnClickWaitingMatch
   -Panel_Waiting_Bonus:
-    objButton: >OnClickBonusButton
+    -objButton: >OnClickBonusButton
+    -objReward:
   Panel_Practice_List:
     Btn_Practice_List_Close: >OnClickPractice
     UIPart_Scroll_Practice_List/Scroll_Practice_List/Grid_Practice_List:
