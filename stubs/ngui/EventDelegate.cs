@@ -10,7 +10,7 @@ public class EventDelegate
 {
     public delegate void Callback();
 
-    // A method's argument as the scene file sets it: the member field of obj, read when it runs.
+    // A method's argument as the scene file sets it: the field or property of obj, read when it runs.
     public class Parameter
     {
         public UnityEngine.Object obj;
@@ -44,9 +44,9 @@ public class EventDelegate
     {
         if (mCallback != null) { mCallback(); return true; }
         if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
+        object[] args = parameters == null ? null : Array.ConvertAll(parameters, p => p.value);
         for (Type t = mTarget.GetType(); t != null; t = t.BaseType)
         {
-            object[] args = parameters == null ? null : Array.ConvertAll(parameters, p => p.value);
             MethodInfo m = null;
             foreach (MethodInfo c in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if (c.Name == mMethodName && c.GetParameters().Length == (args == null ? 0 : args.Length)) m = c;
