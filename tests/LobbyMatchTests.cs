@@ -152,6 +152,28 @@ public class LobbyMatchTests
 	}
 
 	[Fact]
+	public void PrivateRoomIsEnteredByItsCodeAndCodeZeroIsRefused()
+	{
+		Run((session, server) =>
+		{
+			session.Execute("tap " + Cards + "3/Btn_GameMode_Frame");
+			Until(session, "show UI Root/Camera/Panel_Ready_Duel/startbuttons", "btnStart");
+			session.Execute("tap UI Root/Camera/Panel_Ready_Duel/startbuttons/btnStart");
+			Until(session, "show UI Root/Camera/Panel_PopUp", "PopupInput");
+			session.Execute("type UI Root/Camera/Panel_PopUp/PopupInput 0");
+			session.Execute("tap " + PopUpOk);
+			Until(session, "show UI Root/Camera/Panel_PopUp", "RoomKey : 0");
+			session.Execute("tap " + PopUpOk);
+			Until(session, "show UI Root/Camera/Panel_PopUp", "PopupInput");
+			Assert.Null(RoomOf(server));
+			session.Execute("type UI Root/Camera/Panel_PopUp/PopupInput 4321");
+			session.Execute("tap " + PopUpOk);
+			Until(session, "show " + Room + "Obj_WaitRoom_Hidden", "방 코드 : 4321");
+			Assert.Equal("4321", RoomOf(server).RoomKey);
+		}, "PVP");
+	}
+
+	[Fact]
 	public void SingleCardOpensARoomWhoseStartRunsAMatchAgainstAi()
 	{
 		Run((session, server) =>
