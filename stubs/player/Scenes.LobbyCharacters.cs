@@ -116,6 +116,7 @@ UI Root/Camera:
     Btn_Tab_Purchase_Close: >OnClickPurchase
     Panel_Tab_Purchase_VIP:
       Btn_Purchase_VIP_Close: >OnClickCharacterSKin
+    Panel_Tab_Purchase_Currency: Lobby_Tab_Purchase_Currency(scrollViewPurchaseCurrency=Scroll_Purchase_Currency)
     Panel_Tab_Purchase_Currency/Scroll_Purchase_Currency:
       Obj_Buy_Currency_Gold_1: >OnClickPurchaseCurrency
       Obj_Buy_Currency_Gold_2: >OnClickPurchaseCurrency
