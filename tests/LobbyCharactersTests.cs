@@ -127,6 +127,9 @@ public class LobbyCharactersTests
 			Until(session, "show UI Root/Camera/Panel_Ani_Promotion", "Btn_Ani_Promotion_Confirm");
 			session.Execute("tap UI Root/Camera/Panel_Ani_Promotion/Btn_Ani_Promotion_Confirm");
 			Until(session, "show UI Root/Camera/Panel_Ani_Promotion", "show: no active object", 2);
+			string stars = session.Execute("show " + Tab + "UIPart_YN_Character_PicFrame/Obj_YN_Character_PicFrame_Grade");
+			Assert.Contains("Spr_Grade_Star[1]", stars);
+			Assert.DoesNotContain("Spr_Grade_Star[2]", stars);
 		});
 	}
 

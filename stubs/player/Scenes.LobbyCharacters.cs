@@ -80,6 +80,8 @@ UI Root/Camera:
       Spr_YN_Click_Character_PicFrame_Arrow_Left: >OnClickCharacterPicFrame
       Spr_YN_Click_Character_PicFrame_Arrow_Right: >OnClickCharacterPicFrame
       Spr_Character_PicFrame_Line: >OnClickChangeGrade
+      Btn_Character_PicFrame_Close: >OnClickCharacterPicFrame
+      Obj_YN_Character_PicFrame_Grade/Spr_Grade_Star[4]:
   Panel_Tab_Shop:
     Obj_Tab_Shop_Btn_List:
       Btn_Tab_Shop_CHARACTER: >OnClickShop
@@ -90,8 +92,12 @@ UI Root/Camera:
     Btn_Tab_Shop_Close: >OnClickShop
     Panel_Tab_Shop_Character:
       Check_YN_Shop_Have_None_Char: UIToggle >OnClickNoneHaveCharToggle
+      Btn_Shop_Character_Close: >OnClickShopChar
     Panel_Tab_Shop_Skin:
       Check_YN_Shop_Have_None_Skin: UIToggle >OnClickNoneHaveSkinToggle
+      Btn_Shop_Skin_Close: >OnClickShopSkin
+    Panel_Tab_Shop_Item/Btn_Shop_Item_Close: >OnClickShopItem
+    Panel_Tab_Shop_Booster/Btn_Shop_Booster_Close: >OnClickShopBooster
     Panel_Tab_Shop_Item/Scroll_Shop_Item:
       Obj_Shop_Item_Supply_1: >OnClickShopItem
       Obj_Shop_Item_Supply_2: >OnClickShopItem
@@ -117,6 +123,7 @@ UI Root/Camera:
     Panel_Tab_Purchase_VIP:
       Btn_Purchase_VIP_Close: >OnClickCharacterSKin
     Panel_Tab_Purchase_Currency: Lobby_Tab_Purchase_Currency(scrollViewPurchaseCurrency=Scroll_Purchase_Currency)
+      Btn_Purchase_Currency_Close: >OnClickPurchaseCurrency
     Panel_Tab_Purchase_Currency/Scroll_Purchase_Currency:
       Obj_Buy_Currency_Gold_1: >OnClickPurchaseCurrency
       Obj_Buy_Currency_Gold_2: >OnClickPurchaseCurrency
@@ -137,6 +144,7 @@ UI Root/Camera:
     Btn_PopUp_Select_Promotion_Close: >OnClickSelectPromotionPopUp
   Panel_Ani_Promotion:
     Btn_Ani_Promotion_Confirm: >OnClickAniPromotion
+    Obj_Ani_Promotion_Subject/Spr_Ani_Promotion_Subject_Fame/Obj_Ani_Promotion_Subject_Char_Grade/Spr_Grade_Star[4]:
   Panel_Ani_Recover:
     Btn_Ani_Recover_Confirm: >OnClickAniRecover
     Btn_Ani_Recover_Close: >OnClickAniRecover
