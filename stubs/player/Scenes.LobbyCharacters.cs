@@ -1,6 +1,7 @@
 // Stand-in for the Lobby scene file, in part: the character picker and tabs, the shop and purchase tabs, promotion and recovery.
 // The lines follow the table's form in Scenes.cs. A tab list's children are its tabs, in order; the shop's and purchase's
-// item objects are their own buttons (ShopItem renames each after its product id).
+// item objects are their own buttons (ShopItem renames each after its product id). The popup and tooltips that close
+// with their FadeControl hold one.
 public static partial class Scenes
 {
     const string LobbyCharacters = @"
@@ -42,7 +43,7 @@ UI Root/Camera:
       Obj_Character_Status_Ability:
         Obj_YN_Character_Status_Ability_Info_01/Btn_Character_Status_ToolTip1: >OnClickCharacterStatus
         Obj_YN_Character_Status_Ability_Info_02/Btn_Character_Status_ToolTip2: >OnClickCharacterStatus
-        -Obj_YN_Character_Status_Ability_ToolTip:
+        -Obj_YN_Character_Status_Ability_ToolTip: FadeControl
           Btn_Character_Status_Ability_ToolTip_Close: >OnClickCloseAbilityTooltip
       Select_Grade_Button: >OnClickChangeGradeInfo
     Panel_Tab_Character_Help:
@@ -135,9 +136,9 @@ UI Root/Camera:
       Obj_Purchase_InApp_Currency_Gem_4: >OnClickPurchaseCurrency
       Obj_Purchase_InApp_Currency_Gem_5: >OnClickPurchaseCurrency
       Obj_Purchase_InApp_Currency_Gem_6: >OnClickPurchaseCurrency
-  Panel_PopUp_Select_Promotion:
+  Panel_PopUp_Select_Promotion: FadeControl
     Icon_Click_PopUp_Select_Promotion_ToolTip: >OnClickShowTooltipPromotion
-    -Obj_YN_Select_Promotion_ToolTip:
+    -Obj_YN_Select_Promotion_ToolTip: FadeControl
       Btn_Select_Promotion_ToolTip_Close: >OnClickClosePromotionTooltip
     Btn_PopUp_Select_Promotion_Yes: >OnClickSelectPromotionPopUp
     Btn_PopUp_Select_Promotion_No: >OnClickSelectPromotionPopUp
