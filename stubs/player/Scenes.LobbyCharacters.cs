@@ -143,6 +143,7 @@ UI Root/Camera:
     Btn_PopUp_Select_Promotion_Yes: >OnClickSelectPromotionPopUp
     Btn_PopUp_Select_Promotion_No: >OnClickSelectPromotionPopUp
     Btn_PopUp_Select_Promotion_Close: >OnClickSelectPromotionPopUp
+    Obj_PopUp_Select_Promotion_Next_Grade/Spr_Grade_Star[4]:
   Panel_Ani_Promotion:
     Btn_Ani_Promotion_Confirm: >OnClickAniPromotion
     Obj_Ani_Promotion_Subject/Spr_Ani_Promotion_Subject_Fame/Obj_Ani_Promotion_Subject_Char_Grade/Spr_Grade_Star[4]:
