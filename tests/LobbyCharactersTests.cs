@@ -57,16 +57,19 @@ public class LobbyCharactersTests
 				session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
 				Until(session, "show UI Root/Camera/PopUp", "Tester");
 				session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-				session.Execute("wait 20");
-				session.Execute("back");
-				session.Execute("wait 8");
-				session.Execute("back");
-				session.Execute("wait 3");
-				session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-				Until(session, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "label \"Tester\"");
-				session.Execute("wait 5");
 				Account account = null;
 				foreach (Account a in server.Store.Accounts) account = a;
+				// The tutorial match runs from its script to the win; past it, its result is sent, then the Lobby.
+				Until(session, "show UI Root/Camera/GameWinEffect", "Btn_Result", 60);
+				session.Execute("wait 3");
+				session.Execute("back");
+				Assert.True(Until(session, () => account.Cleared.Count > 0, 30));
+				session.Execute("wait 2");
+				session.Execute("back");
+				Until(session, "show UI Root/Camera/PopUp", "Btn_1");
+				session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+				Until(session, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "label \"Tester\"", 60);
+				session.Execute("wait 5");
 				job(session, account);
 			}
 		}
