@@ -114,6 +114,26 @@ public class LobbyCharactersTests
 	}
 
 	[Fact]
+	public void SkinDearerThanTheGemsOwnedIsNotBought()
+	{
+		InLobby((session, account) =>
+		{
+			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Frame");
+			Until(session, "show " + Tab + "Panel_Tab_Character_Status", "Btn_YN_Character_Status_Enter");
+			session.Execute("tap " + Tab + "Obj_Tab_Character_Btn_List/Btn_Tab_Character_SKIN");
+			Until(session, "show " + Tab + "Panel_Tab_Character_Skin", "label \"200\"");
+			long gems = (long)account.User["gem"];
+			Assert.True(gems < 200);
+			int skins = account.Skins.Count;
+			session.Execute("tap " + Tab + "Panel_Tab_Character_Skin/Scroll_Character_Skin/Grid_Character_Skin/Content_Selected_Char_Skin_1/Obj_YN_Character_Skin_State_Buy_Skin/Btn_Character_Skin_Buy");
+			session.Execute(PopUpYes);
+			Until(session, "show UI Root/Camera/Panel_PopUp", "보석부족");
+			Assert.Equal(skins, account.Skins.Count);
+			Assert.Equal(gems, (long)account.User["gem"]);
+		});
+	}
+
+	[Fact]
 	public void PromotionForGoldRaisesTheGradeOnTheServer()
 	{
 		InLobby((session, account) =>
