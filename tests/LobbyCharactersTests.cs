@@ -1,8 +1,8 @@
 using System;
-using System.IO;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static LobbyWalk;
 
 // The Lobby's character picker and tabs, shop, purchase tabs, promotion and recovery, by a player's taps from a
 // first start, against the server stand-in in this process.
@@ -10,75 +10,14 @@ public class LobbyCharactersTests
 {
 	const string Tab = "UI Root/Camera/Panel_Tab_Character/";
 	const string Shop = "UI Root/Camera/Panel_Tab_Shop/";
-	const string PopUpYes = "tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1";
 
-	// Game time passes a second a step until the command's answer shows the wanted text; bounded.
-	static string Until(PlayerSession session, string command, string wanted, int seconds = 30)
-	{
-		string output = session.Execute(command);
-		for (int i = 0; i < seconds && !output.Contains(wanted); i++)
-		{
-			session.Execute("wait 1");
-			output = session.Execute(command);
-		}
-		Assert.Contains(wanted, output);
-		return output;
-	}
-
-	// Game time passes until the server's state shows the job done; bounded.
-	static bool Until(PlayerSession session, Func<bool> done, int seconds = 10)
-	{
-		for (int i = 0; i < seconds * 2 && !done(); i++) session.Execute("wait 0.5");
-		return done();
-	}
-
-	// A new user's first start, as the README tells it, up to the Lobby; runs the job, then leaves the statics as found.
 	static void InLobby(Action<PlayerSession, Account> job)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
-		try
+		LobbyWalk.InLobby((session, server, log) =>
 		{
-			using (GameServer server = GameServer.Start(0))
-			{
-				PlayerSession session = new PlayerSession();
-				GlobalData.isSigninSession = false;
-				session.Start(server.Url, data);
-				Until(session, "find LOCAL", "ServerButton");
-				session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
-				Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1", 60);
-				session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
-				Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_2", 60);
-				session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
-				Until(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy");
-				session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
-				session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
-				Until(session, "show UI Root/Camera/PopUp", "PopupInput");
-				session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
-				session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-				Until(session, "show UI Root/Camera/PopUp", "Tester");
-				session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-				Account account = null;
-				foreach (Account a in server.Store.Accounts) account = a;
-				// The tutorial match runs from its script to the win; past it, its result is sent, then the Lobby.
-				Until(session, "show UI Root/Camera/GameWinEffect", "Btn_Result", 60);
-				session.Execute("wait 3");
-				session.Execute("back");
-				Assert.True(Until(session, () => account.Cleared.Count > 0, 30));
-				session.Execute("wait 2");
-				session.Execute("back");
-				Until(session, "show UI Root/Camera/PopUp", "Btn_1");
-				session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-				Until(session, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "label \"Tester\"", 60);
-				session.Execute("wait 5");
-				job(session, account);
-			}
-		}
-		finally
-		{
-			EngineHost.Reset();
-			GlobalData.ModeStatus = default(GameMode);
-			Directory.Delete(data, true);
-		}
+			session.Execute("wait 5");
+			job(session, System.Linq.Enumerable.Single(server.Store.Accounts));
+		});
 	}
 
 	static JObject Character(Account account, int cls)
@@ -108,7 +47,7 @@ public class LobbyCharactersTests
 			Until(session, "show " + Tab + "Panel_Tab_Character_Skin", "Btn_Character_Skin_Selected");
 			Assert.NotEqual((long)Character(account, 1)["cnm"], (long)account.User["acn"]);
 			session.Execute("tap " + Tab + "Panel_Tab_Character_Skin/Scroll_Character_Skin/Grid_Character_Skin/Content_Selected_Char_Skin_0/Obj_YN_Character_Skin_State_Selected/Btn_Character_Skin_Selected");
-			Assert.True(Until(session, () => (long)account.User["acn"] == (long)Character(account, 1)["cnm"]));
+			Until(session, () => (long)account.User["acn"] == (long)Character(account, 1)["cnm"]);
 			Until(session, "show UI Root/Camera/Panel_Main/Obj_Main_Enter_Character", "label \"Jackie\"");
 		});
 	}
@@ -126,7 +65,7 @@ public class LobbyCharactersTests
 			Assert.True(gems < 200);
 			int skins = account.Skins.Count;
 			session.Execute("tap " + Tab + "Panel_Tab_Character_Skin/Scroll_Character_Skin/Grid_Character_Skin/Content_Selected_Char_Skin_1/Obj_YN_Character_Skin_State_Buy_Skin/Btn_Character_Skin_Buy");
-			session.Execute(PopUpYes);
+			session.Execute(PopUpOk);
 			Until(session, "show UI Root/Camera/Panel_PopUp", "보석부족");
 			Assert.Equal(skins, account.Skins.Count);
 			Assert.Equal(gems, (long)account.User["gem"]);
@@ -145,7 +84,7 @@ public class LobbyCharactersTests
 			session.Execute("tap " + Tab + "Panel_Tab_Character_Status/Obj_YN_Character_Status_Promotion/Btn_Character_Status_PromotionGold");
 			Until(session, "show UI Root/Camera/Panel_PopUp_Select_Promotion", "Btn_PopUp_Select_Promotion_Yes");
 			session.Execute("tap UI Root/Camera/Panel_PopUp_Select_Promotion/Btn_PopUp_Select_Promotion_Yes");
-			Assert.True(Until(session, () => (int)active["crd"] == 2));
+			Until(session, () => (int)active["crd"] == 2);
 			Assert.Equal(gold - 2000, (long)account.User["gld"]);
 			Until(session, "show UI Root/Camera/Panel_Ani_Promotion", "Btn_Ani_Promotion_Confirm");
 			session.Execute("tap UI Root/Camera/Panel_Ani_Promotion/Btn_Ani_Promotion_Confirm");
@@ -172,17 +111,17 @@ public class LobbyCharactersTests
 			Until(session, "show " + Shop + "Panel_Tab_Shop_Item", "Content_Shop_Item_SBGD001");
 			long gold = (long)account.User["gld"], boxes = (long)account.User["lbx"];
 			session.Execute("tap " + Shop + "Panel_Tab_Shop_Item/Scroll_Shop_Item/Content_Shop_Item_SBGD001");
-			session.Execute(PopUpYes);
-			Assert.True(Until(session, () => (long)account.User["lbx"] == boxes + 1));
+			session.Execute(PopUpOk);
+			Until(session, () => (long)account.User["lbx"] == boxes + 1);
 			Assert.Equal(gold - 300, (long)account.User["gld"]);
-			session.Execute(PopUpYes);
+			session.Execute(PopUpOk);
 
 			session.Execute("tap " + Shop + "Obj_Tab_Shop_Btn_List/Btn_Tab_Shop_BOOSTER");
 			Until(session, "show " + Shop + "Panel_Tab_Shop_Booster", "Content_Shop_Item_GBGM001");
 			long gems = (long)account.User["gem"];
 			session.Execute("tap " + Shop + "Panel_Tab_Shop_Booster/Scroll_Shop_Booster/Content_Shop_Item_GBGM001");
-			session.Execute(PopUpYes);
-			Assert.True(Until(session, () => (long)account.User["gem"] == gems - 10));
+			session.Execute(PopUpOk);
+			Until(session, () => (long)account.User["gem"] == gems - 10);
 			Assert.Equal(10L, (long)account.User["gbc"]);
 		});
 	}
@@ -197,10 +136,10 @@ public class LobbyCharactersTests
 			Until(session, "show " + currency, "Content_Shop_Item_GDGM001");
 			long gold = (long)account.User["gld"], gems = (long)account.User["gem"];
 			session.Execute("tap " + currency + "Content_Shop_Item_GDGM001");
-			session.Execute(PopUpYes);
-			Assert.True(Until(session, () => (long)account.User["gld"] == gold + 1000));
+			session.Execute(PopUpOk);
+			Until(session, () => (long)account.User["gld"] == gold + 1000);
 			Assert.Equal(gems - 10, (long)account.User["gem"]);
-			session.Execute(PopUpYes);
+			session.Execute(PopUpOk);
 			session.Execute("tap UI Root/Camera/Panel_Tab_Purchase/Obj_Tab_Purchase_Btn_List/Btn_Tab_Purchase_VIP");
 			Until(session, "show UI Root/Camera/Panel_Tab_Purchase", "Panel_Tab_Purchase_VIP");
 		});
@@ -212,16 +151,16 @@ public class LobbyCharactersTests
 		InLobby((session, account) =>
 		{
 			JObject jackie = Character(account, 1);
-			jackie["ctt"] = 3; // died in a match, back in an hour
-			jackie["nrs"] = 3600;
+			jackie["ctt"] = 3; // died in a match just now: the server counts its recovery time from then
+			jackie["ddm"] = Store.Now();
 			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_SelectCharacter");
 			Until(session, "show UI Root/Camera/Panel_Select_Character", "Obj_YN_Select_Char_State_Dead");
 			session.Execute("wait 1");
 			session.Execute("tap UI Root/Camera/Panel_Select_Character/UIPart_Select_Character_List/Scroll_Select_Character/Grid_Select_Character_Have/Content_SelectChar_Have_1");
 			Until(session, "show " + Tab + "Panel_Tab_Character_Status", "Btn_Character_Status_RevivalPay");
 			session.Execute("tap " + Tab + "Panel_Tab_Character_Status/Obj_YN_Character_Status_Revival/Btn_Character_Status_RevivalPay");
-			session.Execute(PopUpYes);
-			Assert.True(Until(session, () => (int)jackie["ctt"] == 1));
+			session.Execute(PopUpOk);
+			Until(session, () => (int)jackie["ctt"] == 1);
 			Until(session, "show UI Root/Camera/Panel_Ani_Recover", "Btn_Ani_Recover_Confirm");
 			session.Execute("wait 2");
 			session.Execute("tap UI Root/Camera/Panel_Ani_Recover/Btn_Ani_Recover_Confirm");

@@ -7,8 +7,6 @@ using static LobbyWalk;
 // from a first start, against the server stand-in in this process.
 public class LobbyMainTests
 {
-	const string Touch = "tap Lobby_Tutorial_Manager/touchCollider/";
-
 	// A first start into the Lobby, where the lobby tutorial opens; with finishTutorial, it is tapped
 	// through to its end.
 	static void InLobby(bool finishTutorial, Action<PlayerSession, Account> test)
@@ -16,21 +14,9 @@ public class LobbyMainTests
 		LobbyWalk.InLobby((session, server, log) =>
 		{
 			Until(session, "show Lobby_Tutorial_Manager", "MiddleButton");
-			if (finishTutorial) FinishTutorial(session);
+			if (finishTutorial) FinishLobbyTutorial(session);
 			test(session, System.Linq.Enumerable.Single(server.Store.Accounts));
 		});
-	}
-
-	// The first lobby tutorial: the entered character, its profile in the picker, the free upgrade.
-	static void FinishTutorial(PlayerSession session)
-	{
-		session.Execute(Touch + "MiddleButton");
-		Until(session, "show Lobby_Tutorial_Manager", "Profile");
-		session.Execute(Touch + "Profile");
-		Until(session, "show Lobby_Tutorial_Manager", "SmallButon");
-		session.Execute(Touch + "SmallButon");
-		Until(session, "show UI Root/Camera/Panel_PopUp", "Btn_1");
-		session.Execute("tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1");
 	}
 
 	[Fact]
@@ -39,7 +25,7 @@ public class LobbyMainTests
 		InLobby(false, (session, account) =>
 		{
 			Assert.NotEmpty(LobbyResult.scenarioData.GetScenarioData()); // the tutorial match's script is still held
-			FinishTutorial(session);
+			FinishLobbyTutorial(session);
 			Assert.True(EngineHost.RunUntil(() => LobbyResult.scenarioData.GetScenarioData().Count == 0, 10f));
 			Assert.True((bool)account.User["lt1"]);
 			Assert.Equal(2, (int)account.Characters[0]["crd"]);
@@ -66,7 +52,7 @@ public class LobbyMainTests
 			Until(session, "show " + Camera + "Panel_PopUp", "Btn_1");
 			session.Execute("tap " + Camera + "Panel_PopUp/ButtonPivot/Btn_1");
 			Assert.True(EngineHost.RunUntil(() => (long)account.User["gld"] == gold + 1000, 10f));
-			Assert.DoesNotContain("Item_Mail_4", Until(session, "show " + Rows, "Item_Mail_3"));
+			Until(session, () => !session.Execute("show " + Rows).Contains("Item_Mail_4"));
 
 			// The notice mail is read when opened and deleted by its popup's button.
 			string notice = null;
@@ -79,7 +65,7 @@ public class LobbyMainTests
 			Until(session, "show " + Camera + "Panel_PopUp", "Btn_1");
 			session.Execute("tap " + Camera + "Panel_PopUp/ButtonPivot/Btn_1");
 			Assert.True(EngineHost.RunUntil(() => !account.Mails.Exists(m => (long)m["mnm"] == num), 10f));
-			Assert.DoesNotContain("Item_Mail_3", Until(session, "show " + Rows, "Item_Mail_2"));
+			Until(session, () => !session.Execute("show " + Rows).Contains("Item_Mail_3"));
 		});
 	}
 

@@ -77,7 +77,7 @@ public class LobbySettingsTests
 	{
 		Run((session, account) =>
 		{
-			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Record");
+			session.Execute("tap UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record");
 			Until(session, "show UI Root/Camera/Panel_Tab_Record", "Panel_Tab_Record_Recent");
 			session.Execute("tap UI Root/Camera/Panel_Tab_Record/Obj_Tab_Record_Btn_List/Btn_Tab_Record_SCORE");
 			string score = Until(session, "show UI Root/Camera/Panel_Tab_Record/Panel_Tab_Record_Score", "Label_Record_Score_Total_Title");

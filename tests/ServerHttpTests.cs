@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Valvador.Http;
 using Xunit;
+using static LobbyWalk;
 
 // The HTTP rules of the server stand-in that the lobby's jobs rely on, reached through the client's own
 // request classes against a server in this process: the character list, a dead character's recovery and the
@@ -150,18 +151,6 @@ public class ServerHttpTests : IDisposable
 // tutorial, which leads to the Lobby instead of the tutorial match.
 public class StorySkipTests
 {
-    static string Until(PlayerSession session, string command, string wanted, int seconds = 60)
-    {
-        string output = session.Execute(command);
-        for (int i = 0; i < seconds && !output.Contains(wanted); i++)
-        {
-            session.Execute("wait 1");
-            output = session.Execute(command);
-        }
-        Assert.Contains(wanted, output);
-        return output;
-    }
-
     [Fact]
     public void TheStoryOffersASkipThatLeadsPastTheTutorialToTheLobby()
     {

@@ -6,13 +6,6 @@ public static partial class Scenes
 {
     const string LobbyCharacters = @"
 UI Root/Camera:
-  Panel_Main:
-    Btn_Main_SelectCharacter: >OnClickMain
-    Btn_Main_Frame: >OnClickMain
-    Btn_Main_Shop: >OnClickMain
-  Panel_Main_Currency:
-    Btn_Main_Currency_Gold: >OnClickMainCurrency
-    Btn_Main_Currency_Gem: >OnClickMainCurrency
   Panel_Select_Character:
     Btn_Select_Character_Close: >OnClickSelectCharacter
     Obj_Select_Character_Mastery:

@@ -85,11 +85,6 @@ UI Root/Camera:
       Item[7]: Lobby_Experiment_CharacterItem >OnClickItem
     Pages/Page_Left/Type_0/Content:
     Pages/Page_Right/Type_0/Content:
-  Panel_Tab_Character/Obj_Tab_Character_Btn_List:
-    Btn_Tab_Character_STATUS:
-    Btn_Tab_Character_STORY:
-    Btn_Tab_Character_HELP:
-    Btn_Tab_Character_SKIN:
 Lobby_Tutorial_Manager:
   touchCollider:
     All: Lobby_Tutorial_Event

@@ -5,10 +5,6 @@ public static partial class Scenes
     const string LobbySettings = @"
 UI Root/Camera:
   Panel_Main:
-    Btn_Main_League: >OnClickMain
-    Btn_Main_Record: >OnClickMain
-    Btn_Main_Dictionary: >OnClickMain
-    Btn_Main_Title: >OnClickMain
     socialMain: Lobby_Setting_Device_Social(connectionPlace=MAIN) >OnClickSocial
   Panel_Setting:
     Panel_Setting_Main: Lobby_Setting_Main(social=Obj_Setting_Main_Options_Right/Obj_Setting_Device/Obj_YN_Detail_Device/Btn_Detail_Google; userInit=Obj_Setting_Main_Options_Right/Obj_Setting_Device/Obj_YN_Detail_Device/Btn_Detail_UserInfo; btnJapanese=[Obj_Setting_Main_Options_Right/Obj_Setting_Language/Obj_YN_Detail_Language/Btn_Detail_Japanese]; btnPropertyFAQ=Obj_Setting_Main_Options_Bottom/Obj_Setting_Info_Problem/Obj_YN_Detail_Problem/Btn_Detail_BackCollider; btnForum=Obj_Setting_Main_Options_Bottom/Obj_Setting_Info_Forum/Obj_YN_Detail_Forum/Btn_Detail_NaverCafe; btnInven=Obj_Setting_Main_Options_Bottom/Obj_Setting_Info_Forum/Obj_YN_Detail_Forum/Btn_Detail_Inven; lbForum=Obj_Setting_Main_Options_Bottom/Obj_Setting_Info_Forum/Obj_YN_Detail_Forum/Btn_Detail_NaverCafe/Label_Detail_NaverCafe)

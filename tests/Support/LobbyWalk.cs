@@ -25,6 +25,13 @@ public static class LobbyWalk
 		return output;
 	}
 
+	// The same for a condition on the game or the server.
+	public static void Until(PlayerSession session, Func<bool> condition, int seconds = 60)
+	{
+		for (int i = 0; i < seconds && !condition(); i++) session.Execute("wait 1");
+		Assert.True(condition());
+	}
+
 	// The server picker, the bundles, a guest sign-in (or the Google account on the device), the terms, the
 	// Story's nickname and the tutorial match, into the Lobby.
 	public static PlayerSession FirstStart(GameServer server, string data, string google = null)
@@ -59,6 +66,19 @@ public static class LobbyWalk
 		return session;
 	}
 
+	// The lobby tutorial that opens at once, tapped through to its end: the entered character, its profile
+	// in the picker, the free upgrade.
+	public static void FinishLobbyTutorial(PlayerSession session)
+	{
+		foreach (string area in new[] { "MiddleButton", "Profile", "SmallButon" })
+		{
+			Until(session, "show Lobby_Tutorial_Manager/touchCollider", area);
+			session.Execute("tap Lobby_Tutorial_Manager/touchCollider/" + area);
+		}
+		Until(session, "show UI Root/Camera/Panel_PopUp", "Btn_1");
+		session.Execute(PopUpOk);
+	}
+
 	// A first start on a new server and data folder; the test gets the log since the Lobby loaded.
 	public static void InLobby(Action<PlayerSession, GameServer, List<string>> test, string google = null)
 	{
@@ -80,6 +100,7 @@ public static class LobbyWalk
 			Application.logMessageReceived -= keep;
 			EngineHost.Reset();
 			GlobalData.ModeStatus = default(GameMode);
+			GlobalData.playMode = PlayMode.NONE;
 			GooglePlayGames.PlayGamesPlatform.SetDeviceAccount(null);
 			Directory.Delete(data, true);
 		}
