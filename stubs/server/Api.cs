@@ -290,7 +290,8 @@ public class Api
                 "objectType", d % 2 == 0 ? 3 : 2, "objectData", d % 2 == 0 ? 6001 : 1, "factor", 5 * d)));
             return Obj("character", s.Character(Self(c), cls), "characterDairy", diary);
         });
-        Add("GET", "/user/dairyCharacter", c => Obj("characters", List(c.A.Characters)));
+        // The journal reads one entry a class (its list by class - 1): every class, the unowned ones as not purchased.
+        Add("GET", "/user/dairyCharacter", c => Obj("characters", List(s.AllCharacters(c.A))));
 
         // ---- lobby, characters, skins
         Add("GET", "/lobby", c => Obj("activatedPotentialSkillId", c.A.User["aps"], "expiredPotentialSkillId", 0,
