@@ -9,8 +9,8 @@ using Valvador.Http;
 using Xunit;
 
 // The HTTP rules of the server stand-in that the lobby's jobs rely on, reached through the client's own
-// request classes against a server in this process: the character list, a dead character's recovery and the
-// hall of fame; and the Story's skip step, played as a new user.
+// request classes against a server in this process: the character list, a dead character's recovery, the
+// hall of fame and a bought supply box; and, played as a new user, the Story's skip step and the journal.
 public class ServerHttpTests : IDisposable
 {
     readonly string folder = Path.Combine(Path.GetTempPath(), "server-http-tests-" + Guid.NewGuid().ToString("N"));
@@ -130,6 +130,16 @@ public class ServerHttpTests : IDisposable
     }
 
     [Fact]
+    public void ABoughtSupplyBoxCountsOnceInItsTotal()
+    {
+        // The client adds one to the box and one to its total (Lobby_Request_Manager.RequestBuyShopItem).
+        User before = Lobby<UserApi.newPostResult>(UserApi.newPostArrived(LobbyResult.user.userNum)).user;
+        User after = Lobby<ProductApi.PurchaseResult>(ProductApi.purchase("SBGM001")).user;
+        Assert.Equal(before.offensiveSupplyBox + 1, after.offensiveSupplyBox);
+        Assert.Equal(before.totalOffensiveSupplyBox + 1, after.totalOffensiveSupplyBox);
+    }
+
+    [Fact]
     public void HallOfFameAnswersAnEvenCountBestFirst()
     {
         foreach (int points in new[] { 300, 200, 100 })
@@ -196,5 +206,52 @@ public class StorySkipTests
         EngineHost.Reset();
         GlobalData.ModeStatus = default(GameMode);
         Directory.Delete(data, true);
+    }
+}
+
+// The experiment journal from a first start by taps: the record lists every class and opens a second owned
+// character's record; a guide lists its entries and pages through them.
+public class JournalTests
+{
+    const string Journal = "tap UI Root/Camera/Panel_Experiment_Scenario/";
+    const string Show = "show UI Root/Camera/Panel_Experiment_Scenario/";
+
+    [Fact]
+    public void TheJournalListsEveryCharacterAndTheGuidesPageThroughTheirEntries()
+    {
+        LobbyWalk.InLobby((session, server, log) =>
+        {
+            foreach (string touch in new[] { "MiddleButton", "Profile", "SmallButon" })
+            {
+                LobbyWalk.Until(session, "show Lobby_Tutorial_Manager", touch);
+                session.Execute("tap Lobby_Tutorial_Manager/touchCollider/" + touch);
+            }
+            LobbyWalk.Until(session, "show UI Root/Camera/Panel_PopUp", "Btn_1");
+            session.Execute("tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1");
+            lock (log) log.Clear();
+            session.Execute("tap UI Root/Camera/Panel_Main/Obj_Main_Experiment");
+            session.Execute(Journal + "Main_Menu/Record");
+            LobbyWalk.Until(session, Show + "Character_Index", "Common_Icon_Nodata");
+            session.Execute(Journal + "Common/Buttons/Button_Next");
+            session.Execute(Journal + "Common/Buttons/Button_Next");
+            LobbyWalk.Until(session, Show + "Character_Index/Character_Grid/18", "label \"Magnus\"");
+            session.Execute(Journal + "Common/Buttons/Button_Prev");
+            session.Execute(Journal + "Common/Buttons/Button_Prev");
+            session.Execute(Journal + "Character_Index/Character_Grid/4");
+            LobbyWalk.Until(session, Show + "Select/Buttons_Grid/0", "HYUNWOO: Profile");
+            session.Execute(Journal + "Select/Buttons_Grid/0");
+            LobbyWalk.Until(session, Show + "Pages", "Profile of character 4: page 2");
+            session.Execute(Journal + "Common/Buttons/Button_Back");
+            session.Execute(Journal + "Common/Buttons/Button_Back");
+            session.Execute(Journal + "Common/Buttons/Button_Back");
+
+            session.Execute(Journal + "Main_Menu/Beginner");
+            LobbyWalk.Until(session, Show + "Select/Buttons_Grid", "Beginner guide 3");
+            session.Execute(Journal + "Select/Buttons_Grid/0");
+            LobbyWalk.Until(session, Show + "Pages", "Beginner guide 1: page 2");
+            session.Execute(Journal + "Common/Buttons/Button_Next");
+            LobbyWalk.Until(session, Show + "Pages", "Beginner guide 1: page 3");
+            lock (log) Assert.DoesNotContain(log, line => line.Contains("Exception"));
+        });
     }
 }
