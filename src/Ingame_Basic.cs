@@ -2035,6 +2035,7 @@ public class Ingame_Basic : Ingame_Panel<Ingame_Basic>
 			if (!GlobalData.IsScenarioMode)
 			{
 				Singleton<IngamePanelManager>.inst.openAllStaticPanel();
+				MonoBehaviourInstance<SearchManager>.inst.Ready();
 			}
 			if (!fromTitle)
 			{

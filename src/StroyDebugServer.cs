@@ -60,7 +60,7 @@ public class StroyDebugServer
         server = new TcpListener(IPAddress.Loopback, DEBUG_PORT);
         server.Start();
         ArchLogger.DebugHighlight("ServerStart");
-        server.BeginAcceptSocket(this.AcceptDebugClient, server);
+        server.BeginAcceptTcpClient(this.AcceptDebugClient, server);
     }
 
     private void AcceptDebugClient(System.IAsyncResult iar)
@@ -81,7 +81,7 @@ public class StroyDebugServer
             Disconnect();
             // Re-arming the accept here lets a new debugger attach after the previous one
             // disconnects.
-            server.BeginAcceptSocket(this.AcceptDebugClient, server);
+            server.BeginAcceptTcpClient(this.AcceptDebugClient, server);
             return;
         }
         string data = Encoding.UTF8.GetString( buffer, 0, byteRead);
