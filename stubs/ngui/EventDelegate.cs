@@ -1,5 +1,6 @@
 // Stand-in for NGUI's EventDelegate (a callback, or a target MonoBehaviour and the name of its
-// parameterless method) and BetterList (only its size is read).
+// method, with the parameters a scene gives it: each an object or a member of one) and BetterList
+// (only its size is read).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -17,6 +18,30 @@ public class EventDelegate
     public EventDelegate() { }
     public EventDelegate(Callback call) { mCallback = call; }
 
+    // A method's argument as a scene holds it: obj itself, or its field or property named field.
+    public class Parameter
+    {
+        public UnityEngine.Object obj;
+        public string field;
+
+        public Parameter() { }
+        public Parameter(UnityEngine.Object obj, string field) { this.obj = obj; this.field = field; }
+
+        public object value
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(field) || (object)obj == null) return obj;
+                const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                FieldInfo f = obj.GetType().GetField(field, any);
+                return f != null ? f.GetValue(obj) : obj.GetType().GetProperty(field, any).GetValue(obj);
+            }
+        }
+    }
+
+    Parameter[] mParameters = new Parameter[0];
+    public Parameter[] parameters { get { return mParameters; } set { mParameters = value ?? new Parameter[0]; } }
+
     public void Set(MonoBehaviour target, string methodName) { Clear(); mTarget = target; mMethodName = methodName; }
     public void Clear() { mTarget = null; mMethodName = null; mCallback = null; }
 
@@ -26,13 +51,14 @@ public class EventDelegate
         if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
         for (Type t = mTarget.GetType(); t != null; t = t.BaseType)
         {
-            MethodInfo m = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+            MethodInfo m = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                x => x.Name == mMethodName && x.GetParameters().Length == mParameters.Length);
             if (m == null) continue;
-            try { m.Invoke(mTarget, null); }
+            try { m.Invoke(mTarget, Array.ConvertAll(mParameters, p => p.value)); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             return true;
         }
-        Debug.LogWarning("EventDelegate: " + mTarget.GetType().Name + " has no method " + mMethodName + "()");
+        Debug.LogWarning("EventDelegate: " + mTarget.GetType().Name + " has no method " + mMethodName + " of " + mParameters.Length + " parameters");
         return false;
     }
 
