@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine's Input, Touch, TouchPhase and KeyCode. No touches or axes reach the game
-// (taps arrive as NGUI clicks); the host presses keys with the stand-in-only Input.PressKey.
+// Stand-in for UnityEngine's Input, Touch, TouchPhase and KeyCode. No axes reach the game (taps arrive
+// as NGUI clicks); the host presses keys with the stand-in-only Input.PressKey and puts a finger down
+// with Input.Touch.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,8 +11,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public Vector2 position { get; }
-        public TouchPhase phase { get; }
+        public Vector2 position { get; internal set; }
+        public TouchPhase phase { get; internal set; }
     }
 
     public static class Input
@@ -44,8 +45,33 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return Pressed(key); }
         public static bool GetKeyUp(KeyCode key) { return Pressed(key); }
 
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { return new Touch(); }
+        static readonly List<Touch> pendingTouches = new List<Touch>(), touches = new List<Touch>();
+        static int touchFrame = -1;
+
+        // Stand-in only: a finger goes down at a screen point; the next frame that looks at touches sees
+        // it begin, and it is gone in the frame after.
+        public static void Touch(Vector2 position)
+        {
+            lock (pendingTouches) pendingTouches.Add(new Touch { position = position, phase = TouchPhase.Began });
+        }
+
+        static List<Touch> Touches()
+        {
+            lock (pendingTouches)
+            {
+                if (touchFrame != Time.frameCount)
+                {
+                    touchFrame = Time.frameCount;
+                    touches.Clear();
+                    touches.AddRange(pendingTouches);
+                    pendingTouches.Clear();
+                }
+                return touches;
+            }
+        }
+
+        public static int touchCount { get { return Touches().Count; } }
+        public static Touch GetTouch(int index) { return Touches()[index]; }
         public static float GetAxis(string axisName) { return 0f; }
     }
 }

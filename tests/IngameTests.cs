@@ -1,0 +1,181 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+// A new user plays a normal match, started from the Lobby, by taps in the player stand-in; the Story's
+// skip panel and scenario debugger are checked at the nickname step.
+public class IngameTests
+{
+	// Game time passes a second a step until cond holds; bounded.
+	static void Until(PlayerSession session, Func<bool> cond, int seconds = 120)
+	{
+		for (int i = 0; i < seconds && !cond(); i++) session.Execute("wait 1");
+		Assert.True(cond());
+	}
+
+	static bool Shows(PlayerSession session, string command, string wanted) { return session.Execute(command).Contains(wanted); }
+
+	// The first start up to the Story's nickname popup.
+	static PlayerSession Story(GameServer server, string data)
+	{
+		PlayerSession session = new PlayerSession();
+		GlobalData.isSigninSession = false;
+		session.Start(server.Url, data);
+		Until(session, () => Shows(session, "find LOCAL", "ServerButton"));
+		session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
+		Until(session, () => Shows(session, "find", "Panel_PopUp/ButtonPivot/Btn_1"));
+		session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+		Until(session, () => Shows(session, "find", "Panel_PopUp/ButtonPivot/Btn_2"));
+		session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+		Until(session, () => Shows(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy"));
+		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
+		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
+		Until(session, () => Shows(session, "show UI Root/Camera/PopUp", "PopupInput"));
+		return session;
+	}
+
+	// A nickname, a second start into the Lobby, then a normal match by the game-mode taps; returns the
+	// player's character on the server once the match has started.
+	static Fighter Match(GameServer server, string data, out PlayerSession session)
+	{
+		session = Story(server, data);
+		session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
+		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		PlayerSession s = session;
+		Until(session, () => Shows(s, "show UI Root/Camera/PopUp", "Tester"));
+		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		Account account = server.Store.Accounts.Single();
+		Until(session, () => (string)account.User["nnm"] == "Tester");
+		session.Start(server.Url, data);
+		LobbyResult.scenarioData.Clear(); // a new process holds no scenario of the Story
+		Until(session, () => Shows(s, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "Tester"));
+		session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_GameMode");
+		session.Execute("tap UI Root/Camera/Panel_Tab_GameMode/Obj_Tab_GameMode_Btn_List/Btn_Tab_GameMode_PVP");
+		session.Execute("wait 1");
+		session.Execute("tap UI Root/Camera/Panel_Tab_GameMode/Scroll_Select_GameMode/Grid_Select_GameMode/Obj_Select_GameMode_1/Btn_GameMode_Frame");
+		Until(session, () => Shows(s, "show UI Root/Camera/Panel_Ready_Duel/startbuttons", "btnStartDifiicultyRight"));
+		session.Execute("tap UI Root/Camera/Panel_Ready_Duel/startbuttons/btnStartDifiicultyRight");
+		Until(session, () => SearchManager.inst != null && SearchManager.inst.GetSequence() == SearchManager.SequenceSearch.Ready, 300);
+		return BattleRoom.Of(server.Store, account);
+	}
+
+	static void End(string data)
+	{
+		EngineHost.Reset();
+		GlobalData.ModeStatus = default(GameMode);
+		Directory.Delete(data, true);
+	}
+
+	static string NewData() { return Path.Combine(Path.GetTempPath(), "ingame-" + Guid.NewGuid().ToString("N")); }
+
+	static void Search(PlayerSession session, Fighter me, Func<bool> found)
+	{
+		for (int i = 0; i < 20 && !found(); i++)
+		{
+			session.Execute("tap UI Root/Camera/Ingame_Basic/SearchCollider");
+			Until(session, () => SearchManager.inst.GetSequence() == SearchManager.SequenceSearch.Ready && !me.Room.Over);
+		}
+		Assert.True(found());
+	}
+
+	[Fact]
+	public void SearchTakesAndDumpsWhatIsFound()
+	{
+		string data = NewData();
+		using (GameServer server = GameServer.Start(0))
+		{
+			PlayerSession session;
+			Fighter me = Match(server, data, out session);
+			Search(session, me, () => me.Found.Count > 0);
+			string found = (string)me.Found[0]["fic"];
+			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
+			Until(session, () => me.Bag.Any(i => (string)i["fic"] == found));
+			Assert.DoesNotContain("label \"\"", session.Execute("show UI Root/Camera/Ingame_Basic/Inventory/InvenScroll/Inven_01/Label_Name"));
+
+			int bag = me.Bag.Count;
+			Search(session, me, () => me.Found.Count > 0);
+			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_03");
+			Until(session, () => me.Found.Count == 0);
+			Assert.Equal(bag, me.Bag.Count);
+		}
+		End(data);
+	}
+
+	[Fact]
+	public void MinimapMovesAndAnAiIsFought()
+	{
+		string data = NewData();
+		using (GameServer server = GameServer.Start(0))
+		{
+			PlayerSession session;
+			Fighter me = Match(server, data, out session);
+			Fighter ai = me.Room.Alive.First(f => f.Ai);
+			session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
+			session.Execute("tap UI Root/Camera/Ingame_MiniMap/Map/" + ai.Field);
+			Until(session, () => me.Field == ai.Field);
+			string place = GameDB.fieldType.Find(ai.Field).Name;
+			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_Basic/InfoCommand/LeftTime/Label_Place", place));
+
+			Search(session, me, () => Ingame.inst.game.gameStatus == GameContext.IngameStatus.Battle || me.Known.Count > 0);
+			float hp = me.Room.Fighters.Where(f => me.Known.Contains(f.Nick)).Sum(f => f.Hp);
+			session.Execute("tap UI Root/Camera/Ingame_Basic/CombatCommand/Button_01");
+			Until(session, () => me.Room.Fighters.Where(f => me.Known.Contains(f.Nick)).Sum(f => f.Hp) < hp || me.Dead);
+		}
+		End(data);
+	}
+
+	[Fact]
+	public void ChatTypedAndEmojiReachTheMatch()
+	{
+		string data = NewData();
+		using (GameServer server = GameServer.Start(0))
+		{
+			PlayerSession session;
+			Fighter me = Match(server, data, out session);
+			session.Execute("tap UI Root/Camera/Ingame_Basic/InfoCommand/Chat/Btn_Chat");
+			session.Execute("type UI Root/Camera/ChattingManager/Label_Input hello all");
+			Until(session, () => Shows(session, "find hello all", "ChattingManager"));
+			session.Execute("tap UI Root/Camera/Ingame_Emoji/Btn_Emoji");
+			session.Execute("tap UI Root/Camera/Ingame_Emoji/selectEmojiPanel/Emoji_Comeon");
+			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_Basic/ActionLog", "Ingame_Chat_Icon_Comeon"));
+		}
+		End(data);
+	}
+
+	[Fact]
+	public void StorySkipPanelStartsHiddenAndTheDebuggerPlaysAScript()
+	{
+		string data = NewData();
+		using (GameServer server = GameServer.Start(0))
+		{
+			PlayerSession session = Story(server, data);
+			// Hidden, the back key asks whether to leave the Story, not an empty skip question.
+			Assert.False(SkipUI.inst.IsSkipable());
+			session.Execute("back");
+			session.Execute("wait 1");
+			string popup = session.Execute("show UI Root/Camera/PopUp/ContentPivot");
+			Assert.Contains("Substance_CENTER  label \"", popup);
+			Assert.DoesNotContain("label \"\"", popup);
+
+			// A debugger on the port: a script it sends plays beside the Story's, and a touch goes back.
+			using (TcpClient debugger = new TcpClient("127.0.0.1", 10414))
+			{
+				NetworkStream stream = debugger.GetStream();
+				byte[] script = Encoding.UTF8.GetBytes("@<contents><skip type=\"show\" desc=\"Remote\"/></contents>");
+				stream.Write(script, 0, script.Length);
+				Until(session, () => SkipUI.inst.IsSkipable() && SkipUI.inst.desc == "Remote", 30);
+				Input.Touch(new Vector2(10f, 20f));
+				session.Execute("wait 1");
+				stream.ReadTimeout = 5000;
+				byte[] buffer = new byte[64];
+				int read = stream.Read(buffer, 0, buffer.Length);
+				Assert.Matches(@"^[\d.E+-]+,[\d.E+-]+$", Encoding.UTF8.GetString(buffer, 0, read));
+			}
+		}
+		End(data);
+	}
+}
