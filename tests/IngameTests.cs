@@ -1,13 +1,34 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+// The game never releases the scenario debugger's port, so only the first Story of a process listens on
+// it: the test of the debugger runs before any other that loads the Story.
+[assembly: TestCollectionOrderer("DebuggerFirst", "Game.Tests")]
+
+public class DebuggerFirst : ITestCollectionOrderer, ITestCaseOrderer
+{
+	public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
+	{
+		return collections.OrderBy(c => c.DisplayName.Contains(nameof(IngameTests)) ? 0 : 1);
+	}
+
+	public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> cases) where T : ITestCase
+	{
+		return cases.OrderBy(c => c.TestMethod.Method.Name.Contains("Debugger") ? 0 : 1);
+	}
+}
 
 // A new user plays a normal match, started from the Lobby, by taps in the player stand-in; the Story's
 // skip panel and scenario debugger are checked at the nickname step.
+[TestCaseOrderer("DebuggerFirst", "Game.Tests")]
 public class IngameTests
 {
 	// Game time passes a second a step until cond holds; bounded.
