@@ -150,6 +150,26 @@ public class IngameTests
 	}
 
 	[Fact]
+	public void TheLabsClueOpensThePassCodeScreen()
+	{
+		string data = NewData();
+		using (GameServer server = GameServer.Start(0))
+		{
+			PlayerSession session;
+			Fighter me = Match(server, data, out session);
+			session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
+			session.Execute("tap UI Root/Camera/Ingame_MiniMap/Map/11");
+			Until(session, () => me.Field == 11 && SearchManager.inst.GetSequence() == SearchManager.SequenceSearch.Ready);
+			Search(session, me, () => me.ClueField == 11);
+			Until(session, () => !Shows(session, "show UI Root/Camera/Ingame_Choices/Select_01", "label \"\""));
+			session.Execute("tap UI Root/Camera/Ingame_Choices/Select_01");
+			Assert.Equal(GameMode.PASSCODE, GlobalData.ModeStatus);
+			Assert.Contains("Hacking_Camera_Obj", session.Execute("show UI Root/Camera/HackObject"));
+		}
+		End(data);
+	}
+
+	[Fact]
 	public void ChatTypedAndEmojiReachTheMatch()
 	{
 		string data = NewData();
