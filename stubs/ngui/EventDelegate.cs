@@ -24,7 +24,6 @@ public class EventDelegate
         public UnityEngine.Object obj;
         public string field;
 
-        public Parameter() { }
         public Parameter(UnityEngine.Object obj, string field) { this.obj = obj; this.field = field; }
 
         public object value
