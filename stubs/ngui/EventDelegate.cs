@@ -1,5 +1,6 @@
 // Stand-in for NGUI's EventDelegate (a callback, or a target MonoBehaviour and the name of its
-// method, with the parameters the scene gives it) and BetterList (only its size is read).
+// method, with the parameters a scene gives it: each an object or a member of one) and BetterList
+// (only its size is read).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -10,7 +11,14 @@ public class EventDelegate
 {
     public delegate void Callback();
 
-    // A method's argument as the scene file sets it: the field or property of obj, read when it runs.
+    MonoBehaviour mTarget;
+    string mMethodName;
+    Callback mCallback;
+
+    public EventDelegate() { }
+    public EventDelegate(Callback call) { mCallback = call; }
+
+    // A method's argument as a scene holds it: obj itself, or its field or property named field.
     public class Parameter
     {
         public UnityEngine.Object obj;
@@ -22,20 +30,16 @@ public class EventDelegate
         {
             get
             {
-                PropertyInfo p = obj.GetType().GetProperty(field);
-                return p != null ? p.GetValue(obj) : obj.GetType().GetField(field).GetValue(obj);
+                if (string.IsNullOrEmpty(field) || (object)obj == null) return obj;
+                const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                FieldInfo f = obj.GetType().GetField(field, any);
+                return f != null ? f.GetValue(obj) : obj.GetType().GetProperty(field, any).GetValue(obj);
             }
         }
     }
 
-    public Parameter[] parameters;
-
-    MonoBehaviour mTarget;
-    string mMethodName;
-    Callback mCallback;
-
-    public EventDelegate() { }
-    public EventDelegate(Callback call) { mCallback = call; }
+    Parameter[] mParameters = new Parameter[0];
+    public Parameter[] parameters { get { return mParameters; } set { mParameters = value ?? new Parameter[0]; } }
 
     public void Set(MonoBehaviour target, string methodName) { Clear(); mTarget = target; mMethodName = methodName; }
     public void Clear() { mTarget = null; mMethodName = null; mCallback = null; }
@@ -44,18 +48,16 @@ public class EventDelegate
     {
         if (mCallback != null) { mCallback(); return true; }
         if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
-        object[] args = parameters == null ? null : Array.ConvertAll(parameters, p => p.value);
         for (Type t = mTarget.GetType(); t != null; t = t.BaseType)
         {
-            MethodInfo m = null;
-            foreach (MethodInfo c in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (c.Name == mMethodName && c.GetParameters().Length == (args == null ? 0 : args.Length)) m = c;
+            MethodInfo m = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                x => x.Name == mMethodName && x.GetParameters().Length == mParameters.Length);
             if (m == null) continue;
-            try { m.Invoke(mTarget, args); }
+            try { m.Invoke(mTarget, Array.ConvertAll(mParameters, p => p.value)); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             return true;
         }
-        Debug.LogWarning("EventDelegate: " + mTarget.GetType().Name + " has no method " + mMethodName);
+        Debug.LogWarning("EventDelegate: " + mTarget.GetType().Name + " has no method " + mMethodName + " of " + mParameters.Length + " parameters");
         return false;
     }
 

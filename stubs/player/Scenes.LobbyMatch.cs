@@ -41,19 +41,19 @@ UI Root/Camera:
         Obj_WaitRoom_Hidden_Owner_AI/Btn_WaitRoom_Hidden_Owner_AI: >OnClickWaitRoom
       Obj_WaitRoom_Chat: >OnClickChatButton
     Obj_WaitRoom_JoinUser_List:
-      Obj_WaitRoom_JoinUser_1: UIButton(onClick=[OnclickBan|Label_WaitRoom_JoinUser_Name.UILabel.text])
-      Obj_WaitRoom_JoinUser_2: UIButton(onClick=[OnclickBan|Label_WaitRoom_JoinUser_Name.UILabel.text])
-      Obj_WaitRoom_JoinUser_3: UIButton(onClick=[OnclickBan|Label_WaitRoom_JoinUser_Name.UILabel.text])
-      Obj_WaitRoom_JoinUser_4: UIButton(onClick=[OnclickBan|Label_WaitRoom_JoinUser_Name.UILabel.text])
-      Obj_WaitRoom_JoinUser_5: UIButton(onClick=[OnclickBan|Label_WaitRoom_JoinUser_Name.UILabel.text])
-      Obj_WaitRoom_JoinUser_6: UIButton(onClick=[OnclickBan|Label_WaitRoom_JoinUser_Name.UILabel.text])
-      Obj_WaitRoom_JoinUser_7: UIButton(onClick=[OnclickBan|Label_WaitRoom_JoinUser_Name.UILabel.text])
-      Obj_WaitRoom_JoinUser_8: UIButton(onClick=[OnclickBan|Label_WaitRoom_JoinUser_Name.UILabel.text])
-      Obj_WaitRoom_JoinUser_9: UIButton(onClick=[OnclickBan|Label_WaitRoom_JoinUser_Name.UILabel.text])
-      Obj_WaitRoom_JoinUser_10: UIButton(onClick=[OnclickBan|Label_WaitRoom_JoinUser_Name.UILabel.text])
+      Obj_WaitRoom_JoinUser_1: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
+      Obj_WaitRoom_JoinUser_2: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
+      Obj_WaitRoom_JoinUser_3: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
+      Obj_WaitRoom_JoinUser_4: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
+      Obj_WaitRoom_JoinUser_5: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
+      Obj_WaitRoom_JoinUser_6: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
+      Obj_WaitRoom_JoinUser_7: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
+      Obj_WaitRoom_JoinUser_8: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
+      Obj_WaitRoom_JoinUser_9: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
+      Obj_WaitRoom_JoinUser_10: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
   -Panel_Chat:
     Btn_Chat_Close: >OnClickClose
-    Spr_InputBox/Label_Input: UIInput(onSubmit=[SendChatMessage|UI Root/Camera/Panel_Chat/Spr_InputBox/Label_Input.UIInput.value])
+    Spr_InputBox/Label_Input: UIInput(onSubmit=[SendChatMessage with UIInput.value])
   -Panel_Waiting_Match: FadeControl
     ui/Btn_Waiting_Match_Close: >OnClickWaitingMatch
   -Panel_Waiting_Bonus:
