@@ -21,13 +21,13 @@ UI Root/Camera:
         Obj_Setting_QualityMode/Btn_YN_QualityMode_Status_Low: >OnClickSettingMain
         Obj_Setting_Language:
           Btn_YN_Language: >OnClickSettingMain
-          -Obj_YN_Detail_Language: >OnClickDetailBackCollider
+          -Obj_YN_Detail_Language: FadeControl >OnClickDetailBackCollider
             Btn_Detail_English: >OnClickSettingMain
             Btn_Detail_Japanese: >OnClickSettingMain
             Btn_Detail_Korean: >OnClickSettingMain
         Obj_Setting_Device:
           Btn_YN_Device: >OnClickSettingMain
-          -Obj_YN_Detail_Device: >OnClickDetailBackCollider
+          -Obj_YN_Detail_Device: FadeControl >OnClickDetailBackCollider
             Btn_Detail_Google: Lobby_Setting_Device_Social(connectionPlace=SETTING) >OnClickSocial
             Btn_Detail_CopyID: UIButton(onClick=[Open@UI Root/Camera/Panel_Setting/Panel_Setting_Device_Copy_ID])
             Btn_Detail_LoadID: UIButton(onClick=[Open@UI Root/Camera/Panel_Setting/Panel_Setting_Device_Load_ID])
@@ -35,18 +35,18 @@ UI Root/Camera:
       Obj_Setting_Main_Options_Bottom:
         Obj_Setting_Info_GameInfo:
           Btn_Info_GameInfo: >OnClickSettingMain
-          -Obj_YN_Detail_GameInfo: >OnClickDetailBackCollider
+          -Obj_YN_Detail_GameInfo: FadeControl >OnClickDetailBackCollider
             Btn_Detail_Credits: >OnClickSettingMain
             Btn_Detail_Grade: >OnClickSettingMain
             Btn_Detail_AccessTerms: >OnClickSettingMain
         Obj_Setting_Info_Forum:
           Btn_Info_Forum: >OnClickSettingMain
-          -Obj_YN_Detail_Forum: >OnClickDetailBackCollider
+          -Obj_YN_Detail_Forum: FadeControl >OnClickDetailBackCollider
             Btn_Detail_NaverCafe: >OnClickSettingMain
             Btn_Detail_Inven: >OnClickSettingMain
         Obj_Setting_Info_Problem:
           Btn_Info_Problem: >OnClickSettingMain
-          -Obj_YN_Detail_Problem:
+          -Obj_YN_Detail_Problem: FadeControl
             Btn_Detail_BackCollider: >OnClickSettingMain
             Btn_Detail_FAQ: >OnClickSettingMain
             Btn_Detail_Game: >OnClickSettingMain
@@ -130,30 +130,30 @@ UI Root/Camera:
       BigType_03: >SetupItemDetailType
       BigType_04: >SetupItemDetailType
       Check_Weapon:
-        Check_Weapon_1/Toggle: UIToggle(group=11; startsActive=true)
-        Check_Weapon_2/Toggle: UIToggle(group=11)
-        Check_Weapon_3/Toggle: UIToggle(group=11)
-        Check_Weapon_4/Toggle: UIToggle(group=11)
-        Check_Weapon_5/Toggle: UIToggle(group=11)
-        Check_Weapon_6/Toggle: UIToggle(group=11)
-        Check_Weapon_7/Toggle: UIToggle(group=11)
-        Check_Weapon_8/Toggle: UIToggle(group=11)
-        Check_Weapon_12/Toggle: UIToggle(group=11)
+        Check_Weapon_1/Toggle: UIToggle(group=11; startsActive=true; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_1 and UIToggle.value])
+        Check_Weapon_2/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_2 and UIToggle.value])
+        Check_Weapon_3/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_3 and UIToggle.value])
+        Check_Weapon_4/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_4 and UIToggle.value])
+        Check_Weapon_5/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_5 and UIToggle.value])
+        Check_Weapon_6/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_6 and UIToggle.value])
+        Check_Weapon_7/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_7 and UIToggle.value])
+        Check_Weapon_8/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_8 and UIToggle.value])
+        Check_Weapon_12/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_12 and UIToggle.value])
       Check_Armor:
-        Check_Armor_1/Toggle: UIToggle(group=12; startsActive=true)
-        Check_Armor_2/Toggle: UIToggle(group=12)
-        Check_Armor_3/Toggle: UIToggle(group=12)
-        Check_Armor_4/Toggle: UIToggle(group=12)
-        Check_Armor_5/Toggle: UIToggle(group=12)
+        Check_Armor_1/Toggle: UIToggle(group=12; startsActive=true; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Armor/Check_Armor_1 and UIToggle.value])
+        Check_Armor_2/Toggle: UIToggle(group=12; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Armor/Check_Armor_2 and UIToggle.value])
+        Check_Armor_3/Toggle: UIToggle(group=12; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Armor/Check_Armor_3 and UIToggle.value])
+        Check_Armor_4/Toggle: UIToggle(group=12; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Armor/Check_Armor_4 and UIToggle.value])
+        Check_Armor_5/Toggle: UIToggle(group=12; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Armor/Check_Armor_5 and UIToggle.value])
       Check_Food:
-        Check_Food_6/Toggle: UIToggle(group=13; startsActive=true)
-        Check_Food_7/Toggle: UIToggle(group=13)
+        Check_Food_6/Toggle: UIToggle(group=13; startsActive=true; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Food/Check_Food_6 and UIToggle.value])
+        Check_Food_7/Toggle: UIToggle(group=13; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Food/Check_Food_7 and UIToggle.value])
       Check_Miscellany:
-        Check_Miscellany_9/Toggle: UIToggle(group=14; startsActive=true)
-        Check_Miscellany_10/Toggle: UIToggle(group=14)
-        Check_Miscellany_11/Toggle: UIToggle(group=14)
-        Check_Miscellany_13/Toggle: UIToggle(group=14)
-        Check_Miscellany_14/Toggle: UIToggle(group=14)
+        Check_Miscellany_9/Toggle: UIToggle(group=14; startsActive=true; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Miscellany/Check_Miscellany_9 and UIToggle.value])
+        Check_Miscellany_10/Toggle: UIToggle(group=14; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Miscellany/Check_Miscellany_10 and UIToggle.value])
+        Check_Miscellany_11/Toggle: UIToggle(group=14; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Miscellany/Check_Miscellany_11 and UIToggle.value])
+        Check_Miscellany_13/Toggle: UIToggle(group=14; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Miscellany/Check_Miscellany_13 and UIToggle.value])
+        Check_Miscellany_14/Toggle: UIToggle(group=14; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Miscellany/Check_Miscellany_14 and UIToggle.value])
       SearchList/Grid:
         SearchItem_01: >OnClickSearchItem
         SearchItem_02: >OnClickSearchItem
