@@ -22,6 +22,7 @@ UI Root/Camera:
     Obj_Main_User_NickName_Record: >OnClickMain
     Obj_Main_Experiment: >OnClickMain
     Potential/PotentialIcon/Icon: >GoPotentialList
+    Btn_Main_Admin_Kill: >AdminKillCharacter
   Panel_Main_Currency:
     Btn_Main_Currency_Gold: >OnClickMainCurrency
     Btn_Main_Currency_Gem: >OnClickMainCurrency
