@@ -33,6 +33,36 @@ public class LobbyMainTests
 		});
 	}
 
+	// The admin button kills the entered character; the next start of the Lobby (the language's restart) opens
+	// the revival tutorial, whose free revival ends it and reaches the server.
+	[Fact]
+	public void DeadCharacterOpensTheRevivalTutorialAfterTheLobbyRestarts()
+	{
+		InLobby(true, (session, account) =>
+		{
+			Func<Newtonsoft.Json.Linq.JObject> active = () => account.Characters.Find(c => (long)c["cnm"] == (long)account.User["acn"]);
+			session.Execute("tap " + Camera + "Panel_Main/Btn_Main_Admin_Kill");
+			Until(session, () => (int)active()["ctt"] == 3, 10);
+			string language = Camera + "Panel_Setting/Panel_Setting_Main/Obj_Setting_Main_Options_Right/Obj_Setting_Language/";
+			session.Execute("tap " + Camera + "Panel_Main/Btn_Main_Setting");
+			session.Execute("tap " + language + "Btn_YN_Language");
+			session.Execute("tap " + language + "Obj_YN_Detail_Language/Btn_Detail_Korean");
+			Until(session, "show " + Camera + "Panel_PopUp", "Btn_2");
+			session.Execute(PopUpOk);
+			session.Execute("wait 2");
+			session.Execute(PopUpOk); // "changed": the game restarts from the title, which downloads that language's bundles
+			Until(session, "find", "Panel/Panel_PopUp/ButtonPivot/Btn_1");
+			session.Execute("tap " + Camera + "Panel/Panel_PopUp/ButtonPivot/Btn_1");
+			foreach (string area in new[] { "Frame", "SmallButon" })
+			{
+				Until(session, "show Lobby_Tutorial_Manager/touchCollider", area);
+				session.Execute("tap Lobby_Tutorial_Manager/touchCollider/" + area);
+			}
+			Until(session, () => account.User["lt3"] != null && (bool)account.User["lt3"], 30);
+			Assert.Equal(1, (int)active()["ctt"]);
+		});
+	}
+
 	const string Camera = "UI Root/Camera/";
 	const string Rows = Camera + "Panel_Mail/Scroll_Mail/Wrap_Mail/";
 
@@ -52,6 +82,7 @@ public class LobbyMainTests
 			Until(session, "show " + Camera + "Panel_PopUp", "Btn_1");
 			session.Execute("tap " + Camera + "Panel_PopUp/ButtonPivot/Btn_1");
 			Assert.True(EngineHost.RunUntil(() => (long)account.User["gld"] == gold + 1000, 10f));
+			Until(session, "show " + Camera + "Panel_Main_Currency/Btn_Main_Currency_Gold", "label \"" + (gold + 1000) + "\"", 5);
 			Until(session, () => !session.Execute("show " + Rows).Contains("Item_Mail_4"));
 
 			// The notice mail is read when opened and deleted by its popup's button.
@@ -125,7 +156,9 @@ public class LobbyMainTests
 			string first = Until(session, "show " + Journal + "Character_Index/Character_Grid/1", "label \"Jackie\"");
 			Assert.Contains("percent  label \"0%\"", first);
 			session.Execute("tap " + Journal + "Character_Index/Character_Grid/1");
-			Until(session, "show " + Journal + "Select/Buttons_Grid", "  5");
+			string entries = Until(session, "show " + Journal + "Select/Buttons_Grid", "  5");
+			Assert.DoesNotContain("Lobby_Scenario/", entries);
+			Assert.Contains("Nadja: record of JACKIE", session.Execute("show " + Journal + "Main_Menu/Common/Character/Bubble"));
 			session.Execute("tap " + Journal + "Select/Buttons_Grid/0");
 			Until(session, "show " + Journal + "Pages", "Page_Right");
 			session.Execute("tap " + Journal + "Common/Buttons/Button_Back");

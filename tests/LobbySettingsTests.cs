@@ -30,6 +30,14 @@ public class LobbySettingsTests
 			Until(session, "show UI Root/Camera/Panel_PopUp", "Btn_1");
 			session.Execute("tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1");
 
+			// The language box shows the language's name and closes at the first tap on its back.
+			string language = Setting + "Obj_Setting_Main_Options_Right/Obj_Setting_Language/";
+			Assert.Contains("Label_Language  label \"English\"", session.Execute("show " + language));
+			session.Execute("tap " + language + "Btn_YN_Language");
+			session.Execute("wait 1"); // its fade-in
+			session.Execute("tap " + language + "Obj_YN_Detail_Language");
+			Until(session, () => !session.Execute("show " + language).Contains("Obj_YN_Detail_Language"), 3);
+
 			session.Execute("tap " + Device + "Btn_YN_Device");
 			Assert.Contains("lbBtnGoogle  label \"구글연결안됨\"", session.Execute("show " + Device + "Obj_YN_Detail_Device"));
 			// The code this device hands out does not move the account onto itself.
@@ -93,6 +101,8 @@ public class LobbySettingsTests
 		{
 			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Dictionary");
 			Until(session, "show " + Dictionary + "Panel_Tab_Item/SearchList/Grid/SearchItem_01", "Kitchen Knife");
+			session.Execute("tap " + Dictionary + "Panel_Tab_Item/Check_Weapon/Check_Weapon_5/Toggle");
+			Until(session, "show " + Dictionary + "Panel_Tab_Item/SearchList/Grid/SearchItem_01", "Old Pistol");
 			session.Execute("tap " + Dictionary + "Panel_Tab_Item/BigType_02");
 			Until(session, "show " + Dictionary + "Panel_Tab_Item/SearchList/Grid/SearchItem_01", "Bandage");
 			session.Execute("tap " + Dictionary + "Panel_Tab_Item/SearchList/Grid/SearchItem_01");
