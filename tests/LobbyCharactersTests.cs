@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -40,6 +41,13 @@ public class LobbyCharactersTests
 			session.Execute("tap UI Root/Camera/Panel_Select_Character/UIPart_Select_Character_List/Scroll_Select_Character/Grid_Select_Character_Have/Content_SelectChar_Have_1");
 			Until(session, "show " + Tab + "UIPart_YN_Character_PicFrame", "label \"Jackie\"");
 			Assert.Contains("Btn_YN_Character_Status_Enter", session.Execute("show " + Tab + "Panel_Tab_Character_Status"));
+
+			// The help lights the maps of its recommended areas (Jackie's: hospital and camp), found by map code.
+			session.Execute("tap " + Tab + "Obj_Tab_Character_Btn_List/Btn_Tab_Character_HELP");
+			Until(session, "show " + Tab + "Panel_Tab_Character_Help", "Label_Character_Help_Recommend_Course");
+			Transform maps = Lobby_Tab_Character_Help.Instance.transform.Find("UIPart_Character_Help_Recommend/Obj_Character_Help_Recommend_Map/Obj_Character_Help_Recommend_Map_List");
+			Assert.Equal(new[] { "Map_Map02", "Map_Map07" }, Enumerable.Range(0, maps.childCount).Select(i => maps.GetChild(i))
+				.Where(map => map.GetComponent<UISprite>().color.r == 1f).Select(map => map.name));
 
 			session.Execute("tap " + Tab + "Obj_Tab_Character_Btn_List/Btn_Tab_Character_STORY");
 			Until(session, "show " + Tab + "Panel_Tab_Character_Story", "Story_Character");

@@ -1,7 +1,7 @@
 // Stand-in for the Lobby scene file, in part: the character picker and tabs, the shop and purchase tabs, promotion and recovery.
 // The lines follow the table's form in Scenes.cs. A tab list's children are its tabs, in order; the shop's and purchase's
 // item objects are their own buttons (ShopItem renames each after its product id). The popup and tooltips that close
-// with their FadeControl hold one.
+// with their FadeControl hold one. The help's map sprites are named after the map codes of the areas 1-22 (the part after the last '_').
 public static partial class Scenes
 {
     const string LobbyCharacters = @"
@@ -41,6 +41,29 @@ UI Root/Camera:
       Select_Grade_Button: >OnClickChangeGradeInfo
     Panel_Tab_Character_Help:
       Btn_Character_Help_Close: >OnClickCharacterHelp
+      UIPart_Character_Help_Recommend/Obj_Character_Help_Recommend_Map/Obj_Character_Help_Recommend_Map_List:
+        Map_Map01: UISprite
+        Map_Map02: UISprite
+        Map_Map03: UISprite
+        Map_Map04: UISprite
+        Map_Map05: UISprite
+        Map_Map06: UISprite
+        Map_Map07: UISprite
+        Map_Map08: UISprite
+        Map_Map09: UISprite
+        Map_Map10: UISprite
+        Map_Map11: UISprite
+        Map_Map12: UISprite
+        Map_Map13: UISprite
+        Map_Map14: UISprite
+        Map_Map15: UISprite
+        Map_Map16: UISprite
+        Map_Map17: UISprite
+        Map_Map18: UISprite
+        Map_Map19: UISprite
+        Map_Map20: UISprite
+        Map_Map21: UISprite
+        Map_Map22: UISprite
     Panel_Tab_Character_Story:
       Btn_Character_Story_Record: >OnclickGoRecord
     -Panel_Tab_Character_Skin:
