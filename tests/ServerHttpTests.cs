@@ -11,7 +11,7 @@ using static LobbyWalk;
 
 // The HTTP rules of the server stand-in that the lobby's jobs rely on, reached through the client's own
 // request classes against a server in this process: the character list, a dead character's recovery, the
-// hall of fame and a bought supply box; and, played as a new user, the Story's skip step and the journal.
+// hall of fame, a bought supply box and the waiting bonus; and, played as a new user, the Story's skip step and the journal.
 public class ServerHttpTests : IDisposable
 {
     readonly string folder = Path.Combine(Path.GetTempPath(), "server-http-tests-" + Guid.NewGuid().ToString("N"));
@@ -128,6 +128,16 @@ public class ServerHttpTests : IDisposable
             return;
         }
         Assert.Fail("no box prize in 200 spins");
+    }
+
+    [Fact]
+    public void TheFirstWaitingBonusGivesGold()
+    {
+        // The client asks with the bonuses already taken (Lobby_WaitingBonus.bonusCount): 0 for the first one.
+        int gold = Lobby<UserApi.newPostResult>(UserApi.newPostArrived(LobbyResult.user.userNum)).user.gold;
+        UserApi.RankBonusResult bonus = Lobby<UserApi.RankBonusResult>(UserApi.rankWaitingRoom(LobbyResult.user.userNum, 0));
+        Assert.True(bonus.mount > 0);
+        Assert.Equal(gold + bonus.mount, bonus.user.gold);
     }
 
     [Fact]

@@ -254,7 +254,7 @@ public class Api
         Add("GET", "/users/{n}/record", c => Obj("battleRecord", Self(c).Record, "characters", List(c.A.Characters)));
         Add("PUT", "/users/{n}/rankWaitingRoom/{count}", c =>
         {
-            int gold = 10 * c.Int(1);
+            int gold = 10 * (c.Int(1) + 1); // the client sends the bonuses already taken: 0 for the first
             Store.AddTo(Self(c).User, "gld", gold);
             return Obj("goodsType", 1, "mount", gold, "user", c.A.User);
         });

@@ -95,7 +95,7 @@ public class BattleRoom
         else if (!Started || Store.Now() - lastConnected > RejoinWaitSeconds * 1000) { End(null); return; }
         if (!Started)
         {
-            if (!Queue || Store.Now() - createdAt < QueueWaitSeconds * 1000) return;
+            if (!Queue || Store.Now() - createdAt < store.QueueWait * 1000) return;
             while (Fighters.Count < QueuePlayers) AddAi();
             Start();
         }

@@ -1,6 +1,6 @@
 // Part of the stand-in for the game's servers: the listener on 127.0.0.1 that answers the HTTP API
 // (Api), the CDN files under /cdn (Cdn) and the battle WebSocket at /battle (BattleSocket). It runs as
-// its own program (dotnet run --project stubs/server [-- --port N]) or in-process: GameServer.Start(port),
+// its own program (dotnet run --project stubs/server [-- --port N] [--queue-wait SECONDS]) or in-process: GameServer.Start(port),
 // where port 0 picks a free one.
 using System;
 using System.IO;
@@ -112,6 +112,8 @@ public class GameServer : IDisposable
         Verbose = true;
         using (GameServer server = Start(port))
         {
+            for (int i = 0; i + 1 < args.Length; i++)
+                if (args[i] == "--queue-wait") server.Store.QueueWait = int.Parse(args[i + 1]);
             Console.WriteLine("Stand-in for the game's servers listening on " + server.Url + " (Ctrl+C stops it)");
             ManualResetEvent stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };

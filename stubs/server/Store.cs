@@ -57,6 +57,8 @@ public class Store
     public readonly Dictionary<string, Ticket> Tickets = new Dictionary<string, Ticket>();
     /// <summary>The battle socket's rooms, waiting or being played.</summary>
     public readonly List<BattleRoom> Rooms = new List<BattleRoom>();
+    /// <summary>Seconds a queue room waits for users before AIs fill it (the server program's --queue-wait).</summary>
+    public int QueueWait = BattleRoom.QueueWaitSeconds;
     readonly Dictionary<long, Account> byNum = new Dictionary<long, Account>();
     readonly Dictionary<string, Account> bySession = new Dictionary<string, Account>(), byPlayer = new Dictionary<string, Account>(), byCode = new Dictionary<string, Account>();
     readonly byte[] key = RandomNumberGenerator.GetBytes(32);
