@@ -293,10 +293,10 @@ public class Api
         // The journal reads one entry a class (its list by class - 1): every class, the unowned ones as not purchased.
         Add("GET", "/user/dairyCharacter", c => Obj("characters", List(s.AllCharacters(c.A))));
 
-        // ---- lobby, characters, skins
+        // ---- lobby, characters, skins (herivCount: the matches a user of a herbivore league has played)
         Add("GET", "/lobby", c => Obj("activatedPotentialSkillId", c.A.User["aps"], "expiredPotentialSkillId", 0,
             "activeCharacter", c.A.Characters.FirstOrDefault(x => (long)x["cnm"] == (long)c.A.User["acn"]),
-            "carnivorousTenPlay", 0, "herivCount", 0, "newDiaryCheck", false, "goldReward", new[] { 0, 0 }));
+            "carnivorousTenPlay", 0, "herivCount", (int)c.A.User["leg"] <= 25 ? c.A.Histories.Count : 0, "newDiaryCheck", false, "goldReward", new[] { 0, 0 }));
         Add("GET", "/characters", c => Obj("characters", List(s.AllCharacters(c.A))));
         Add("GET", "/characters/skins", c => Obj("skins", new JArray(c.A.Characters.SelectMany(x => s.SkinsOf((int)x["cls"])).Select(k => s.Skin(c.A, k)))));
         Add("GET", "/characters/skins/product/{pid}", c =>
