@@ -9,6 +9,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Valvador.Http;
 using Xunit;
+using static ClientCalls;
 
 // The battle socket's matches as the client meets them: resuming a match after the game was closed, the lobby's
 // practice, field skills, muting, bodies, monsters and the lab's laptop. The server runs in-process and is reached
@@ -34,40 +35,6 @@ public class ServerBattleTests : IDisposable
         EngineHost.Reset();
         GlobalData.secretRoomKey = string.Empty;
         if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
-    // A new guest signs in (the Google sign-in fails; the popup's guest button is taken).
-    static void SignInNewGuest()
-    {
-        GlobalData.RemoveEncryptedUserNum();
-        LobbyResult.userLoginInfo = null;
-        GameInitializeEntryBase entry = new GameInitializeEntry_Login();
-        entry.Init(SingletonMonoBehaviour<GameInitializeHelper_Mono>.Instance, new InitializeProgressUIDelegate());
-        entry.Start();
-        Assert.True(LoopbackServer.StepUntil(() =>
-        {
-            if (TitlePopup.IsOpen) TitlePopup.Tap(1);
-            return entry.IsDone();
-        }), "sign-in did not finish");
-    }
-
-    // A lobby request: the result, or null with the server's code in LobbyResult.resultCode.
-    static T Lobby<T>(HttpRequest request) where T : class
-    {
-        bool done = false;
-        T result = null;
-        IEnumerator Run()
-        {
-            using (request)
-            {
-                yield return ApiRequestHandler.Instance.StartCoroutine(request);
-                result = ApiRequestHandler.Process<T>(request);
-                done = true;
-            }
-        }
-        ApiRequestHandler.Instance.StartCoroutine(Run());
-        Assert.True(LoopbackServer.StepUntil(() => done), "no answer");
-        return result;
     }
 
     /// <summary>One connected socket client of one user.</summary>

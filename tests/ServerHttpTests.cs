@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Valvador.Http;
 using Xunit;
+using static ClientCalls;
 using static LobbyWalk;
 
 // The HTTP rules of the server stand-in that the lobby's jobs rely on, reached through the client's own
@@ -24,15 +25,7 @@ public class ServerHttpTests : IDisposable
         TitlePopup.Create();
         server = GameServer.Start(0);
         ApiConstants.SetServerUrl(server.Url);
-        LobbyResult.userLoginInfo = null;
-        GameInitializeEntry_Login entry = new GameInitializeEntry_Login();
-        entry.Init(SingletonMonoBehaviour<GameInitializeHelper_Mono>.Instance, new InitializeProgressUIDelegate());
-        entry.Start();
-        Assert.True(LoopbackServer.StepUntil(() =>
-        {
-            if (TitlePopup.IsOpen) TitlePopup.Tap(1);
-            return entry.IsDone();
-        }, 10), "no sign-in");
+        SignInNewGuest();
     }
 
     public void Dispose()
@@ -40,25 +33,6 @@ public class ServerHttpTests : IDisposable
         server.Stop();
         EngineHost.Reset();
         if (Directory.Exists(folder)) Directory.Delete(folder, true);
-    }
-
-    // A lobby request: the result, or null with the server's code in LobbyResult.resultCode.
-    static T Lobby<T>(HttpRequest request) where T : class
-    {
-        bool done = false;
-        T result = null;
-        IEnumerator Run()
-        {
-            using (request)
-            {
-                yield return ApiRequestHandler.Instance.StartCoroutine(request);
-                result = ApiRequestHandler.Process<T>(request);
-                done = true;
-            }
-        }
-        ApiRequestHandler.Instance.StartCoroutine(Run());
-        Assert.True(LoopbackServer.StepUntil(() => done), "no answer");
-        return result;
     }
 
     static Character Active() { return Lobby<CharacterApi.CharactersResult>(CharacterApi.characters()).characters.Single(c => c.characterNum == LobbyResult.user.activeCharacterNum); }

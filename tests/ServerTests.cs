@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Valvador.Http;
 using Xunit;
+using static ClientCalls;
 
 // The stand-in for the game's servers (stubs/server), started in-process on a free port and reached
 // only through the game's own code: the title's sign-in and start-up entries, the lobby's requests
@@ -51,25 +52,6 @@ public class ServerTests : IDisposable
     {
         LobbyResult.userLoginInfo = null;
         RunEntry(new GameInitializeEntry_Login());
-    }
-
-    // A lobby request: the result, or null with the server's code in LobbyResult.resultCode.
-    static T Lobby<T>(HttpRequest request) where T : class
-    {
-        bool done = false;
-        T result = null;
-        IEnumerator Run()
-        {
-            using (request)
-            {
-                yield return ApiRequestHandler.Instance.StartCoroutine(request);
-                result = ApiRequestHandler.Process<T>(request);
-                done = true;
-            }
-        }
-        ApiRequestHandler.Instance.StartCoroutine(Run());
-        Assert.True(LoopbackServer.StepUntil(() => done), "no answer");
-        return result;
     }
 
     static User Me() { return Lobby<UserApi.newPostResult>(UserApi.newPostArrived(LobbyResult.user.userNum)).user; }
