@@ -151,19 +151,7 @@ public class StorySkipTests
         string data = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
         using (GameServer server = GameServer.Start(0))
         {
-            PlayerSession session = new PlayerSession();
-            GlobalData.isSigninSession = false;
-            session.Start(server.Url, data);
-            Until(session, "find LOCAL", "ServerButton");
-            session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
-            Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_1");
-            session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
-            Until(session, "find", "Panel_PopUp/ButtonPivot/Btn_2");
-            session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
-            Until(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy");
-            session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
-            session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
-            Until(session, "show UI Root/Camera/PopUp", "PopupInput");
+            PlayerSession session = ToStory(server, data);
 
             session.Execute("back");
             Until(session, "show UI Root/Camera/PopUp", "Skip the tutorial?");

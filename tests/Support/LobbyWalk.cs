@@ -32,9 +32,9 @@ public static class LobbyWalk
 		Assert.True(condition());
 	}
 
-	// The server picker, the bundles, a guest sign-in (or the Google account on the device), the terms, the
-	// Story's nickname and the tutorial match, into the Lobby.
-	public static PlayerSession FirstStart(GameServer server, string data, string google = null)
+	// The server picker, the bundles, a guest sign-in (or the Google account on the device) and the terms,
+	// up to the Story's nickname popup.
+	public static PlayerSession ToStory(GameServer server, string data, string google = null)
 	{
 		PlayerSession session = new PlayerSession();
 		GlobalData.isSigninSession = false; // as in a new process
@@ -52,6 +52,13 @@ public static class LobbyWalk
 		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
 		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
 		Until(session, "show UI Root/Camera/PopUp", "PopupInput");
+		return session;
+	}
+
+	// From there, the nickname and the tutorial match into the Lobby.
+	public static PlayerSession FirstStart(GameServer server, string data, string google = null)
+	{
+		PlayerSession session = ToStory(server, data, google);
 		session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
 		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
 		Until(session, "show UI Root/Camera/PopUp", "Tester");
