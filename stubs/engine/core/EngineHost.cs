@@ -1,5 +1,5 @@
 // The stand-in's frame loop (not a Unity API): the host - the player program or a test - registers a
-// builder per scene name and steps frames on a virtual clock. Also Time and SceneManagement.
+// builder per scene name (and per prefab path that Resources.Load gives) and steps frames on a virtual clock. Also Time and SceneManagement.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,10 +28,14 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        internal static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
         static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         static string pendingScene;
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
+
+        // What Resources.Load gives for a prefab path: the build fills the prefab's blank root.
+        public static void RegisterPrefab(string path, Action<GameObject> build) { prefabs[path] = build; }
 
         // One frame: clock, pending scene load, Start, Update, Invoke, coroutines, LateUpdate,
         // end-of-frame coroutines, then the objects destroyed this frame.
@@ -56,6 +60,7 @@ namespace UnityEngine
                 else Call(i.owner, method, null);
             }
             foreach (Coroutine c in coroutines.ToArray()) if (c.Ready(false)) c.Resume();
+            Animator.Advance(Time.deltaTime);
             foreach (MonoBehaviour m in all) if (m.started && m.lateUpdate != null && Running(m)) Run(m.lateUpdate);
             foreach (Coroutine c in coroutines.ToArray()) if (c.Ready(true)) c.Resume();
             for (List<Object> due = Due(); due.Count > 0; due = Due()) foreach (Object o in due) DestroyNow(o);
@@ -86,6 +91,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray()) if ((object)go.transform.parentT == null) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); loads.Clear();
             Resources.cache.Clear();
+            Animator.Reset();
             pendingScene = null;
             activeScene = "";
             Time.frameCount = 0;

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Resources, TextAsset and the inspector attributes: a load returns the file
-// under the content folder's Resources where one exists (as text), else a blank placeholder, made once.
+// under the content folder's Resources where one exists (as text), else the prefab the host registered
+// for the path, else a blank placeholder, made once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,7 +35,12 @@ namespace UnityEngine
             {
                 string name = Path.GetFileName(path);
                 if (type == typeof(TextAsset)) asset = new TextAsset(file != null ? File.ReadAllText(file) : "");
-                else if (part || type == typeof(GameObject)) asset = GameObject.CreatePrefab(name);
+                else if (part || type == typeof(GameObject))
+                {
+                    Action<GameObject> build;
+                    asset = GameObject.CreatePrefab(name);
+                    if (EngineHost.prefabs.TryGetValue(path, out build)) build((GameObject)asset);
+                }
                 else asset = Blank(type);
                 asset.name = name;
                 cache[key] = asset;
