@@ -8,6 +8,8 @@ using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
 using Xunit.Sdk;
+using BlackSurvival.Model;
+using Newtonsoft.Json.Linq;
 
 // The game never releases the scenario debugger's port, so only the first Story of a process listens on
 // it: the test of the debugger runs before any other that loads the Story.
@@ -150,22 +152,143 @@ public class IngameTests
 		End(data);
 	}
 
+	// Moves to the area by the minimap and waits for the move to end.
+	static void MoveTo(PlayerSession session, Fighter me, int field)
+	{
+		session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
+		session.Execute("tap UI Root/Camera/Ingame_MiniMap/Map/" + field);
+		Until(session, () => me.Field == field && SearchManager.inst.GetSequence() == SearchManager.SequenceSearch.Ready);
+	}
+
+	// Searches until want holds, going past what else turns up: the clue left, a found item dumped, a
+	// fight run from.
+	static void SearchFor(PlayerSession session, Fighter me, Func<bool> want)
+	{
+		bool clue = me.ClueField != 0;
+		for (int i = 0; i < 90 && !want() && !me.Dead; i++)
+		{
+			if (Ingame.inst.game.gameStatus == GameContext.IngameStatus.Battle) session.Execute("tap UI Root/Camera/Ingame_Basic/CombatCommand/Button_03");
+			else if (me.Found.Count > 0) session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_03");
+			else if (!clue && me.ClueField != 0 && (clue = true)) session.Execute("tap UI Root/Camera/Ingame_Choices/Select_02");
+			else session.Execute("tap UI Root/Camera/Ingame_Basic/SearchCollider");
+			session.Execute("wait 3");
+		}
+		Assert.True(want());
+	}
+
 	[Fact]
-	public void TheLabsClueOpensThePassCodeScreen()
+	public void TheLabsCluesPassCodeWinsTheMatchAndLeadsBackToTheLobby()
 	{
 		string data = NewData();
 		using (GameServer server = GameServer.Start(0))
 		{
 			PlayerSession session;
 			Fighter me = Match(server, data, out session);
-			session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
-			session.Execute("tap UI Root/Camera/Ingame_MiniMap/Map/11");
-			Until(session, () => me.Field == 11 && SearchManager.inst.GetSequence() == SearchManager.SequenceSearch.Ready);
+			MoveTo(session, me, 11);
 			Search(session, me, () => me.ClueField == 11);
 			Until(session, () => !Shows(session, "show UI Root/Camera/Ingame_Choices/Select_01", "label \"\""));
 			session.Execute("tap UI Root/Camera/Ingame_Choices/Select_01");
 			Assert.Equal(GameMode.PASSCODE, GlobalData.ModeStatus);
 			Assert.Contains("Hacking_Camera_Obj", session.Execute("show UI Root/Camera/HackObject"));
+			// The hacking camera's clip sends the pass code, then closes into the win.
+			Until(session, () => me.Room.Over && me.Room.Alive.Single() == me, 10);
+			Until(session, () => Shows(session, "show UI Root/Camera/GameWinEffect", "Ingame_Win_Font"), 10);
+			Assert.Equal(GameMode.PLAYEND, GlobalData.ModeStatus);
+			Assert.DoesNotContain("Hacking_Camera_Obj", session.Execute("show UI Root/Camera/HackObject"));
+			session.Execute("wait 20");
+			session.Execute("back");
+			session.Execute("wait 8");
+			session.Execute("back");
+			Until(session, () => Shows(session, "find", "PopUp/ButtonPivot/Btn_1"), 10);
+			session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+			Until(session, () => Shows(session, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "Tester"));
+		}
+		End(data);
+	}
+
+	[Fact]
+	public void AMonsterIsFoughtAndItsItemTaken()
+	{
+		string data = NewData();
+		using (GameServer server = GameServer.Start(0))
+		{
+			PlayerSession session;
+			Fighter me = Match(server, data, out session);
+			// The second search of a visit meets the area's monster: one exchange a meeting, so again after a
+			// visit elsewhere until it dies.
+			Fighter monster = null;
+			for (int i = 0; i < 4 && (monster == null || !monster.Dead) && !me.Dead; i++)
+			{
+				MoveTo(session, me, 2 - i % 2);
+				SearchFor(session, me, () => Ingame.inst.game.gameStatus == GameContext.IngameStatus.Battle && me.Searches == 2);
+				monster = me.Room.Monsters.Single(m => m.Field == me.Field);
+				session.Execute("tap UI Root/Camera/Ingame_Basic/CombatCommand/Button_01");
+				Until(session, () => Ingame.inst.game.gameStatus != GameContext.IngameStatus.Battle, 20);
+			}
+			Assert.True(monster.Dead);
+			int bag = me.Bag.Count;
+			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_Corpse/ItemParent/Inven_01", "Inven_01"), 20);
+			session.Execute("tap UI Root/Camera/Ingame_Corpse/ItemParent/Inven_01");
+			session.Execute("tap UI Root/Camera/Ingame_Corpse/buttonGet");
+			Until(session, () => me.Bag.Count > bag, 10);
+		}
+		End(data);
+	}
+
+	[Fact]
+	public void TheLabsLaptopIsUsedAndUnlocksTheMap()
+	{
+		string data = NewData();
+		using (GameServer server = GameServer.Start(0))
+		{
+			PlayerSession session;
+			Fighter me = Match(server, data, out session);
+			MoveTo(session, me, 11);
+			SearchFor(session, me, () => me.Found.Any(i => (int)i["itm"] == 53009));
+			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
+			Until(session, () => me.Bag.Any(i => (int)i["itm"] == 53009));
+			Assert.NotEmpty(me.Room.Warned);
+			int slot = me.Bag.FindIndex(i => (int)i["itm"] == 53009) + 1;
+			session.Execute("tap UI Root/Camera/Ingame_Basic/Inventory/InvenScroll/Inven_0" + slot);
+			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
+			// checkHackStatus, the casting, useMyItem, the hacking panel's progress, then unlockMap.
+			Until(session, () => me.Room.Warned.Count == 0 && me.Room.Restricted.Count == 0, 60);
+		}
+		End(data);
+	}
+
+	[Fact]
+	public void AnItemIsEquippedAndUnequippedASkillUsedAndAPlayerMuted()
+	{
+		string data = NewData();
+		using (GameServer server = GameServer.Start(0))
+		{
+			PlayerSession session;
+			Fighter me = Match(server, data, out session);
+			session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/SkillBtn");
+			Until(session, () => me.Skills.Count > 0, 10);
+
+			session.Execute("tap UI Root/Camera/Ingame_Basic/InfoCommand/Alive/Btn_Alive");
+			session.Execute("tap UI Root/Camera/Ingame_AliveList/ListScroll/Grid/UserListInfo_01/Btn_Mute_01");
+			Until(session, () => me.Muted.Count == 1, 10);
+			session.Execute("tap UI Root/Camera/Ingame_AliveList/ListScroll/Grid/UserListInfo_01/Btn_Mute_01");
+			Until(session, () => me.Muted.Count == 0, 10);
+			session.Execute("back");
+
+			Func<JObject, bool> wearable = i => GameDB.item.Find((int)i["itm"]).IsEquipable();
+			MoveTo(session, me, 3);
+			SearchFor(session, me, () => me.Found.Any(wearable));
+			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
+			Until(session, () => me.Bag.Any(wearable));
+			int code = (int)me.Bag.First(wearable)["itm"];
+			session.Execute("tap UI Root/Camera/Ingame_Basic/Inventory/InvenScroll/Inven_0" + (me.Bag.FindIndex(i => (int)i["itm"] == code) + 1));
+			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
+			Until(session, () => me.Equips.Values.Any(i => (int)i["itm"] == code), 20);
+			ItemType[] slots = { ItemType.WEAPON, ItemType.ARM_PROTECTOR, ItemType.TRINKET, ItemType.HEAD_PROTECTOR, ItemType.CHEST_PROTECTOR, ItemType.LEG_PROTECTOR };
+			session.Execute("tap UI Root/Camera/Ingame_Basic/CharacterStatus/ProfileObject");
+			session.Execute("tap UI Root/Camera/Ingame_CharInfo/Equip/Equip_" + (Array.IndexOf(slots, GameDB.item.Find(code).itemType) + 1));
+			session.Execute("tap UI Root/Camera/Ingame_CharInfo/ItemPopup/Btn_01");
+			Until(session, () => !me.Equips.Values.Any(i => (int)i["itm"] == code) && me.Bag.Any(i => (int)i["itm"] == code), 20);
 		}
 		End(data);
 	}

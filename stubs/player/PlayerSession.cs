@@ -89,6 +89,9 @@ public class PlayerSession
             {
                 foreach (UIButton button in t.gameObject.GetComponentsInChildren<UIButton>(true))
                     if (button.gameObject == t.gameObject && !button.isEnabled) return "tap: " + PathOf(t) + " is disabled";
+                // The finger is a touch too, at the object's screen point, for code that reads Input's touches.
+                Camera camera = Camera.main;
+                Input.Touch(camera != null ? (Vector2)camera.WorldToScreenPoint(t.position) : Vector2.zero);
                 t.gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
                 return "tapped " + PathOf(t);
             }
