@@ -258,13 +258,21 @@ public class IngameTests
 	}
 
 	[Fact]
-	public void AnItemIsEquippedAndUnequippedASkillUsedAndAPlayerMuted()
+	public void ATargetIsChosenASkillUsedAPlayerMutedAndAnItemWornAndTakenOff()
 	{
 		string data = NewData();
 		using (GameServer server = GameServer.Start(0))
 		{
 			PlayerSession session;
 			Fighter me = Match(server, data, out session);
+			// The target navigator's list picks the tree navigator's target.
+			session.Execute("tap UI Root/Camera/Ingame_TargetNavigator/Btn_Select");
+			string first = "UI Root/Camera/Ingame_TargetNavigator/targetSelectList/items/list/grid/SearchItem_01";
+			string name = System.Text.RegularExpressions.Regex.Match(session.Execute("show " + first + "/Label_Name"), @"\](.+)""").Groups[1].Value;
+			session.Execute("tap " + first);
+			Assert.NotEmpty(name);
+			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_TreeNavigator/targetDesc", ": " + name + "\""), 5);
+
 			session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/SkillBtn");
 			Until(session, () => me.Skills.Count > 0, 10);
 
