@@ -326,14 +326,14 @@ public class IngameTests
 		using (GameServer server = GameServer.Start(0))
 		{
 			PlayerSession session = Story(server, data);
-			// A debugger on the port: a script it sends plays beside the Story's, and a touch goes back.
+			// A debugger on the port: a script it sends plays beside the Story's, and a tap's touch goes back.
 			using (TcpClient debugger = new TcpClient("127.0.0.1", 10414))
 			{
 				NetworkStream stream = debugger.GetStream();
 				byte[] script = Encoding.UTF8.GetBytes("@<contents><skip type=\"show\" desc=\"Remote\"/></contents>");
 				stream.Write(script, 0, script.Length);
 				Until(session, () => SkipUI.inst.IsSkipable() && SkipUI.inst.desc == "Remote", 30);
-				Input.Touch(new Vector2(10f, 20f));
+				session.Execute("tap UI Root/Camera/ScenarioDebugger");
 				session.Execute("wait 1");
 				stream.ReadTimeout = 5000;
 				byte[] buffer = new byte[64];
