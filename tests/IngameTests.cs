@@ -226,11 +226,10 @@ public class IngameTests
 				Until(session, () => Ingame.inst.game.gameStatus != GameContext.IngameStatus.Battle, 20);
 			}
 			Assert.True(monster.Dead);
-			int bag = me.Bag.Count;
 			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_Corpse/ItemParent/Inven_01", "Inven_01"), 20);
 			session.Execute("tap UI Root/Camera/Ingame_Corpse/ItemParent/Inven_01");
 			session.Execute("tap UI Root/Camera/Ingame_Corpse/buttonGet");
-			Until(session, () => me.Bag.Count > bag, 10);
+			Until(session, () => !monster.Belongings.Any(), 10);
 		}
 		End(data);
 	}
