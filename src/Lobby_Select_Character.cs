@@ -168,7 +168,6 @@ public class Lobby_Select_Character : Lobby_Panel_Parent
 		tempSpawnedObj.transform.localScale = new Vector3(1, 1, 1);
 		tempSpawnedObj.transform.localRotation = Quaternion.Euler(0, 0, 0);
 		tempSpawnedObj.GetComponent<UIButtonMessage>().target = this.gameObject;
-		tempSpawnedObj.GetComponent<UIButtonMessage>().functionName = "OnClickSelectCharForDetailInfo";
 		return new SelectCharacter(tempSpawnedObj.transform, puerchaseType, character.characterClass);
 	}
 

@@ -129,7 +129,6 @@ public class Lobby_Tab_Shop_Character : MonoBehaviour
         tempSpawnedObj.transform.localRotation = Quaternion.Euler(0, 0, 0);
 
         tempSpawnedObj.GetComponent<UIButtonMessage>().target = this.gameObject;
-        tempSpawnedObj.GetComponent<UIButtonMessage>().functionName = "OnClickShopCharForDetailInfo";
 
 
         return new ShopCharacter( tempSpawnedObj.transform, _isHaverSkin, _skinIndex, type);

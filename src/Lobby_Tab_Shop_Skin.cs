@@ -261,7 +261,6 @@ public class Lobby_Tab_Shop_Skin : MonoBehaviour {
         tempSpawnedObj.transform.parent = _transUIGrid;
         tempSpawnedObj.transform.localScale = new Vector3(1f,1f,1f);
         tempSpawnedObj.GetComponent<UIButtonMessage>().target = gameObject;
-        tempSpawnedObj.GetComponent<UIButtonMessage>().functionName = "OnClickShopSkinForDetailInfo";
        
         return new ShopSkin(tempSpawnedObj.transform, _isHaverSkin,_skinIndex);
     }

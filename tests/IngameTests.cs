@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Text;
 using UnityEngine;
 using Xunit;
+using static LobbyWalk;
 using Xunit.Abstractions;
 using Xunit.Sdk;
 using BlackSurvival.Model;
@@ -42,30 +43,11 @@ public class IngameTests
 
 	static bool Shows(PlayerSession session, string command, string wanted) { return session.Execute(command).Contains(wanted); }
 
-	// The first start up to the Story's nickname popup.
-	static PlayerSession Story(GameServer server, string data)
-	{
-		PlayerSession session = new PlayerSession();
-		GlobalData.isSigninSession = false;
-		session.Start(server.Url, data);
-		Until(session, () => Shows(session, "find LOCAL", "ServerButton"));
-		session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
-		Until(session, () => Shows(session, "find", "Panel_PopUp/ButtonPivot/Btn_1"));
-		session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
-		Until(session, () => Shows(session, "find", "Panel_PopUp/ButtonPivot/Btn_2"));
-		session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
-		Until(session, () => Shows(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy"));
-		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms");
-		session.Execute("tap UI Root/Camera/Panel/Panel_AccessTerms/Toggle_AccessTerms_PrivacyPolicy");
-		Until(session, () => Shows(session, "show UI Root/Camera/PopUp", "PopupInput"));
-		return session;
-	}
-
 	// A nickname, a second start into the Lobby, then a normal match by the game-mode taps; returns the
 	// player's character on the server once the match has started.
 	static Fighter Match(GameServer server, string data, out PlayerSession session)
 	{
-		session = Story(server, data);
+		session = ToStory(server, data);
 		session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
 		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
 		PlayerSession s = session;
@@ -324,7 +306,7 @@ public class IngameTests
 		string data = NewData();
 		using (GameServer server = GameServer.Start(0))
 		{
-			PlayerSession session = Story(server, data);
+			PlayerSession session = ToStory(server, data);
 			// A debugger on the port: a script it sends plays beside the Story's, and a tap's touch goes back.
 			using (TcpClient debugger = new TcpClient("127.0.0.1", 10414))
 			{
