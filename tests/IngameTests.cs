@@ -68,6 +68,19 @@ public class IngameTests
 		return BattleRoom.Of(server.Store, account);
 	}
 
+	// A normal match on a new server and data folder; the test gets the player's character on the server.
+	static void InMatch(Action<PlayerSession, Fighter, GameServer> test)
+	{
+		string data = NewData();
+		using (GameServer server = GameServer.Start(0))
+		{
+			PlayerSession session;
+			Fighter me = Match(server, data, out session);
+			test(session, me, server);
+		}
+		End(data);
+	}
+
 	static void End(string data)
 	{
 		EngineHost.Reset();
@@ -90,11 +103,8 @@ public class IngameTests
 	[Fact]
 	public void SearchTakesAndDumpsWhatIsFound()
 	{
-		string data = NewData();
-		using (GameServer server = GameServer.Start(0))
+		InMatch((session, me, server) =>
 		{
-			PlayerSession session;
-			Fighter me = Match(server, data, out session);
 			Search(session, me, () => me.Found.Count > 0);
 			string found = (string)me.Found[0]["fic"];
 			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
@@ -106,18 +116,14 @@ public class IngameTests
 			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_03");
 			Until(session, () => me.Found.Count == 0);
 			Assert.Equal(bag, me.Bag.Count);
-		}
-		End(data);
+		});
 	}
 
 	[Fact]
 	public void MinimapMovesAndAnAiIsFought()
 	{
-		string data = NewData();
-		using (GameServer server = GameServer.Start(0))
+		InMatch((session, me, server) =>
 		{
-			PlayerSession session;
-			Fighter me = Match(server, data, out session);
 			Fighter ai = me.Room.Alive.First(f => f.Ai);
 			session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
 			session.Execute("tap UI Root/Camera/Ingame_MiniMap/Map/" + ai.Field);
@@ -130,8 +136,7 @@ public class IngameTests
 			float hp = others();
 			session.Execute("tap UI Root/Camera/Ingame_Basic/CombatCommand/Button_01");
 			Until(session, () => others() < hp || me.Dead);
-		}
-		End(data);
+		});
 	}
 
 	// Moves to the area by the minimap and waits for the move to end.
@@ -161,11 +166,8 @@ public class IngameTests
 	[Fact]
 	public void TheLabsCluesPassCodeWinsTheMatchAndLeadsBackToTheLobby()
 	{
-		string data = NewData();
-		using (GameServer server = GameServer.Start(0))
+		InMatch((session, me, server) =>
 		{
-			PlayerSession session;
-			Fighter me = Match(server, data, out session);
 			MoveTo(session, me, 11);
 			Search(session, me, () => me.ClueField == 11);
 			Until(session, () => !Shows(session, "show UI Root/Camera/Ingame_Choices/Select_01", "label \"\""));
@@ -184,18 +186,14 @@ public class IngameTests
 			Until(session, () => Shows(session, "find", "PopUp/ButtonPivot/Btn_1"), 10);
 			session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
 			Until(session, () => Shows(session, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "Tester"));
-		}
-		End(data);
+		});
 	}
 
 	[Fact]
 	public void AMonsterIsFoughtAndItsItemTaken()
 	{
-		string data = NewData();
-		using (GameServer server = GameServer.Start(0))
+		InMatch((session, me, server) =>
 		{
-			PlayerSession session;
-			Fighter me = Match(server, data, out session);
 			// The second search of a visit meets the area's monster: one exchange a meeting, so again after a
 			// visit elsewhere until it dies.
 			Fighter monster = null;
@@ -212,18 +210,14 @@ public class IngameTests
 			session.Execute("tap UI Root/Camera/Ingame_Corpse/ItemParent/Inven_01");
 			session.Execute("tap UI Root/Camera/Ingame_Corpse/buttonGet");
 			Until(session, () => !monster.Belongings.Any(), 10);
-		}
-		End(data);
+		});
 	}
 
 	[Fact]
 	public void TheLabsLaptopIsUsedAndUnlocksTheMap()
 	{
-		string data = NewData();
-		using (GameServer server = GameServer.Start(0))
+		InMatch((session, me, server) =>
 		{
-			PlayerSession session;
-			Fighter me = Match(server, data, out session);
 			MoveTo(session, me, 11);
 			SearchFor(session, me, () => me.Found.Any(i => (int)i["itm"] == 53009));
 			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
@@ -234,18 +228,14 @@ public class IngameTests
 			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
 			// checkHackStatus, the casting, useMyItem, the hacking panel's progress, then unlockMap.
 			Until(session, () => me.Room.Warned.Count == 0 && me.Room.Restricted.Count == 0, 60);
-		}
-		End(data);
+		});
 	}
 
 	[Fact]
 	public void ATargetIsChosenASkillUsedAPlayerMutedAndAnItemWornAndTakenOff()
 	{
-		string data = NewData();
-		using (GameServer server = GameServer.Start(0))
+		InMatch((session, me, server) =>
 		{
-			PlayerSession session;
-			Fighter me = Match(server, data, out session);
 			// The target navigator's list picks the tree navigator's target.
 			session.Execute("tap UI Root/Camera/Ingame_TargetNavigator/Btn_Select");
 			string first = "UI Root/Camera/Ingame_TargetNavigator/targetSelectList/items/list/grid/SearchItem_01";
@@ -278,26 +268,21 @@ public class IngameTests
 			session.Execute("tap UI Root/Camera/Ingame_CharInfo/Equip/Equip_" + (Array.IndexOf(slots, GameDB.item.Find(code).itemType) + 1));
 			session.Execute("tap UI Root/Camera/Ingame_CharInfo/ItemPopup/Btn_01");
 			Until(session, () => !me.Equips.Values.Any(i => (int)i["itm"] == code) && me.Bag.Any(i => (int)i["itm"] == code), 20);
-		}
-		End(data);
+		});
 	}
 
 	[Fact]
 	public void ChatTypedAndEmojiReachTheMatch()
 	{
-		string data = NewData();
-		using (GameServer server = GameServer.Start(0))
+		InMatch((session, me, server) =>
 		{
-			PlayerSession session;
-			Fighter me = Match(server, data, out session);
 			session.Execute("tap UI Root/Camera/Ingame_Basic/InfoCommand/Chat/Btn_Chat");
 			session.Execute("type UI Root/Camera/ChattingManager/Label_Input hello all");
 			Until(session, () => Shows(session, "find hello all", "ChattingManager"));
 			session.Execute("tap UI Root/Camera/Ingame_Emoji/Btn_Emoji");
 			session.Execute("tap UI Root/Camera/Ingame_Emoji/selectEmojiPanel/Emoji_Comeon");
 			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_Basic/ActionLog", "Ingame_Chat_Icon_Comeon"));
-		}
-		End(data);
+		});
 	}
 
 	[Fact]
