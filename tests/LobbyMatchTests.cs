@@ -28,7 +28,40 @@ public class LobbyMatchTests
 		});
 	}
 
-	static BattleRoom RoomOf(GameServer server)
+	// Practice 20001 from the Tutorial tab's second card, won by the lab's clue and pass code, then the Lobby again.
+	static void WinPractice(PlayerSession session, GameServer server, Account account)
+	{
+		session.Execute("tap " + Cards + "2/Btn_GameMode_Frame");
+		Until(session, "show UI Root/Camera/Panel_Practice_Detail", "Btn_Practice_Detail_Start");
+		session.Execute("tap UI Root/Camera/Panel_Practice_Detail/Btn_Practice_Detail_Start");
+		Until(session, "show UI Root/Camera/Ingame_Basic/CharacterStatus", "HealthObject");
+		session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
+		session.Execute("wait 1");
+		session.Execute("tap UI Root/Camera/Ingame_MiniMap/Map/11");
+		Until(session, () => SearchManager.inst.GetSequence() == SearchManager.SequenceSearch.Ready && Ingame.inst.player.currentFieldType == 11);
+		session.Execute("tap UI Root/Camera/Ingame_Basic/SearchCollider");
+		Until(session, () => BattleRoom.Of(server.Store, account).ClueField == 11);
+		session.Execute("wait 2");
+		session.Execute("tap UI Root/Camera/Ingame_Choices/Select_01");
+		session.Execute("wait 20"); // the hacking screen's clip sends the pass code, then the win shows
+		session.Execute("back");
+		session.Execute("wait 8");
+		session.Execute("back");
+		Until(session, "find", "PopUp/ButtonPivot/Btn_1");
+		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		Until(session, NickName, "label \"Tester\"");
+	}
+
+	static void Touch(PlayerSession session, params string[] areas)
+	{
+		foreach (string area in areas)
+		{
+			Until(session, "show Lobby_Tutorial_Manager/touchCollider", area);
+			session.Execute("tap Lobby_Tutorial_Manager/touchCollider/" + area);
+		}
+	}
+
+		static BattleRoom RoomOf(GameServer server)
 	{
 		lock (server.Store.Lock) return server.Store.Rooms.LastOrDefault(r => r.Users.Any() && !r.Over);
 	}
@@ -112,6 +145,30 @@ public class LobbyMatchTests
 			Until(session, "show " + Room + "Obj_WaitRoom_Hidden", "방 코드 : 4321");
 			Assert.Equal("4321", RoomOf(server).RoomKey);
 		}, "PVP");
+	}
+
+	[Fact]
+	public void PracticeWinsAreRewardedAndOpenTheMailThenTheRecordTutorial()
+	{
+		Run((session, server) =>
+		{
+			Account account = server.Store.Accounts.Single();
+			WinPractice(session, server, account);
+			Assert.True(account.Cleared.ContainsKey(20001));
+			Touch(session, "MailBox", "PopUp", "MailBox", "All", "All");
+			Until(session, () => account.User["lt2"] != null);
+			// Three matches played in a herbivore league open the record tutorial.
+			for (int i = 0; i < 2; i++)
+			{
+				session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_GameMode");
+				Until(session, "show UI Root/Camera/Panel_Tab_GameMode", "Grid_Select_GameMode");
+				session.Execute("tap UI Root/Camera/Panel_Tab_GameMode/Obj_Tab_GameMode_Btn_List/Btn_Tab_GameMode_TUTORIAL");
+				session.Execute("wait 1");
+				WinPractice(session, server, account);
+			}
+			Touch(session, "All", "Record", "All", "All");
+			Until(session, () => account.User["lt4"] != null);
+		}, "TUTORIAL");
 	}
 
 	[Fact]
