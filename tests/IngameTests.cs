@@ -120,22 +120,36 @@ public class IngameTests
 	}
 
 	[Fact]
-	public void MinimapMovesAndAnAiIsFought()
+	public void MinimapMovesAndAnAiIsFoughtToDeathAndItsBodyTakenFrom()
 	{
 		InMatch((session, me, server) =>
 		{
 			Fighter ai = me.Room.Alive.First(f => f.Ai);
+			me.Hp = me.MaxHp = 5000; // the fight is the test's, not the dice's
 			session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
 			session.Execute("tap UI Root/Camera/Ingame_MiniMap/Map/" + ai.Field);
 			Until(session, () => me.Field == ai.Field);
 			string place = GameDB.fieldType.Find(ai.Field).Name;
 			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_Basic/InfoCommand/LeftTime/Label_Place", place));
 
-			Search(session, me, () => Ingame.inst.game.gameStatus == GameContext.IngameStatus.Battle);
-			Func<float> others = () => me.Room.Fighters.Concat(me.Room.Monsters).Where(f => f != me && f.Field == me.Field).Sum(f => f.Hp);
-			float hp = others();
-			session.Execute("tap UI Root/Camera/Ingame_Basic/CombatCommand/Button_01");
-			Until(session, () => others() < hp || me.Dead);
+			// The AI moves now and then: follow it by the minimap, search until it is met, attack until it falls.
+			for (int round = 0; round < 60 && !ai.Dead; round++)
+			{
+				bool battle = Ingame.inst.game.gameStatus == GameContext.IngameStatus.Battle;
+				if (!battle && ai.Field != me.Field)
+				{
+					session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
+					session.Execute("tap UI Root/Camera/Ingame_MiniMap/Map/" + ai.Field);
+				}
+				else session.Execute(battle ? "tap UI Root/Camera/Ingame_Basic/CombatCommand/Button_01" : "tap UI Root/Camera/Ingame_Basic/SearchCollider");
+				session.Execute("wait 4");
+			}
+			Assert.True(ai.Dead);
+			string item = (string)ai.Bag.Single()["fic"];
+			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_Corpse", "Inven_01"));
+			session.Execute("tap UI Root/Camera/Ingame_Corpse/ItemParent/Inven_01");
+			session.Execute("tap UI Root/Camera/Ingame_Corpse/buttonGet");
+			Until(session, () => me.Bag.Any(i => (string)i["fic"] == item));
 		});
 	}
 
