@@ -76,6 +76,7 @@ public class IngameTests
 		{
 			PlayerSession session;
 			Fighter me = Match(server, data, out session);
+			me.Hp = me.MaxHp = 5000; // the fights are the test's, not the dice's
 			test(session, me, server);
 		}
 		End(data);
@@ -125,7 +126,6 @@ public class IngameTests
 		InMatch((session, me, server) =>
 		{
 			Fighter ai = me.Room.Alive.First(f => f.Ai);
-			me.Hp = me.MaxHp = 5000; // the fight is the test's, not the dice's
 			session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
 			session.Execute("tap UI Root/Camera/Ingame_MiniMap/Map/" + ai.Field);
 			Until(session, () => me.Field == ai.Field);
