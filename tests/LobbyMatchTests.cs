@@ -209,4 +209,25 @@ public class LobbyMatchTests
 			Assert.False(Lobby_WaitingMatch.Instance.IsWaiting());
 		}, "PVP");
 	}
+	// The bonus counts real seconds: a minute in the queue (the server holds the room longer) opens its button,
+	// whose tap adds the server's gold to the purse.
+	[Fact]
+	public void AMinuteInTheQueueOpensTheWaitingBonus()
+	{
+		Run((session, server) =>
+		{
+			server.Store.QueueWait = 600;
+			session.Execute("tap " + Cards + "1/Btn_GameMode_Frame");
+			Until(session, "show UI Root/Camera/Panel_Ready_Duel", "btnStartDifiicultyRight");
+			session.Execute("tap UI Root/Camera/Panel_Ready_Duel/startbuttons/btnStartDifiicultyRight");
+			Until(session, "show " + Room + "Obj_WaitRoom_Rank", "Btn_WaitRoom_Waiting");
+			Account account = server.Store.Accounts.Single();
+			long gold = (long)account.User["gld"];
+			Until(session, () => { System.Threading.Thread.Sleep(200); return Lobby_WaitingBonus.Instance.objButton.activeInHierarchy; }, 400);
+			session.Execute("tap UI Root/Camera/Panel_Waiting_Bonus/objButton");
+			Until(session, "show UI Root/Camera/Panel_Waiting_Bonus", "objReward");
+			Assert.Equal(gold + 10, (long)account.User["gld"]);
+			Assert.Equal(gold + 10, LobbyResult.user.gold);
+		}, "PVP");
+	}
 }
