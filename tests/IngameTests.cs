@@ -121,7 +121,7 @@ public class IngameTests
 	}
 
 	[Fact]
-	public void MinimapMovesAndAnAiIsFought()
+	public void MinimapMovesAndAnAiIsFoughtToDeathAndItsBodyTakenFrom()
 	{
 		InMatch((session, me, server) =>
 		{
@@ -132,11 +132,25 @@ public class IngameTests
 			string place = GameDB.fieldType.Find(ai.Field).Name;
 			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_Basic/InfoCommand/LeftTime/Label_Place", place));
 
-			Search(session, me, () => Ingame.inst.game.gameStatus == GameContext.IngameStatus.Battle);
-			Func<float> others = () => me.Room.Fighters.Concat(me.Room.Monsters).Where(f => f != me && f.Field == me.Field).Sum(f => f.Hp);
-			float hp = others();
-			session.Execute("tap UI Root/Camera/Ingame_Basic/CombatCommand/Button_01");
-			Until(session, () => others() < hp || me.Dead);
+			// The AI moves now and then: follow it by the minimap, search until it is met (or its body is found),
+			// attack until it falls.
+			for (int round = 0; round < 60 && !Ingame_Corpse.inst.IsOpened(); round++)
+			{
+				bool battle = Ingame.inst.game.gameStatus == GameContext.IngameStatus.Battle;
+				if (!battle && ai.Field != me.Field)
+				{
+					session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
+					session.Execute("tap UI Root/Camera/Ingame_MiniMap/Map/" + ai.Field);
+				}
+				else session.Execute(battle ? "tap UI Root/Camera/Ingame_Basic/CombatCommand/Button_01" : "tap UI Root/Camera/Ingame_Basic/SearchCollider");
+				session.Execute("wait 4");
+			}
+			Assert.True(ai.Dead);
+			string item = (string)ai.Bag.Single()["fic"];
+			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_Corpse", "Inven_01"));
+			session.Execute("tap UI Root/Camera/Ingame_Corpse/ItemParent/Inven_01");
+			session.Execute("tap UI Root/Camera/Ingame_Corpse/buttonGet");
+			Until(session, () => me.Bag.Any(i => (string)i["fic"] == item));
 		});
 	}
 
@@ -157,6 +171,7 @@ public class IngameTests
 		{
 			if (Ingame.inst.game.gameStatus == GameContext.IngameStatus.Battle) session.Execute("tap UI Root/Camera/Ingame_Basic/CombatCommand/Button_03");
 			else if (me.Found.Count > 0) session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_03");
+			else if (Ingame_Corpse.inst.IsOpened()) session.Execute("tap UI Root/Camera/Ingame_MainCollider"); // a body left
 			else if (!clue && me.ClueField != 0 && (clue = true)) session.Execute("tap UI Root/Camera/Ingame_Choices/Select_02");
 			else session.Execute("tap UI Root/Camera/Ingame_Basic/SearchCollider");
 			session.Execute("wait 3");

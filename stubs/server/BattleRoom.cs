@@ -143,7 +143,7 @@ public class BattleRoom
         foreach (Fighter u in Users) Push(u, "userLeft", new JObject { ["character"] = f.Character });
     }
 
-    /// <summary>Places the field table's items, warns of the gate and two areas, spreads the AIs and tells each user.</summary>
+    /// <summary>Places the field table's items, warns of the gate and two areas, spreads the AIs (each with an item of its area) and tells each user.</summary>
     public void Start()
     {
         Started = true;
@@ -156,7 +156,11 @@ public class BattleRoom
             }
         Warned = new List<int> { 23 };
         Warned.AddRange(Pick(2));
-        foreach (Fighter ai in Fighters.Where(x => x.Ai)) ai.Field = OpenField();
+        foreach (Fighter ai in Fighters.Where(x => x.Ai))
+        {
+            ai.Field = OpenField();
+            AreaItem(ai);
+        }
         foreach (Fighter u in Users) Push(u, "startGame", Info(u));
     }
 
@@ -535,10 +539,16 @@ public class BattleRoom
         JToken c = store.Tables["monster"]["monsterClasses"].First(x => (int)x["mcs"] == cls);
         mon = new Fighter { Nick = "", Monster = cls, Room = this, Field = field, Character = new JObject(), Row = new JObject { ["off"] = c["atk"], ["def"] = c["def"] } };
         mon.Hp = mon.MaxHp = (float)c["hea"];
-        string[] fit = ((JObject)store.Tables["field"]["fields"].First(x => (int)x["cod"] == field)["fit"]).Properties().Select(x => x.Name).ToArray();
-        if (fit.Length > 0) mon.Bag.Add(NewItem(int.Parse(fit[random.Next(fit.Length)]), 1));
+        AreaItem(mon);
         Monsters.Add(mon);
         return mon;
+    }
+
+    /// <summary>One new item of the area's fit in the bag, what a monster leaves and an AI carries from its start.</summary>
+    void AreaItem(Fighter f)
+    {
+        string[] fit = ((JObject)store.Tables["field"]["fields"].First(x => (int)x["cod"] == f.Field)["fit"]).Properties().Select(x => x.Name).ToArray();
+        if (fit.Length > 0) f.Bag.Add(NewItem(int.Parse(fit[random.Next(fit.Length)]), 1));
     }
 
     /// <summary>The pass code works where its clue was found (a first search in the laboratory finds it): every other one drops and the fighter wins.</summary>
