@@ -117,7 +117,8 @@ public class Store
         a.LastResult = a.Running = null;
         foreach (JToken cls in NewUser["characters"]) AddCharacter(a, (int)cls, 2);
         a.User["acn"] = a.Characters[0]["cnm"];
-        foreach (JToken mail in NewUser["mails"]) AddMail(a, (JObject)mail.DeepClone());
+        long at = Now(); // the file's first mail the newest, as the Lobby lists the newest first
+        foreach (JToken mail in NewUser["mails"]) AddMail(a, (JObject)mail.DeepClone(), at--);
         // The activated potential a new user starts with is theirs to use (the lobby shows its icon).
         if ((int)a.User["aps"] != 0) a.Potentials.Add(new JObject { ["skillId"] = a.User["aps"], ["remainTime"] = 7L * 86400, ["freeItem"] = true });
         a.Record = new JObject { ["unm"] = a.Num, ["btl"] = 0, ["hrr"] = 0, ["avg"] = 0, ["win"] = 0, ["hss"] = 0, ["ckl"] = 0, ["dea"] = 0, ["fst"] = 0, ["cps"] = 0, ["blp"] = 0 };
@@ -241,12 +242,12 @@ public class Store
         return c;
     }
 
-    public void AddMail(Account a, JObject mail)
+    public void AddMail(Account a, JObject mail, long? at = null)
     {
         long num = nextMail++;
         mail["mnm"] = num;
         mail["mst"] = 1;
-        mail["cdt"] = Now();
+        mail["cdt"] = at ?? Now();
         mail["edt"] = Now() + 30L * 86400000;
         JObject att = mail["att"] as JObject;
         if (att != null)
