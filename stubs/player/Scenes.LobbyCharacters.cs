@@ -11,13 +11,7 @@ UI Root/Camera:
     Obj_Select_Character_Mastery:
       0: UIToggle(group=1; startsActive=true) >OnClickMastery
       1: UIToggle(group=1) >OnClickMastery
-      2: UIToggle(group=1) >OnClickMastery
-      3: UIToggle(group=1) >OnClickMastery
-      4: UIToggle(group=1) >OnClickMastery
-      5: UIToggle(group=1) >OnClickMastery
-      6: UIToggle(group=1) >OnClickMastery
-      7: UIToggle(group=1) >OnClickMastery
-      8: UIToggle(group=1) >OnClickMastery
+      {2..8}: UIToggle(group=1) >OnClickMastery
   Panel_Tab_Character:
     Obj_Tab_Character_Btn_List:
       Btn_Tab_Character_STATUS: >OnClickCharacter
@@ -42,28 +36,7 @@ UI Root/Camera:
     Panel_Tab_Character_Help:
       Btn_Character_Help_Close: >OnClickCharacterHelp
       UIPart_Character_Help_Recommend/Obj_Character_Help_Recommend_Map/Obj_Character_Help_Recommend_Map_List:
-        Map_Map01: UISprite
-        Map_Map02: UISprite
-        Map_Map03: UISprite
-        Map_Map04: UISprite
-        Map_Map05: UISprite
-        Map_Map06: UISprite
-        Map_Map07: UISprite
-        Map_Map08: UISprite
-        Map_Map09: UISprite
-        Map_Map10: UISprite
-        Map_Map11: UISprite
-        Map_Map12: UISprite
-        Map_Map13: UISprite
-        Map_Map14: UISprite
-        Map_Map15: UISprite
-        Map_Map16: UISprite
-        Map_Map17: UISprite
-        Map_Map18: UISprite
-        Map_Map19: UISprite
-        Map_Map20: UISprite
-        Map_Map21: UISprite
-        Map_Map22: UISprite
+        Map_Map{01..22}: UISprite
     Panel_Tab_Character_Story:
       Btn_Character_Story_Record: >OnclickGoRecord
     -Panel_Tab_Character_Skin:
@@ -116,21 +89,12 @@ UI Root/Camera:
     Panel_Tab_Shop_Item/Btn_Shop_Item_Close: >OnClickShopItem
     Panel_Tab_Shop_Booster/Btn_Shop_Booster_Close: >OnClickShopBooster
     Panel_Tab_Shop_Item/Scroll_Shop_Item:
-      Obj_Shop_Item_Supply_1: >OnClickShopItem
-      Obj_Shop_Item_Supply_2: >OnClickShopItem
-      Obj_Shop_Item_Supply_3: >OnClickShopItem
-      Obj_Shop_Item_Supply_4: >OnClickShopItem
+      Obj_Shop_Item_Supply_{1..4}: >OnClickShopItem
       Obj_Shop_Item_Etc_1: >OnClickShopItem
       Obj_Shop_Item_Etc_2: >OnClickShopItem
     Panel_Tab_Shop_Booster/Scroll_Shop_Booster:
-      Obj_Shop_Booster_Gold_1: >OnClickShopBooster
-      Obj_Shop_Booster_Gold_2: >OnClickShopBooster
-      Obj_Shop_Booster_Gold_3: >OnClickShopBooster
-      Obj_Shop_Booster_Gold_4: >OnClickShopBooster
-      Obj_Shop_Booster_Diary_1: >OnClickShopBooster
-      Obj_Shop_Booster_Diary_2: >OnClickShopBooster
-      Obj_Shop_Booster_Diary_3: >OnClickShopBooster
-      Obj_Shop_Booster_Diary_4: >OnClickShopBooster
+      Obj_Shop_Booster_Gold_{1..4}: >OnClickShopBooster
+      Obj_Shop_Booster_Diary_{1..4}: >OnClickShopBooster
       Obj_Shop_Booster_Revival: >OnClickShopBooster
   Panel_Tab_Purchase:
     Obj_Tab_Purchase_Btn_List:
@@ -142,16 +106,8 @@ UI Root/Camera:
     Panel_Tab_Purchase_Currency: Lobby_Tab_Purchase_Currency(scrollViewPurchaseCurrency=Scroll_Purchase_Currency)
       Btn_Purchase_Currency_Close: >OnClickPurchaseCurrency
     Panel_Tab_Purchase_Currency/Scroll_Purchase_Currency:
-      Obj_Buy_Currency_Gold_1: >OnClickPurchaseCurrency
-      Obj_Buy_Currency_Gold_2: >OnClickPurchaseCurrency
-      Obj_Buy_Currency_Gold_3: >OnClickPurchaseCurrency
-      Obj_Buy_Currency_Gold_4: >OnClickPurchaseCurrency
-      Obj_Purchase_InApp_Currency_Gem_1: >OnClickPurchaseCurrency
-      Obj_Purchase_InApp_Currency_Gem_2: >OnClickPurchaseCurrency
-      Obj_Purchase_InApp_Currency_Gem_3: >OnClickPurchaseCurrency
-      Obj_Purchase_InApp_Currency_Gem_4: >OnClickPurchaseCurrency
-      Obj_Purchase_InApp_Currency_Gem_5: >OnClickPurchaseCurrency
-      Obj_Purchase_InApp_Currency_Gem_6: >OnClickPurchaseCurrency
+      Obj_Buy_Currency_Gold_{1..4}: >OnClickPurchaseCurrency
+      Obj_Purchase_InApp_Currency_Gem_{1..6}: >OnClickPurchaseCurrency
   Panel_PopUp_Select_Promotion: FadeControl
     Icon_Click_PopUp_Select_Promotion_ToolTip: >OnClickShowTooltipPromotion
     -Obj_YN_Select_Promotion_ToolTip: FadeControl

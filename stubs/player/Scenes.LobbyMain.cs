@@ -40,11 +40,7 @@ UI Root/Camera:
     Btn_Speech_ModifyBattle: >OnClickSpeech
   Panel_Mail: Lobby_Mail(mailList=[Scroll_Mail/Wrap_Mail/Item_Mail_0, Scroll_Mail/Wrap_Mail/Item_Mail_1, Scroll_Mail/Wrap_Mail/Item_Mail_2, Scroll_Mail/Wrap_Mail/Item_Mail_3, Scroll_Mail/Wrap_Mail/Item_Mail_4])
     Scroll_Mail/Wrap_Mail: UIWrapContent
-      Item_Mail_0: Lobby_Mail_Item
-      Item_Mail_1: Lobby_Mail_Item
-      Item_Mail_2: Lobby_Mail_Item
-      Item_Mail_3: Lobby_Mail_Item
-      Item_Mail_4: Lobby_Mail_Item
+      Item_Mail_{0..4}: Lobby_Mail_Item
     Btn_Mail_Close: >OnClickClose
   Panel_BearPoint:
     Btn_BearPoint_Close: >OnClickBearPoint
@@ -69,21 +65,9 @@ UI Root/Camera:
       Button_Next: >OnClickNext
       Button_Back: >OnClickBack
     Select/Buttons_Grid: UIGrid
-      Button[0]/Label:
-      Button[1]/Label:
-      Button[2]/Label:
-      Button[3]/Label:
-      Button[4]/Label:
-      Button[5]/Label:
+      Button[{0..5}]/Label:
     Character_Index/Character_Grid: UIGrid
-      Item[0]: Lobby_Experiment_CharacterItem >OnClickItem
-      Item[1]: Lobby_Experiment_CharacterItem >OnClickItem
-      Item[2]: Lobby_Experiment_CharacterItem >OnClickItem
-      Item[3]: Lobby_Experiment_CharacterItem >OnClickItem
-      Item[4]: Lobby_Experiment_CharacterItem >OnClickItem
-      Item[5]: Lobby_Experiment_CharacterItem >OnClickItem
-      Item[6]: Lobby_Experiment_CharacterItem >OnClickItem
-      Item[7]: Lobby_Experiment_CharacterItem >OnClickItem
+      Item[{0..7}]: Lobby_Experiment_CharacterItem >OnClickItem
     Pages/Page_Left/Type_0/Content:
     Pages/Page_Right/Type_0/Content:
 Lobby_Tutorial_Manager:

@@ -11,20 +11,14 @@ UI Root/Camera:
       Btn_Tab_GameMode_TUTORIAL: >OnClickGameMode
     Scroll_Select_GameMode:
       Grid_Select_GameMode:
-        Obj_Select_GameMode_1:
-        Obj_Select_GameMode_2:
-        Obj_Select_GameMode_3:
+        Obj_Select_GameMode_{1..3}:
   Panel_Ready_Duel:
     Btn_Ready_Duel_Close: >OnClickReadyDuel
     UIPart_Ready_Duel_BoosterInfo:
       Bg_Ready_Duel_BoosterInfo: >OnClickReadyDuel
       -Obj_YN_Ready_Duel_BoosteInfo_ToolTip:
     UIPart_Ready_Duel_ItemBox_List:
-      Obj_Ready_Duel_ItemBox_0/Btn_Ready_Duel_ItemBox: >OnClickReadyItemToggle
-      Obj_Ready_Duel_ItemBox_1/Btn_Ready_Duel_ItemBox: >OnClickReadyItemToggle
-      Obj_Ready_Duel_ItemBox_2/Btn_Ready_Duel_ItemBox: >OnClickReadyItemToggle
-      Obj_Ready_Duel_ItemBox_3/Btn_Ready_Duel_ItemBox: >OnClickReadyItemToggle
-      Obj_Ready_Duel_ItemBox_4/Btn_Ready_Duel_ItemBox: >OnClickReadyItemToggle
+      Obj_Ready_Duel_ItemBox_{0..4}/Btn_Ready_Duel_ItemBox: >OnClickReadyItemToggle
     summary: Lobby_Ready_Duel_Summary(summaries=[Entry[0], Entry[1], Entry[2], Entry[3]])
     startbuttons:
       btnStart: >OnClickStart
@@ -41,16 +35,7 @@ UI Root/Camera:
         Obj_WaitRoom_Hidden_Owner_AI/Btn_WaitRoom_Hidden_Owner_AI: >OnClickWaitRoom
       Obj_WaitRoom_Chat: >OnClickChatButton
     Obj_WaitRoom_JoinUser_List:
-      Obj_WaitRoom_JoinUser_1: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
-      Obj_WaitRoom_JoinUser_2: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
-      Obj_WaitRoom_JoinUser_3: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
-      Obj_WaitRoom_JoinUser_4: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
-      Obj_WaitRoom_JoinUser_5: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
-      Obj_WaitRoom_JoinUser_6: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
-      Obj_WaitRoom_JoinUser_7: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
-      Obj_WaitRoom_JoinUser_8: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
-      Obj_WaitRoom_JoinUser_9: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
-      Obj_WaitRoom_JoinUser_10: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
+      Obj_WaitRoom_JoinUser_{1..10}: UIButton(onClick=[OnclickBan with UILabel.text@Label_WaitRoom_JoinUser_Name])
   -Panel_Chat:
     Btn_Chat_Close: >OnClickClose
     Spr_InputBox/Label_Input: UIInput(onSubmit=[SendChatMessage with UIInput.value])

@@ -112,12 +112,7 @@ UI Root/Camera:
     Panel_Tab_Record_Score: Lobby_Tab_Record_Score(uIPart_Detail=UIPart_Record_Score_Total; uIPart_Selected=UIPart_Record_Score_Selected; uIPart_Characters=recordCharacters; uIPart_Selected_Char=UIPart_Record_Score_Selected/Obj_YN_Record_Score_Selected_Character; uIPart_Selected_Rank=UIPart_Record_Score_Selected/Obj_YN_Record_Score_Selected_TopRankPoint)
       Btn_Score_Close: >OnClickTabRecordScore
       recordCharacters/Scroll_Record_Score_Character/Grid_Rcord_Score_Character:
-        Obj_Record_Character_1: >OnClickCharacterRecord
-        Obj_Record_Character_2: >OnClickCharacterRecord
-        Obj_Record_Character_3: >OnClickCharacterRecord
-        Obj_Record_Character_4: >OnClickCharacterRecord
-        Obj_Record_Character_5: >OnClickCharacterRecord
-        Obj_Record_Character_6: >OnClickCharacterRecord
+        Obj_Record_Character_{1..6}: >OnClickCharacterRecord
   Panel_Tab_Dictionary:
     Obj_Tab_Dictionary_Btn_List:
       Btn_Tab_Dic_ITEM: >OnClickDictionary
@@ -125,26 +120,14 @@ UI Root/Camera:
       Btn_Tab_Dic_MONSTER: >OnClickDictionary
     Btn_Dic_Close: >OnClickDictionary
     Panel_Tab_Item:
-      BigType_01: >SetupItemDetailType
-      BigType_02: >SetupItemDetailType
-      BigType_03: >SetupItemDetailType
-      BigType_04: >SetupItemDetailType
+      BigType_{01..04}: >SetupItemDetailType
       Check_Weapon:
         Check_Weapon_1/Toggle: UIToggle(group=11; startsActive=true; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_1 and UIToggle.value])
-        Check_Weapon_2/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_2 and UIToggle.value])
-        Check_Weapon_3/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_3 and UIToggle.value])
-        Check_Weapon_4/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_4 and UIToggle.value])
-        Check_Weapon_5/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_5 and UIToggle.value])
-        Check_Weapon_6/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_6 and UIToggle.value])
-        Check_Weapon_7/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_7 and UIToggle.value])
-        Check_Weapon_8/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_8 and UIToggle.value])
+        Check_Weapon_{2..8}/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_{2..8} and UIToggle.value])
         Check_Weapon_12/Toggle: UIToggle(group=11; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Weapon/Check_Weapon_12 and UIToggle.value])
       Check_Armor:
         Check_Armor_1/Toggle: UIToggle(group=12; startsActive=true; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Armor/Check_Armor_1 and UIToggle.value])
-        Check_Armor_2/Toggle: UIToggle(group=12; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Armor/Check_Armor_2 and UIToggle.value])
-        Check_Armor_3/Toggle: UIToggle(group=12; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Armor/Check_Armor_3 and UIToggle.value])
-        Check_Armor_4/Toggle: UIToggle(group=12; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Armor/Check_Armor_4 and UIToggle.value])
-        Check_Armor_5/Toggle: UIToggle(group=12; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Armor/Check_Armor_5 and UIToggle.value])
+        Check_Armor_{2..5}/Toggle: UIToggle(group=12; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Armor/Check_Armor_{2..5} and UIToggle.value])
       Check_Food:
         Check_Food_6/Toggle: UIToggle(group=13; startsActive=true; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Food/Check_Food_6 and UIToggle.value])
         Check_Food_7/Toggle: UIToggle(group=13; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Food/Check_Food_7 and UIToggle.value])
@@ -155,49 +138,15 @@ UI Root/Camera:
         Check_Miscellany_13/Toggle: UIToggle(group=14; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Miscellany/Check_Miscellany_13 and UIToggle.value])
         Check_Miscellany_14/Toggle: UIToggle(group=14; onChange=[SetCheckBox with Transform.gameObject@UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/Check_Miscellany/Check_Miscellany_14 and UIToggle.value])
       SearchList/Grid:
-        SearchItem_01: >OnClickSearchItem
-        SearchItem_02: >OnClickSearchItem
-        SearchItem_03: >OnClickSearchItem
-        SearchItem_04: >OnClickSearchItem
-        SearchItem_05: >OnClickSearchItem
-        SearchItem_06: >OnClickSearchItem
-        SearchItem_07: >OnClickSearchItem
-        SearchItem_08: >OnClickSearchItem
+        SearchItem_{01..08}: >OnClickSearchItem
     Panel_Tab_Field:
       Panel_Tab_Field_Map:
-        1: >OnClickMap
-        2: >OnClickMap
-        3: >OnClickMap
-        4: >OnClickMap
-        5: >OnClickMap
-        6: >OnClickMap
-        7: >OnClickMap
-        8: >OnClickMap
-        9: >OnClickMap
-        10: >OnClickMap
-        11: >OnClickMap
-        12: >OnClickMap
-        13: >OnClickMap
-        14: >OnClickMap
-        15: >OnClickMap
-        16: >OnClickMap
-        17: >OnClickMap
-        18: >OnClickMap
-        19: >OnClickMap
-        20: >OnClickMap
-        21: >OnClickMap
-        22: >OnClickMap
+        {1..22}: >OnClickMap
       Panel_Tab_Field_Info:
         Btn_Bag: >OnClickBag
         Btn_Close: >OnCloseDropInfo
     Panel_Tab_Monster/Grid_Dic_Monster:
-      Pool_Dic_Monster_01: >OnClickMonster
-      Pool_Dic_Monster_02: >OnClickMonster
-      Pool_Dic_Monster_03: >OnClickMonster
-      Pool_Dic_Monster_04: >OnClickMonster
-      Pool_Dic_Monster_05: >OnClickMonster
-      Pool_Dic_Monster_06: >OnClickMonster
-      Pool_Dic_Monster_07: >OnClickMonster
+      Pool_Dic_Monster_{01..07}: >OnClickMonster
   Panel_Dictionary_Item_Detail:
     Btn_Item_Detail_Close: >OnClickDictionaryItemDetail
     Return: >OnClickBeforeItem
@@ -207,21 +156,10 @@ UI Root/Camera:
       Top_ItemSet/Spr_BG: >OnClickTreeItem
       Middle_ItemSet_1/Spr_BG: >OnClickTreeItem
       Middle_ItemSet_2/Spr_BG: >OnClickTreeItem
-      Bottom_ItemSet_1/Spr_BG: >OnClickTreeItem
-      Bottom_ItemSet_2/Spr_BG: >OnClickTreeItem
-      Bottom_ItemSet_3/Spr_BG: >OnClickTreeItem
-      Bottom_ItemSet_4/Spr_BG: >OnClickTreeItem
-      More/More_01: >OnClickLowItem
-      More/More_02: >OnClickLowItem
-      More/More_03: >OnClickLowItem
-      More/More_04: >OnClickLowItem
+      Bottom_ItemSet_{1..4}/Spr_BG: >OnClickTreeItem
+      More/More_{01..04}: >OnClickLowItem
     HighRank/Grid:
-      HighRankItem_1: >OnClickHighRankItem
-      HighRankItem_2: >OnClickHighRankItem
-      HighRankItem_3: >OnClickHighRankItem
-      HighRankItem_4: >OnClickHighRankItem
-      HighRankItem_5: >OnClickHighRankItem
-      HighRankItem_6: >OnClickHighRankItem
+      HighRankItem_{1..6}: >OnClickHighRankItem
   Panel_Dictionary_Monster_Detail:
     Btn_Monster_Detail_Close: >OnClickDictionaryMonsterDetail
     Btn_Monster_Left: >OnClickLeftMonster
