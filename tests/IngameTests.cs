@@ -195,13 +195,7 @@ public class IngameTests
 			Until(session, () => Shows(session, "show UI Root/Camera/GameWinEffect", "Ingame_Win_Font"), 10);
 			Assert.Equal(GameMode.PLAYEND, GlobalData.ModeStatus);
 			Assert.DoesNotContain("Hacking_Camera_Obj", session.Execute("show UI Root/Camera/HackObject"));
-			session.Execute("wait 20");
-			session.Execute("back");
-			session.Execute("wait 8");
-			session.Execute("back");
-			Until(session, () => Shows(session, "find", "PopUp/ButtonPivot/Btn_1"), 10);
-			session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-			Until(session, () => Shows(session, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "Tester"));
+			WonToLobby(session);
 		});
 	}
 

@@ -43,13 +43,7 @@ public class LobbyMatchTests
 		Until(session, () => BattleRoom.Of(server.Store, account).ClueField == 11);
 		session.Execute("wait 2");
 		session.Execute("tap UI Root/Camera/Ingame_Choices/Select_01");
-		session.Execute("wait 20"); // the hacking screen's clip sends the pass code, then the win shows
-		session.Execute("back");
-		session.Execute("wait 8");
-		session.Execute("back");
-		Until(session, "find", "PopUp/ButtonPivot/Btn_1");
-		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-		Until(session, NickName, "label \"Tester\"");
+		WonToLobby(session); // the hacking screen's clip sends the pass code, then the win shows
 	}
 
 	static void Touch(PlayerSession session, params string[] areas)

@@ -63,6 +63,13 @@ public static class LobbyWalk
 		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
 		Until(session, "show UI Root/Camera/PopUp", "Tester");
 		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		WonToLobby(session);
+		return session;
+	}
+
+	// A won match's end, by taps: its win screen, the result, "go to the lobby?" answered yes, up to the Lobby.
+	public static void WonToLobby(PlayerSession session)
+	{
 		session.Execute("wait 20");
 		session.Execute("back");
 		session.Execute("wait 8");
@@ -70,7 +77,6 @@ public static class LobbyWalk
 		Until(session, "find", "PopUp/ButtonPivot/Btn_1");
 		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
 		Until(session, NickName, "label \"Tester\"");
-		return session;
 	}
 
 	// The lobby tutorial that opens at once, tapped through to its end: the entered character, its profile
