@@ -188,7 +188,12 @@ public class UIProgressBar : MonoBehaviour
     public UIWidget foregroundWidget;
     float mValue = 1f;
 
-    public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
+    public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); ForceUpdate(); } }
 
-    public void ForceUpdate() { }
+    // As NGUI: a filled foreground sprite shows the value as its fill amount.
+    public void ForceUpdate()
+    {
+        UIBasicSprite sprite = foregroundWidget as UIBasicSprite;
+        if (sprite != null && sprite.type == UIBasicSprite.Type.Filled) sprite.fillAmount = mValue;
+    }
 }
