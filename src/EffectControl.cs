@@ -230,10 +230,7 @@ public static class EffectControl
 
 
         _gameObject.GetComponent<TweenAlpha>().enabled = true;
-        if (!string.IsNullOrEmpty(_onFinishedCallBack))
-        {
-            _gameObject.GetComponent<TweenAlpha>().onFinished = GetEventCallBack(_evenTarget, _onFinishedCallBack);
-        }
+        _gameObject.GetComponent<TweenAlpha>().onFinished = string.IsNullOrEmpty(_onFinishedCallBack) ? new List<EventDelegate>() : GetEventCallBack(_evenTarget, _onFinishedCallBack);
 
         if(_gameObject.GetComponent<UILabel>()){
             _gameObject.GetComponent<UILabel>().alpha = _fromAlpha;
