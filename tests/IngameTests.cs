@@ -137,6 +137,7 @@ public class IngameTests
 			for (int round = 0; round < 60 && !Ingame_Corpse.inst.IsOpened(); round++)
 			{
 				bool battle = Ingame.inst.game.gameStatus == GameContext.IngameStatus.Battle;
+				if (battle) Assert.StartsWith("show: no active object", session.Execute("show UI Root/Camera/Ingame_Basic/SearchCollider")); // the move's fade ended once
 				if (!battle && ai.Field != me.Field)
 				{
 					session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
@@ -278,6 +279,40 @@ public class IngameTests
 			session.Execute("tap UI Root/Camera/Ingame_CharInfo/Equip/Equip_" + (Array.IndexOf(slots, GameDB.item.Find(code).itemType) + 1));
 			session.Execute("tap UI Root/Camera/Ingame_CharInfo/ItemPopup/Btn_01");
 			Until(session, () => !me.Equips.Values.Any(i => (int)i["itm"] == code) && me.Bag.Any(i => (int)i["itm"] == code), 20);
+		});
+	}
+
+	// Bread and ham, found in area 4, make a sandwich; the make panel then opens for it too. A give-up shows
+	// the lose screen once the health bar has emptied, before its five-second time-out, with the reason.
+	[Fact]
+	public void AnItemIsMadeTheMakePanelOpensForTheNextAndAGiveUpShowsItsReason()
+	{
+		InMatch((session, me, server) =>
+		{
+			Func<int, string> slot = code => "tap UI Root/Camera/Ingame_Basic/Inventory/InvenScroll/Inven_0" + (me.Bag.FindIndex(i => (int)i["itm"] == code) + 1);
+			MoveTo(session, me, 4);
+			foreach (int food in new[] { 6001, 6003 })
+			{
+				SearchFor(session, me, () => me.Found.Any(i => (int)i["itm"] == food) || me.Bag.Any(i => (int)i["itm"] == food));
+				if (me.Found.Count > 0) session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
+				Until(session, () => me.Bag.Any(i => (int)i["itm"] == food));
+			}
+			session.Execute(slot(6001));
+			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_02");
+			session.Execute("tap UI Root/Camera/Ingame_MakeItem/MakeParent/HighRank/Grid/HighRankItem_0");
+			session.Execute("tap UI Root/Camera/Ingame_MakeItem/MakeParent/CurrentItem/Btn_Make");
+			Until(session, () => me.Bag.Any(i => (int)i["itm"] == 6002) && Shows(session, "show UI Root/Camera/Ingame_ItemPopup", "Sandwich"), 10);
+			session.Execute("back");
+			session.Execute(slot(6002));
+			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_02");
+			Assert.Contains("Sandwich", session.Execute("show UI Root/Camera/Ingame_MakeItem/MakeParent/CurrentItem/Name"));
+			session.Execute("back");
+
+			session.Execute("tap UI Root/Camera/Ingame_Basic/CharacterStatus/ProfileObject");
+			session.Execute("tap UI Root/Camera/Ingame_CharInfo/Btn_GiveUp");
+			session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+			Until(session, () => Ingame_Panel<GameOverEffect>.inst.IsOpened(), 3);
+			Until(session, () => Shows(session, "show UI Root/Camera/GameOverEffect/Label_DeadReason", "Tester gave up."), 10);
 		});
 	}
 
