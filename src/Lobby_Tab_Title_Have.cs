@@ -78,7 +78,7 @@ public class Lobby_Tab_Title_Have : MonoBehaviour
         int index = titleList.FindIndex(x => x.Title_Trans == _gameObj.transform);
         Lobby_PopUp_Title_Detail.Instance.selectedTitleInfo = titleInfoList[index];
         Lobby_PopUp_Title_Detail.Instance.IsHaveTitle = IsHaveList;
-        MonoBehaviourInstance<LayerControl>.Instance.ShowPanel(Lobby_PopUp_Title_Detail.Instance.gameObject);
+        Lobby_PopUp_Title_Detail.Instance.gameObject.SetActive(true);
     }
 
     #endregion

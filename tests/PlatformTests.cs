@@ -119,9 +119,26 @@ public class PlatformTests
 				Until(session, "find LOCAL", "ServerButton");
 				session.Execute("tap UI Root/Camera/Panel/ServerButton[0]/ServerLabel");
 				Until(session, NickName, "label \"Tester\"");
+
+				// The titles, by the ids Google holds them under, show their icons, grades and levels; a title's
+				// detail closes by its button or by back over the titles, and the next one opens.
+				FinishLobbyTutorial(session);
+				session.Execute("back");
 				session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Title");
 				session.Execute("tap UI Root/Camera/Panel_Tab_Title/Obj_Tab_Title_Btn_List/Btn_Tab_Title_NONEHAVE");
-				Until(session, "show UI Root/Camera/Panel_Tab_Title", "Title_ACHIEVEMENT_ID_KNIGHT_LV1", 5);
+				string titles = "UI Root/Camera/Panel_Tab_Title/Panel_Tab_Title_Have_None/Scroll_Title/Grid_Title/Title_";
+				string knight = Until(session, "show " + titles + "CgkIgdiVwYUbEAIQAQ", "Spr_Title_Icon  sprite Lobby_UserTitle_Icon_02", 5);
+				Assert.Contains("Bg_Title_Icon_Back  sprite Lobby_UserTitle_Frame02", knight);
+				Assert.Contains("Bg_Title_Name  sprite Lobby_UserTitleName_Bronze", knight);
+				foreach (string[] title in new[] { new[] { "CgkIgdiVwYUbEAIQAQ", "Knight__lv_1", "tap UI Root/Camera/Panel_PopUp_Title_Detail/Btn_Title_Detail_Close" },
+					new[] { "CgkIgdiVwYUbEAIQAg", "Knight__lv_2", "back" }, new[] { "CgkIgdiVwYUbEAIQMQ", "Winner__lv_3", "back" } })
+				{
+					session.Execute("tap " + titles + title[0]);
+					Until(session, "show UI Root/Camera/Panel_PopUp_Title_Detail", "Label_PopUp_Title_Detail_Name  label \"" + title[1] + "\"", 5);
+					session.Execute(title[2]);
+					Until(session, "show UI Root/Camera/Panel_PopUp_Title_Detail", "no active object", 5);
+					Assert.Contains("Btn_Tab_Title_NONEHAVE", session.Execute("show UI Root/Camera/Panel_Tab_Title"));
+				}
 
 				// Another device with the same Google account signs in as the same user.
 				GlobalData.isSigninSession = false;

@@ -71,7 +71,7 @@ UI Root/Camera:
       Btn_Tab_Title_NONEHAVE: >OnClickTitle
     Btn_Title_Close: >OnClickTitle
     Btn_Title_GooglePlay: >OnClickTitle
-  Panel_PopUp_Title_Detail:
+  Panel_PopUp_Title_Detail: FadeControl
     Btn_Title_Detail_Close: >OnClickTitleDetailPopUp
   Panel_Tab_League:
     Obj_Tab_League_Btn_List:

@@ -2,10 +2,12 @@
 // behind it. Without a Google account on the device (the player's --google setting) the player is never
 // signed in and sign-in and token requests answer with failure. With one, sign-in succeeds as that
 // account: its e-mail is the account's name and its ID token an unsigned JWT naming that e-mail, which the
-// server stand-in checks. Achievements are the ones the game's ids class defines (BrinoVan.BlackSurvival)
-// and any other the game reports; progress is kept in memory for the run.
+// server stand-in checks. Achievements are the game's as Google holds them, by id and name in the
+// stand-in's data (Data/GooglePlayGames/Achievements.txt, one "id name" a line), and any other the game
+// reports; progress is kept in memory for the run.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -52,9 +54,9 @@ namespace GooglePlayGames
         public static PlayGamesPlatform Activate() { Debug.Log("[PlayGames] Activate"); return Instance; }
 
         bool signedIn;
-        readonly Dictionary<string, Achievement> achievements = typeof(BrinoVan.BlackSurvival).GetFields()
-            .Where(f => f.Name.StartsWith("achievement__"))
-            .ToDictionary(f => (string)f.GetValue(null), f => new Achievement { Id = (string)f.GetValue(null), Name = f.Name.Substring(13), TotalSteps = 1 });
+        readonly Dictionary<string, Achievement> achievements = File.ReadAllLines(Path.Combine(EngineHost.ContentFolder, "GooglePlayGames", "Achievements.txt"))
+            .Select(line => line.Split(' '))
+            .ToDictionary(f => f[0], f => new Achievement { Id = f[0], Name = f[1], TotalSteps = 1 });
 
         public bool IsAuthenticated() { return signedIn; }
 
