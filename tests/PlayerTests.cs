@@ -16,6 +16,13 @@ public class PlayerTests
 		{
 			PlayerSession session = ToStory(server, data);
 			Assert.Equal("Story", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			// Back at the nickname prompt asks to stop the Story in its place; after No, a tap brings the prompt back.
+			session.Execute("back");
+			Until(session, "show UI Root/Camera/PopUp", "label \"No\"", 5);
+			session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_2");
+			Until(session, "show UI Root/Camera/PopUp", "no active object", 5);
+			session.Execute("tap UI Root/Camera/ScenarioManager/CreateNicknameUI");
+			Until(session, "show UI Root/Camera/PopUp", "PopupInput", 5);
 			session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
 			session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
 			Until(session, "show UI Root/Camera/PopUp", "Tester");
