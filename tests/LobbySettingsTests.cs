@@ -105,6 +105,9 @@ public class LobbySettingsTests
 			Until(session, "show " + Dictionary + "Panel_Tab_Item/SearchList/Grid/SearchItem_01", "Old Pistol");
 			session.Execute("tap " + Dictionary + "Panel_Tab_Item/BigType_02");
 			Until(session, "show " + Dictionary + "Panel_Tab_Item/SearchList/Grid/SearchItem_01", "Bandage");
+			// The slots past the list are hidden by their alpha: a tap finds none.
+			Assert.Equal("tap: UI Root/Camera/Panel_Tab_Dictionary/Panel_Tab_Item/SearchList/Grid/SearchItem_02 is not visible",
+				session.Execute("tap " + Dictionary + "Panel_Tab_Item/SearchList/Grid/SearchItem_02"));
 			session.Execute("tap " + Dictionary + "Panel_Tab_Item/SearchList/Grid/SearchItem_01");
 			Until(session, "show UI Root/Camera/Panel_Dictionary_Item_Detail/CurrentItem/Name", "Bandage");
 			session.Execute("tap UI Root/Camera/Panel_Dictionary_Item_Detail/Btn_Item_Detail_Close");
