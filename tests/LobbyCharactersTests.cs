@@ -42,9 +42,12 @@ public class LobbyCharactersTests
 			Until(session, "show " + Tab + "UIPart_YN_Character_PicFrame", "label \"Jackie\"");
 			Assert.Contains("Btn_YN_Character_Status_Enter", session.Execute("show " + Tab + "Panel_Tab_Character_Status"));
 
-			// The help lights the maps of its recommended areas (Jackie's: hospital and camp), found by map code.
+			// The help lights the maps of its recommended areas (Jackie's: hospital and camp), found by map code,
+			// and shows what each recommended item makes with its partner.
 			session.Execute("tap " + Tab + "Obj_Tab_Character_Btn_List/Btn_Tab_Character_HELP");
-			Until(session, "show " + Tab + "Panel_Tab_Character_Help", "Label_Character_Help_Recommend_Course");
+			string help = Until(session, "show " + Tab + "Panel_Tab_Character_Help", "Label_Character_Help_Recommend_Course");
+			Assert.Contains("label \"Kitchen Knife + Whetstone = Honed Knife\"", help);
+			Assert.Contains("label \"Needle + Feather = Dart\"", help);
 			Transform maps = Lobby_Tab_Character_Help.Instance.transform.Find("UIPart_Character_Help_Recommend/Obj_Character_Help_Recommend_Map/Obj_Character_Help_Recommend_Map_List");
 			Assert.Equal(new[] { "Map_Map02", "Map_Map07" }, Enumerable.Range(0, maps.childCount).Select(i => maps.GetChild(i))
 				.Where(map => map.GetComponent<UISprite>().color.r == 1f).Select(map => map.name));
