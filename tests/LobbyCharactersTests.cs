@@ -83,26 +83,62 @@ public class LobbyCharactersTests
 		});
 	}
 
+	// Each upgrade button shows its grade's price, and the gold one charges its grade's gold, at one star and at two.
 	[Fact]
-	public void PromotionForGoldRaisesTheGradeOnTheServer()
+	public void PromotionButtonsShowTheirGradesPricesAndGoldPaysItsGrade()
 	{
 		InLobby((session, account) =>
 		{
+			const string promotion = Tab + "Panel_Tab_Character_Status/Obj_YN_Character_Status_Promotion/";
 			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Frame");
-			Until(session, "show " + Tab + "Panel_Tab_Character_Status", "Btn_Character_Status_PromotionGold");
+			string prices = Until(session, "show " + promotion, "Gold_Price  label \"2000\"");
+			Assert.Contains("Gem_Price  label \"100\"", prices);
 			JObject active = account.Characters.Find(c => (long)c["cnm"] == (long)account.User["acn"]);
-			long gold = (long)account.User["gld"];
-			session.Execute("tap " + Tab + "Panel_Tab_Character_Status/Obj_YN_Character_Status_Promotion/Btn_Character_Status_PromotionGold");
+			long gold = (long)account.User["gld"], gems = (long)account.User["gem"];
+			session.Execute("tap " + promotion + "Btn_Character_Status_PromotionGold");
 			Until(session, "show UI Root/Camera/Panel_PopUp_Select_Promotion", "Btn_PopUp_Select_Promotion_Yes");
 			session.Execute("tap UI Root/Camera/Panel_PopUp_Select_Promotion/Btn_PopUp_Select_Promotion_Yes");
 			Until(session, () => (int)active["crd"] == 2);
 			Assert.Equal(gold - 2000, (long)account.User["gld"]);
+			Assert.Equal(gems, (long)account.User["gem"]);
 			Until(session, "show UI Root/Camera/Panel_Ani_Promotion", "Btn_Ani_Promotion_Confirm");
 			session.Execute("tap UI Root/Camera/Panel_Ani_Promotion/Btn_Ani_Promotion_Confirm");
 			Until(session, "show UI Root/Camera/Panel_Ani_Promotion", "show: no active object", 2);
 			string stars = session.Execute("show " + Tab + "UIPart_YN_Character_PicFrame/Obj_YN_Character_PicFrame_Grade");
 			Assert.Contains("Spr_Grade_Star[1]", stars);
 			Assert.DoesNotContain("Spr_Grade_Star[2]", stars);
+
+			// At two stars the gold button shows and takes 4000 gold, no gems; the gem button shows 200.
+			account.User["gld"] = gold = 5000; // the client reads it from the next reply
+			prices = Until(session, "show " + promotion, "Gold_Price  label \"4000\"");
+			Assert.Contains("Gem_Price  label \"200\"", prices);
+			session.Execute("tap " + promotion + "Btn_Character_Status_PromotionGold");
+			session.Execute(PopUpOk); // a herbivore league's warning about two stars
+			Until(session, "show UI Root/Camera/Panel_PopUp_Select_Promotion", "Btn_PopUp_Select_Promotion_Yes");
+			session.Execute("tap UI Root/Camera/Panel_PopUp_Select_Promotion/Btn_PopUp_Select_Promotion_Yes");
+			Until(session, () => (int)active["crd"] == 3);
+			Assert.Equal(gold - 4000, (long)account.User["gld"]);
+			Assert.Equal(gems, (long)account.User["gem"]);
+		});
+	}
+
+	// A class bought from its status tab is entered on the server too: the admin kill that follows kills it.
+	[Fact]
+	public void ClassBoughtFromTheShopIsTheEnteredOneOnTheServer()
+	{
+		InLobby((session, account) =>
+		{
+			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Shop");
+			Until(session, "show " + Shop + "Panel_Tab_Shop_Character", "Content_Shop_Char_Have_1");
+			session.Execute("wait 1");
+			session.Execute("tap " + Shop + "Panel_Tab_Shop_Character/Scroll_Shop_Character/Grid_Shop_Character/Content_Shop_Char_Have_1");
+			Until(session, "show " + Tab + "Panel_Tab_Character_Status", "Buy_Gold_Price  label \"3000\"");
+			session.Execute("tap " + Tab + "Panel_Tab_Character_Status/Obj_YN_Character_Status_Buy/Btn_Character_Status_BuyGold");
+			session.Execute(PopUpOk);
+			Until(session, () => Character(account, 2) != null);
+			Assert.Equal((long)Character(account, 2)["cnm"], (long)account.User["acn"]);
+			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Admin_Kill");
+			Until(session, () => (int)Character(account, 2)["ctt"] == 3, 10);
 		});
 	}
 

@@ -288,7 +288,7 @@ public class Store
         if (pid != null && pid.StartsWith("SK") && int.TryParse(pid.Substring(2), out int skin) && SkinsOf(skin / 100).Contains(skin))
             return Made((JObject)Shop["skinProduct"], pid, skin / 100);
         foreach (JObject template in Shop["characterProducts"])
-            if (pid != null && pid.StartsWith((string)template["pid"]) && int.TryParse(pid.Substring(4), out int cls) && SkinsOf(cls).Count > 0)
+            if (pid != null && pid.StartsWith((string)template["pid"]) && int.TryParse(pid.Substring(((string)template["pid"]).Length), out int cls) && SkinsOf(cls).Count > 0)
                 return Made(template, pid, cls);
         throw new ApiError(Codes.Unknown, "No product " + pid);
     }
@@ -375,6 +375,7 @@ public class Store
                 break;
             case 7:
                 result["cha"] = AddCharacter(a, cls, 3);
+                a.User["acn"] = result["cha"]["cnm"]; // the bought class is entered, as the client shows it
                 break;
             case 8:
                 JObject up = Character(a, cls);
