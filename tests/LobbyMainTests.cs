@@ -100,20 +100,34 @@ public class LobbyMainTests
 		});
 	}
 
+	// Each gun's spin lands on a prize its wheel shows, paid as its popup shows it, with its text.
 	[Fact]
 	public void BearPointRouletteSpinsAndShowsItsReward()
 	{
 		InLobby(true, (session, account) =>
 		{
-			long points = (long)account.User["bpt"];
+			account.User["bpt"] = 400; // the client reads it from the next reply
 			session.Execute("tap " + Camera + "Panel_Main_Currency/Btn_Main_Currency_BearPoint");
 			Until(session, "show " + Camera + "Panel_BearPoint", "Btn_BearPoint_OldGun");
-			session.Execute("tap " + Camera + "Panel_BearPoint/Btn_BearPoint_OldGun");
-			Until(session, "show " + Camera + "Panel_Ani_Roulette", "Img_Ani_Roulette_BearPoint_Reward_6");
-			Assert.True((long)account.User["bpt"] < points);
-			Until(session, "show " + Camera + "Panel_PopUp", "Bearpoint_Reward", 20);
-			session.Execute("tap " + Camera + "Panel_PopUp/ButtonPivot/Btn_1");
-			Until(session, "show " + Camera + "Panel_Ani_Roulette", "no active object");
+			foreach (string gun in new[] { "OldGun", "NewGun" })
+			{
+				long points = (long)account.User["bpt"], gold = (long)account.User["gld"], gems = (long)account.User["gem"], boxes = (long)account.User["obx"];
+				int classes = account.Characters.Count;
+				session.Execute("tap " + Camera + "Panel_BearPoint/Btn_BearPoint_" + gun);
+				Until(session, "show " + Camera + "Panel_Ani_Roulette", "Img_Ani_Roulette_BearPoint_Reward_6");
+				Assert.True((long)account.User["bpt"] < points);
+				RouletteRewardData.Entry paid =
+					account.Characters.Count > classes ? new RouletteRewardData.Entry(RouletteRewardData.Type.Character, account.Characters.Count - classes)
+					: (long)account.User["gld"] > gold ? new RouletteRewardData.Entry(RouletteRewardData.Type.Gold, (int)((long)account.User["gld"] - gold))
+					: (long)account.User["gem"] > gems ? new RouletteRewardData.Entry(RouletteRewardData.Type.Gem, (int)((long)account.User["gem"] - gems))
+					: new RouletteRewardData.Entry(RouletteRewardData.Type.SupplyBox, (int)((long)account.User["obx"] - boxes));
+				Assert.Contains((gun == "OldGun" ? RouletteRewardData.oldRouletteReward : RouletteRewardData.newRouletteReward),
+					e => e.type == paid.type && e.amount == paid.amount);
+				string popup = Until(session, "show " + Camera + "Panel_PopUp", "label \"" + paid.title + "\"", 20);
+				Assert.DoesNotContain("Bearpoint_Reward_Desc", popup);
+				session.Execute("tap " + Camera + "Panel_PopUp/ButtonPivot/Btn_1");
+				Until(session, "show " + Camera + "Panel_Ani_Roulette", "no active object");
+			}
 			Assert.Contains("Btn_BearPoint_Close", session.Execute("show " + Camera + "Panel_BearPoint"));
 			session.Execute("tap " + Camera + "Panel_BearPoint/Btn_BearPoint_Close");
 			Until(session, "show " + Camera + "Panel_BearPoint", "no active object");

@@ -361,15 +361,19 @@ public class Store
                 result["csk"] = new JArray(SkinsOf(cls).Select(s => Skin(a, s)));
                 break;
             case 6:
-                // A prize of several kinds (the supply boxes) gives the amount of each, one reward a kind.
-                JArray prizes = (JArray)Shop["roulette"];
+                // A prize of the product's wheel; one of several kinds (the supply boxes) gives the amount of each, one reward a kind;
+                // the character (7) is a class the user lacks, and is left out when they lack none.
+                List<int> lacking = Tables["character"]["characters"].Select(x => (int)x["cod"]).Where(c => !a.Characters.Any(x => (int)x["cls"] == c)).ToList();
+                List<JToken> prizes = Shop["roulette"][(string)product["pid"]].Where(p => lacking.Count > 0 || (int?)(p["rrt"] as JValue) != 7).ToList();
                 JObject prize = (JObject)prizes[random.Next(prizes.Count)];
                 string[] keys = { null, "obx", "dbx", "ibx", "lbx", "gld", "gem" };
                 JArray rewards = new JArray();
                 foreach (JToken kind in prize["rrt"] is JArray kinds ? kinds : new JArray(prize["rrt"]))
                 {
-                    AddTo(a.User, keys[(int)kind], (int)prize["amt"]);
-                    rewards.Add(new JObject { ["amt"] = prize["amt"], ["rrt"] = kind, ["ctc"] = 0 });
+                    int won = (int)kind == 7 ? lacking[random.Next(lacking.Count)] : 0;
+                    if (won > 0) AddCharacter(a, won, 3);
+                    else AddTo(a.User, keys[(int)kind], (int)prize["amt"]);
+                    rewards.Add(new JObject { ["amt"] = prize["amt"], ["rrt"] = kind, ["ctc"] = won });
                 }
                 result["rlr"] = rewards;
                 break;
