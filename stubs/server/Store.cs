@@ -288,7 +288,7 @@ public class Store
         if (pid != null && pid.StartsWith("SK") && int.TryParse(pid.Substring(2), out int skin) && SkinsOf(skin / 100).Contains(skin))
             return Made((JObject)Shop["skinProduct"], pid, skin / 100);
         foreach (JObject template in Shop["characterProducts"])
-            if (pid != null && pid.StartsWith((string)template["pid"]) && int.TryParse(pid.Substring(4), out int cls) && SkinsOf(cls).Count > 0)
+            if (pid != null && pid.StartsWith((string)template["pid"]) && int.TryParse(pid.Substring(((string)template["pid"]).Length), out int cls) && SkinsOf(cls).Count > 0)
                 return Made(template, pid, cls);
         throw new ApiError(Codes.Unknown, "No product " + pid);
     }
@@ -361,20 +361,25 @@ public class Store
                 result["csk"] = new JArray(SkinsOf(cls).Select(s => Skin(a, s)));
                 break;
             case 6:
-                // A prize of several kinds (the supply boxes) gives the amount of each, one reward a kind.
-                JArray prizes = (JArray)Shop["roulette"];
+                // A prize of the product's wheel; one of several kinds (the supply boxes) gives the amount of each, one reward a kind;
+                // the character (7) is a class the user lacks, and is left out when they lack none.
+                List<int> lacking = Tables["character"]["characters"].Select(x => (int)x["cod"]).Where(c => !a.Characters.Any(x => (int)x["cls"] == c)).ToList();
+                List<JToken> prizes = Shop["roulette"][(string)product["pid"]].Where(p => lacking.Count > 0 || (int?)(p["rrt"] as JValue) != 7).ToList();
                 JObject prize = (JObject)prizes[random.Next(prizes.Count)];
                 string[] keys = { null, "obx", "dbx", "ibx", "lbx", "gld", "gem" };
                 JArray rewards = new JArray();
                 foreach (JToken kind in prize["rrt"] is JArray kinds ? kinds : new JArray(prize["rrt"]))
                 {
-                    AddTo(a.User, keys[(int)kind], (int)prize["amt"]);
-                    rewards.Add(new JObject { ["amt"] = prize["amt"], ["rrt"] = kind, ["ctc"] = 0 });
+                    int won = (int)kind == 7 ? lacking[random.Next(lacking.Count)] : 0;
+                    if (won > 0) AddCharacter(a, won, 3);
+                    else AddTo(a.User, keys[(int)kind], (int)prize["amt"]);
+                    rewards.Add(new JObject { ["amt"] = prize["amt"], ["rrt"] = kind, ["ctc"] = won });
                 }
                 result["rlr"] = rewards;
                 break;
             case 7:
                 result["cha"] = AddCharacter(a, cls, 3);
+                a.User["acn"] = result["cha"]["cnm"]; // the bought class is entered, as the client shows it
                 break;
             case 8:
                 JObject up = Character(a, cls);
