@@ -647,6 +647,7 @@ public class Ingame_ItemPopup : Ingame_Panel<Ingame_ItemPopup>
 			return;
 		}
 		SetItemPopUpStatus(ItemPopupStatus.SUCCESS);
+		ClearHandItem(handOneItem.fieldItemCode); // as a find's take does, so that closing the popup keeps the hand item for the casting's end
 		MonoBehaviourInstance<Ingame_MainCollider>.Instance.Close();
 		MonoBehaviourInstance<IngameUIManager>.inst.ShowCastingUI(5f, "Ingame_Skill_Icon_06002", "보급아이템 줍기! 두근두근..", delegate
 		{

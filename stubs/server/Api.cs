@@ -1,7 +1,8 @@
 // Part of the stand-in for the game's servers: the HTTP API. Every route the client's request classes
 // build (method and path as they send them) answers in the envelope {cod, msg, eac, rst} (cod 200 is
 // OK) from the caller's state in the Store; the caller is known by the session key of the
-// X-Bs-Session header that sign-in handed out. Currency totals also go out as X-Bs-Gold/Gem/Bearpoint.
+// X-Bs-Session header that sign-in handed out. Currency totals also go out as X-Bs-Gold/Gem/Bearpoint,
+// but for a task's clear, whose reply hands over the reward for the client to add.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,16 +32,16 @@ public class Api
     {
         public string Method;
         public string[] Parts;
-        public bool Open;
+        public bool Open, Totals;
         public Func<Call, object> Run;
     }
 
     readonly List<Route> routes = new List<Route>();
     readonly Store store;
 
-    void Add(string method, string path, Func<Call, object> run, bool open = false)
+    void Add(string method, string path, Func<Call, object> run, bool open = false, bool totals = true)
     {
-        routes.Add(new Route { Method = method, Parts = path.Trim('/').Split('/'), Open = open, Run = run });
+        routes.Add(new Route { Method = method, Parts = path.Trim('/').Split('/'), Open = open, Totals = totals, Run = run });
     }
 
     public void Handle(HttpListenerContext context)
@@ -83,7 +84,7 @@ public class Api
                 if (!(e is ApiError)) Console.Error.WriteLine("[server] " + request.HttpMethod + " " + request.Url.AbsolutePath + ": " + e);
                 envelope = new JObject { ["cod"] = error.Code, ["msg"] = error.Message, ["eac"] = error.Action, ["rst"] = null };
             }
-            if (call.A != null)
+            if (call.A != null && route.Totals)
             {
                 context.Response.Headers["X-Bs-Gold"] = (string)call.A.User["gld"];
                 context.Response.Headers["X-Bs-Gem"] = (string)call.A.User["gem"];
@@ -293,10 +294,10 @@ public class Api
         // The journal reads one entry a class (its list by class - 1): every class, the unowned ones as not purchased.
         Add("GET", "/user/dairyCharacter", c => Obj("characters", List(s.AllCharacters(c.A))));
 
-        // ---- lobby, characters, skins (herivCount: the matches a user of a herbivore league has played)
+        // ---- lobby, characters, skins (herivCount: the matches a user of a herbivore league has played; carnivorousTenPlay: those in a carnivore league)
         Add("GET", "/lobby", c => Obj("activatedPotentialSkillId", c.A.User["aps"], "expiredPotentialSkillId", 0,
             "activeCharacter", c.A.Characters.FirstOrDefault(x => (long)x["cnm"] == (long)c.A.User["acn"]),
-            "carnivorousTenPlay", 0, "herivCount", (int)c.A.User["leg"] <= 25 ? c.A.Histories.Count : 0, "newDiaryCheck", false, "goldReward", new[] { 0, 0 }));
+            "carnivorousTenPlay", c.A.CarnivorePlays, "herivCount", (int)c.A.User["leg"] <= 25 ? c.A.Histories.Count : 0, "newDiaryCheck", false, "goldReward", new[] { 0, 0 }));
         Add("GET", "/characters", c => Obj("characters", List(s.AllCharacters(c.A))));
         Add("GET", "/characters/skins", c => Obj("skins", new JArray(c.A.Characters.SelectMany(x => s.SkinsOf((int)x["cls"])).Select(k => s.Skin(c.A, k)))));
         Add("GET", "/characters/skins/product/{pid}", c =>
@@ -398,7 +399,7 @@ public class Api
             Store.AddTo(c.A.User, "lpt", (int)reward["rpt"]);
             c.A.Cleared[task] = c.A.Cleared.GetValueOrDefault(task) + 1;
             return Obj("taskReward", reward, "serverCheck", false);
-        });
+        }, totals: false);
 
         // ---- matches (the battle socket plays them)
         Add("POST", "/battle/request/{mode}/{roomKey}", c =>
@@ -411,7 +412,7 @@ public class Api
         Add("GET", "/battle/request", c => Obj("battleToken", c.A.Running = s.Token(c.A, c.Host, 1, null, 0, null)));
         Add("GET", "/battle/running/request", c => Obj("battleToken", c.A.Running, "isChatRestricted", false));
         Add("GET", "/battle/result", c => Obj("battleResult", c.A.LastResult ?? Obj("rnk", 0, "srk", 0, "pct", 0, "pkc", 0, "mkc", 0, "grp", 0, "ggd", 0,
-            "blg", c.A.User["leg"], "alg", c.A.User["leg"], "cnt", 0, "com", false)));
+            "blg", c.A.User["leg"], "alg", c.A.User["leg"], "cnt", c.A.CarnivorePlays, "com", false)));
         Add("GET", "/battle/decisionStartGame", c => Obj("timeRange", Obj("stm", Store.Now() - 3600000, "etm", Store.Now() + 86400000, "csm", true)));
         Add("GET", "/battle", c => Obj("battleToken", c.A.Running));
         Add("PUT", "/battle/doubtHacking/{rooted}/{ticks}", c =>

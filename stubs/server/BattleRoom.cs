@@ -29,6 +29,9 @@ public class Fighter
     /// <summary>Equipped items by slot (the item type), the bag, the remembered finds, the finds shown and not taken.</summary>
     public readonly Dictionary<int, JObject> Equips = new Dictionary<int, JObject>();
     public readonly List<JObject> Bag = new List<JObject>(), Memory = new List<JObject>(), Found = new List<JObject>();
+    /// <summary>The room in the bag, and the items of the supply boxes chosen for the match, found by the first searches.</summary>
+    public int BagSize = BattleRoom.BagSize;
+    public readonly List<JObject> Supplies = new List<JObject>();
     public readonly Dictionary<int, float> Mastery = new Dictionary<int, float>();
     public readonly HashSet<string> Muted = new HashSet<string>();
     /// <summary>The bodies this fighter has found (a body is found once) and the field skills used: specialty to when its cooldown ends.</summary>
@@ -42,9 +45,11 @@ public class Fighter
 public class BattleRoom
 {
     public const int MaxPlayers = 10, QueuePlayers = 6, QueueWaitSeconds = 5, ReadyWaitSeconds = 20, RestrictSeconds = 60, AiSeconds = 6,
-        BagSize = 6, MemorySize = 5, RejoinWaitSeconds = 180, SkillCooldownSeconds = 60;
+        BagSize = 5, MemorySize = 5, RejoinWaitSeconds = 180, SkillCooldownSeconds = 60;
     // Mastery keys of the character table's ability rows, by weapon type.
     static readonly string[] masteryKeys = { null, "bld", "bow", null, "blt", "gun", "stb", "pch", "thr" };
+    // The supply boxes of the ready screen, by the item table's sbt whose items they hold.
+    static readonly Dictionary<string, int> supplyBoxes = new Dictionary<string, int> { { "SBGD001", 1 }, { "SBGM001", 2 }, { "SBGM002", 3 }, { "SBGM003", 4 } };
     static readonly Random random = new Random();
 
     readonly Store store;
@@ -107,10 +112,20 @@ public class BattleRoom
 
     // ---- the waiting room
 
-    public Fighter Add(Account a)
+    /// <summary>A user with the ready items of their ticket: each supply box holds an item of its sbt drawn by sbp; the extender widens the bag by one.</summary>
+    public Fighter Add(Account a, List<string> products = null)
     {
         JObject c = (JObject)a.Characters.First(x => (long)x["cnm"] == (long)a.User["acn"]).DeepClone();
-        return Add(new Fighter { Account = a, Nick = (string)a.User["nnm"] ?? "User " + a.Num, Character = c });
+        Fighter f = Add(new Fighter { Account = a, Nick = (string)a.User["nnm"] ?? "User " + a.Num, Character = c });
+        foreach (string pid in products ?? new List<string>())
+        {
+            List<JObject> rows = store.Tables["item"]["items"].Cast<JObject>().Where(x => (int)x["sbt"] == supplyBoxes.GetValueOrDefault(pid, -1)).ToList();
+            double draw = random.NextDouble() * rows.Sum(x => (double)x["sbp"]);
+            JObject row = rows.FirstOrDefault(x => (draw -= (double)x["sbp"]) < 0) ?? rows.LastOrDefault();
+            if (row != null) f.Supplies.Add(NewItem((int)row["cod"], Math.Max(1, (int)row["ibq"])));
+            if (pid == "IEGD001") f.BagSize++;
+        }
+        return f;
     }
 
     public Fighter AddAi()
@@ -195,7 +210,7 @@ public class BattleRoom
             ["unn"] = f.Nick, ["lwd"] = f.Character["lwd"], ["wwd"] = f.Character["wwd"], ["cls"] = f.Character["cls"], ["crd"] = f.Character["crd"], ["ast"] = f.Character["ast"],
             ["psi"] = f.Ai ? 0 : f.Account.User["aps"], ["ctt"] = f.Dead ? 3 : 1, ["cab"] = Ability(f), ["hst"] = Health(f), ["stc"] = f.Stance,
             ["cto"] = Offence(f), ["ctd"] = Defence(f), ["ckc"] = f.Kills, ["lfn"] = f.LastFight, ["wtp"] = new JArray(), ["eqp"] = Equipments(f),
-            ["inv"] = new JObject { ["cpc"] = BagSize, ["fos"] = new JArray(f.Bag) }, ["mfi"] = new JArray(f.Memory), ["ssl"] = new JArray(f.Skills.Keys.Select(k => SkillStatus(f, k))),
+            ["inv"] = new JObject { ["cpc"] = f.BagSize, ["fos"] = new JArray(f.Bag) }, ["mfi"] = new JArray(f.Memory), ["ssl"] = new JArray(f.Skills.Keys.Select(k => SkillStatus(f, k))),
             ["wvg"] = new JArray(f.Mastery.Select(m => new JObject { ["wtp"] = m.Key, ["bfy"] = m.Value, ["afy"] = 0, ["vgd"] = 0 })),
             ["eis"] = new JObject(Fighters.Where(x => x != f).Select(x => new JProperty(x.Nick, Enemy(x, f)))),
         };
@@ -271,7 +286,7 @@ public class BattleRoom
     {
         JObject stack = f.Bag.FirstOrDefault(i => Code(i) == Code(item) && (int)i["qty"] + (int)item["qty"] <= (int)ItemRow(Code(item))["ovq"]);
         if (stack != null) stack["qty"] = (int)stack["qty"] + (int)item["qty"];
-        else if (f.Bag.Count < BagSize) f.Bag.Add(item);
+        else if (f.Bag.Count < f.BagSize) f.Bag.Add(item);
         else throw new ApiError(4015, "The inventory is full");
     }
 
@@ -291,9 +306,10 @@ public class BattleRoom
     void ReturnFound(Fighter f) { Ground(f.Field).AddRange(f.Found); f.Found.Clear(); }
 
     /// <summary>
-    /// A search: the lab's clue on the first there; a body lying in the area that the fighter has not found yet; on
-    /// the second search of a visit, the living monster of the area (the monster table's afd); an enemy in the area
-    /// half the time; or else an item the area holds (the one asked for, if any).
+    /// A search: a chosen supply box's item, while one is left (left untaken, it stays in the area); the lab's clue on
+    /// the first there; a body lying in the area that the fighter has not found yet; on the second search of a visit,
+    /// the living monster of the area (the monster table's afd); an enemy in the area half the time; or else an item
+    /// the area holds (the one asked for, if any).
     /// </summary>
     public JObject Search(Fighter f, JObject wanted)
     {
@@ -304,8 +320,14 @@ public class BattleRoom
         Fighter monster = wanted != null || f.Searches != 2 ? null : MonstersOf(f.Field).Select(c => MonsterAt(f.Field, c)).FirstOrDefault(x => !x.Dead);
         List<JObject> here = Ground(f.Field);
         JObject item = wanted != null ? here.FirstOrDefault(i => Code(i) == Code(wanted)) : here.Count > 0 ? here[random.Next(here.Count)] : null;
-        JObject r = new JObject { ["searchResultType"] = 0 };
-        if (f.Field == 11 && f.ClueField == 0 && wanted == null)
+        JObject r = new JObject { ["searchResultType"] = 0 }, supply = wanted == null ? f.Supplies.FirstOrDefault() : null;
+        if (supply != null)
+        {
+            f.Supplies.Remove(supply);
+            f.Found.Add(supply);
+            r = new JObject { ["searchResultType"] = 10, ["supplyItem"] = supply };
+        }
+        else if (f.Field == 11 && f.ClueField == 0 && wanted == null)
         {
             f.ClueField = f.Field;
             r = new JObject { ["searchResultType"] = 9, ["clue"] = true };
@@ -640,7 +662,8 @@ public class BattleRoom
     }
 
     /// <summary>The user's result, a history row and the record; gold for the rank and kills, league points in ranked play;
-    /// a character that died, outside practice, is dead in the lobby until it recovers.</summary>
+    /// a character that died, outside practice, is dead in the lobby until it recovers; a match played in a carnivore league
+    /// (above 25) counts toward the ten that place the user (the result's cnt).</summary>
     void Record(Fighter f)
     {
         Account a = f.Account;
@@ -648,12 +671,13 @@ public class BattleRoom
         f.Recorded = true;
         int players = Fighters.Count, rank = f.Rank, gold = 10 * f.Kills + 10 * (players - rank + 1), points = Mode == 3 ? 5 * (players + 1 - 2 * rank) : 0;
         JToken before = a.User["leg"];
+        if ((int)before > 25) a.CarnivorePlays++;
         Store.AddTo(a.User, "gld", gold);
         if (f.Dead && Mode != 5) store.Kill(a, (long)f.Character["cnm"]);
         a.User["lpt"] = Math.Max(0, (int)a.User["lpt"] + points);
         store.Sync(a);
         a.LastResult = new JObject { ["rnk"] = rank, ["srk"] = rank, ["pct"] = players, ["pkc"] = f.Kills, ["mkc"] = 0, ["grp"] = points, ["ggd"] = gold,
-            ["blg"] = before, ["alg"] = a.User["leg"], ["cnt"] = 0, ["com"] = false };
+            ["blg"] = before, ["alg"] = a.User["leg"], ["cnt"] = a.CarnivorePlays, ["com"] = false };
         JObject r = a.Record;
         long battles = (long)r["btl"] + 1;
         r["avg"] = ((long)r["avg"] * (battles - 1) + rank) / battles;

@@ -132,7 +132,7 @@ public static class BattleSocket
         BattleRoom m = mode == 1 ? null : store.Rooms.FirstOrDefault(x => !x.Started && x.RoomKey == t.RoomKey && (t.RoomKey != null || x.Mode == mode));
         if (m != null && m.Fighters.Count >= BattleRoom.MaxPlayers) throw new ApiError(4047, "The room is full");
         m = m ?? new BattleRoom(store, mode, t.RoomKey);
-        Fighter f = m.Add(t.Account);
+        Fighter f = m.Add(t.Account, t.Products);
         f.Peer = peer;
         peer.Fighter = f;
         if (m.Queue) foreach (Fighter u in m.Users) m.Push(u, "characters", new JObject { ["joinCharacters"] = m.Characters });

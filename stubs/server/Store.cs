@@ -37,6 +37,8 @@ public class Account
     /// <summary>Task number to how often it was cleared.</summary>
     public Dictionary<int, int> Cleared = new Dictionary<int, int>();
     public bool FreeUpgradeUsed;
+    /// <summary>The matches played in a carnivore league (above 25).</summary>
+    public int CarnivorePlays;
 }
 
 /// <summary>What a battle token stands for, for the battle socket to look up.</summary>
@@ -114,6 +116,7 @@ public class Store
         a.User["unm"] = a.Num;
         a.Characters.Clear(); a.Mails.Clear(); a.Histories.Clear(); a.Potentials.Clear(); a.Skins.Clear(); a.Cleared.Clear();
         a.FreeUpgradeUsed = false;
+        a.CarnivorePlays = 0;
         a.LastResult = a.Running = null;
         foreach (JToken cls in NewUser["characters"]) AddCharacter(a, (int)cls, 2);
         a.User["acn"] = a.Characters[0]["cnm"];
@@ -150,7 +153,7 @@ public class Store
         catch (Exception) { return null; }
     }
 
-    /// <summary>A code that moves this account to the device that enters it.</summary>
+    /// <summary>A code that moves this account to the device that enters it: that device's user number and player id sign in to it.</summary>
     public string NewCode(Account a)
     {
         string code = random.Next(100000, 999999).ToString();
@@ -163,6 +166,7 @@ public class Store
         Account from;
         if (!byCode.Remove(code, out from) || from == to) return false;
         byNum[to.Num] = from;
+        byPlayer[to.Provider + ":" + to.PlayerId] = from;
         return true;
     }
 
