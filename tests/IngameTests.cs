@@ -43,9 +43,9 @@ public class IngameTests
 
 	static bool Shows(PlayerSession session, string command, string wanted) { return session.Execute(command).Contains(wanted); }
 
-	// A nickname, a second start into the Lobby, then a normal match by the game-mode taps; returns the
-	// player's character on the server once the match has started.
-	static Fighter Match(GameServer server, string data, out PlayerSession session)
+	// A nickname, a second start into the Lobby, then a normal match by the game-mode taps (with those ready
+	// items chosen); returns the player's character on the server once the match has started.
+	static Fighter Match(GameServer server, string data, out PlayerSession session, params int[] readyItems)
 	{
 		session = ToStory(server, data);
 		session.Execute("type UI Root/Camera/PopUp/PopupInput Tester");
@@ -58,24 +58,18 @@ public class IngameTests
 		session.Start(server.Url, data);
 		LobbyResult.scenarioData.Clear(); // a new process holds no scenario of the Story
 		Until(session, () => Shows(s, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "Tester"));
-		session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_GameMode");
-		session.Execute("tap UI Root/Camera/Panel_Tab_GameMode/Obj_Tab_GameMode_Btn_List/Btn_Tab_GameMode_PVP");
-		session.Execute("wait 1");
-		session.Execute("tap UI Root/Camera/Panel_Tab_GameMode/Scroll_Select_GameMode/Grid_Select_GameMode/Obj_Select_GameMode_1/Btn_GameMode_Frame");
-		Until(session, () => Shows(s, "show UI Root/Camera/Panel_Ready_Duel/startbuttons", "btnStartDifiicultyRight"));
-		session.Execute("tap UI Root/Camera/Panel_Ready_Duel/startbuttons/btnStartDifiicultyRight");
-		Until(session, () => SearchManager.inst != null && SearchManager.inst.GetSequence() == SearchManager.SequenceSearch.Ready, 300);
+		NormalMatch(session, readyItems);
 		return BattleRoom.Of(server.Store, account);
 	}
 
 	// A normal match on a new server and data folder; the test gets the player's character on the server.
-	static void InMatch(Action<PlayerSession, Fighter, GameServer> test)
+	static void InMatch(Action<PlayerSession, Fighter, GameServer> test, params int[] readyItems)
 	{
 		string data = NewData();
 		using (GameServer server = GameServer.Start(0))
 		{
 			PlayerSession session;
-			Fighter me = Match(server, data, out session);
+			Fighter me = Match(server, data, out session, readyItems);
 			me.Hp = me.MaxHp = 5000; // the fights are the test's, not the dice's
 			test(session, me, server);
 		}
@@ -118,6 +112,22 @@ public class IngameTests
 			Until(session, () => me.Found.Count == 0);
 			Assert.Equal(bag, me.Bag.Count);
 		});
+	}
+
+	[Fact]
+	public void ChosenSupplyBoxIsTheFirstSearchsFindAndTheExtenderWidensTheBag()
+	{
+		InMatch((session, me, server) =>
+		{
+			Assert.Equal(BattleRoom.BagSize + 1, Ingame.inst.player.inventory.capacity);
+			session.Execute("tap UI Root/Camera/Ingame_Basic/SearchCollider");
+			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_ItemPopup", "보급 아이템을 발견!"));
+			// The light lunch box holds an item of the item table whose sbt is LIGHT_LUNCH_BOX.
+			JObject box = me.Found.Single();
+			Assert.Equal(1, (int)server.Store.Tables["item"]["items"].Single(i => (int)i["cod"] == (int)box["itm"])["sbt"]);
+			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
+			Until(session, () => Ingame.inst.player.inventory.FieldItems.Any(i => i.fieldItemCode == (string)box["fic"]));
+		}, 0, 4); // the light lunch box and the inventory extender
 	}
 
 	[Fact]

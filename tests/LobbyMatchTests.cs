@@ -29,21 +29,13 @@ public class LobbyMatchTests
 	}
 
 	// Practice 20001 from the Tutorial tab's second card, won by the lab's clue and pass code, then the Lobby again.
-	static void WinPractice(PlayerSession session, GameServer server, Account account)
+	static void WinPractice(PlayerSession session)
 	{
 		session.Execute("tap " + Cards + "2/Btn_GameMode_Frame");
 		Until(session, "show UI Root/Camera/Panel_Practice_Detail", "Btn_Practice_Detail_Start");
 		session.Execute("tap UI Root/Camera/Panel_Practice_Detail/Btn_Practice_Detail_Start");
 		Until(session, "show UI Root/Camera/Ingame_Basic/CharacterStatus", "HealthObject");
-		session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
-		session.Execute("wait 1");
-		session.Execute("tap UI Root/Camera/Ingame_MiniMap/Map/11");
-		Until(session, () => SearchManager.inst.GetSequence() == SearchManager.SequenceSearch.Ready && Ingame.inst.player.currentFieldType == 11);
-		session.Execute("tap UI Root/Camera/Ingame_Basic/SearchCollider");
-		Until(session, () => BattleRoom.Of(server.Store, account).ClueField == 11);
-		session.Execute("wait 2");
-		session.Execute("tap UI Root/Camera/Ingame_Choices/Select_01");
-		WonToLobby(session); // the hacking screen's clip sends the pass code, then the win shows
+		WinByThePassCode(session);
 	}
 
 	static void Touch(PlayerSession session, params string[] areas)
@@ -147,8 +139,10 @@ public class LobbyMatchTests
 		Run((session, server) =>
 		{
 			Account account = server.Store.Accounts.Single();
-			WinPractice(session, server, account);
+			WinPractice(session);
 			Assert.True(account.Cleared.ContainsKey(20001));
+			// The first clear's reward is counted once: the Lobby shows the gold the server holds.
+			Assert.Contains("label \"" + account.User["gld"] + "\"", session.Execute("show UI Root/Camera/Panel_Main_Currency/Btn_Main_Currency_Gold"));
 			Touch(session, "MailBox", "PopUp", "MailBox", "All", "All");
 			Until(session, () => account.User["lt2"] != null);
 			// Three matches played in a herbivore league open the record tutorial.
@@ -158,7 +152,7 @@ public class LobbyMatchTests
 				Until(session, "show UI Root/Camera/Panel_Tab_GameMode", "Grid_Select_GameMode");
 				session.Execute("tap UI Root/Camera/Panel_Tab_GameMode/Obj_Tab_GameMode_Btn_List/Btn_Tab_GameMode_TUTORIAL");
 				session.Execute("wait 1");
-				WinPractice(session, server, account);
+				WinPractice(session);
 			}
 			Touch(session, "All", "Record", "All", "All");
 			Until(session, () => account.User["lt4"] != null);

@@ -16,11 +16,19 @@ public class LobbySettingsTests
 		InLobby((session, server, log) => test(session, System.Linq.Enumerable.Single(server.Store.Accounts)));
 	}
 
-	[Fact]
-	public void SettingsTurnMusicOffCopyTheAccountCodeAndResetTheUser()
+	// The restarted Title's sign-in: Google fails, the guest's is taken.
+	static void GuestSignIn(PlayerSession session)
 	{
-		Run((session, account) =>
+		Until(session, "find", "Panel/Panel_PopUp/ButtonPivot/Btn_2");
+		session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
+	}
+
+	[Fact]
+	public void SettingsTurnMusicOffLoadAnotherAccountByItsCodeAndResetIt()
+	{
+		InLobby((session, server, log) =>
 		{
+			Account account = System.Linq.Enumerable.Single(server.Store.Accounts);
 			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Setting");
 			string shown = Until(session, "show " + Setting, "Btn_YN_Setting_Status_BgmOn");
 			Assert.DoesNotContain("Obj_YN_Detail_", shown);
@@ -52,13 +60,31 @@ public class LobbySettingsTests
 			session.Execute("type UI Root/Camera/Panel_Setting/Panel_Setting_Device_Load_ID/input_key " + code);
 			Until(session, "show UI Root/Camera/Panel_PopUp/ContentPivot", "코드가 맞지 않습니다");
 			session.Execute("tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1");
-			session.Execute("tap UI Root/Camera/Panel_Setting/Panel_Setting_Device_Load_ID/btn_close");
+			session.Execute("tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1");
 
+			// Another device's code moves its account here: the game restarts into it.
+			Account moved;
+			lock (server.Store.Lock) moved = server.Store.SignIn(0, "another device", 0);
+			moved.User["nnm"] = "Mover";
+			moved.User["tag"] = true;
+			session.Execute("type UI Root/Camera/Panel_Setting/Panel_Setting_Device_Load_ID/input_key " + server.Store.NewCode(moved));
+			Until(session, "show UI Root/Camera/Panel_PopUp/ContentPivot", "계정 이전에 성공했습니다");
+			session.Execute("tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1");
+			GuestSignIn(session);
+			Until(session, NickName, "label \"Mover\"");
+
+			// Its reset starts it over on this device: the guest sign-in lands on it, not on the old account.
+			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Setting");
+			Until(session, "show " + Device, "Btn_YN_Device");
+			session.Execute("tap " + Device + "Btn_YN_Device");
 			session.Execute("wait 2");
 			session.Execute("tap " + Device + "Obj_YN_Detail_Device/Btn_Detail_UserInfo");
 			Until(session, "show UI Root/Camera/Panel_PopUp", "Btn_1");
 			session.Execute("tap UI Root/Camera/Panel_PopUp/ButtonPivot/Btn_1");
-			Assert.True(EngineHost.RunUntil(() => string.IsNullOrEmpty((string)account.User["nnm"]), 10f));
+			Assert.True(EngineHost.RunUntil(() => string.IsNullOrEmpty((string)moved.User["nnm"]), 10f));
+			GuestSignIn(session);
+			Until(session, "show UI Root/Camera/Panel/Panel_AccessTerms", "Toggle_AccessTerms_PrivacyPolicy");
+			Assert.Equal("Tester", (string)account.User["nnm"]);
 		});
 	}
 
@@ -80,17 +106,48 @@ public class LobbySettingsTests
 		});
 	}
 
+	// The records on recent games, then the scores' tab, shown until closed.
+	static string Scores(PlayerSession session, string wanted)
+	{
+		session.Execute("tap UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record");
+		Until(session, "show UI Root/Camera/Panel_Tab_Record", "Panel_Tab_Record_Recent");
+		session.Execute("tap UI Root/Camera/Panel_Tab_Record/Obj_Tab_Record_Btn_List/Btn_Tab_Record_SCORE");
+		string score = Until(session, "show UI Root/Camera/Panel_Tab_Record/Panel_Tab_Record_Score", wanted);
+		session.Execute("wait 1");
+		session.Execute("tap UI Root/Camera/Panel_Tab_Record/Panel_Tab_Record_Score/Btn_Score_Close");
+		Until(session, "show UI Root/Camera/Panel_Tab_Record", "no active object");
+		return score;
+	}
+
 	[Fact]
-	public void RecordsOpenOnRecentGamesAndLockScoresBeforeTheCarnivorousLeague()
+	public void RecordsLockScoresUntilTenMatchesInACarnivorousLeague()
 	{
 		Run((session, account) =>
 		{
-			session.Execute("tap UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record");
-			Until(session, "show UI Root/Camera/Panel_Tab_Record", "Panel_Tab_Record_Recent");
-			session.Execute("tap UI Root/Camera/Panel_Tab_Record/Obj_Tab_Record_Btn_List/Btn_Tab_Record_SCORE");
-			string score = Until(session, "show UI Root/Camera/Panel_Tab_Record/Panel_Tab_Record_Score", "Label_Record_Score_Total_Title");
+			// The lobby tutorial ends on the game-mode panel (after it, a match plays no lesson of the Story).
+			FinishLobbyTutorial(session);
+			Until(session, "show UI Root/Camera/Panel_Tab_GameMode", "Btn_GameMode_Close");
+			session.Execute("tap UI Root/Camera/Panel_Tab_GameMode/Btn_GameMode_Close");
+			Until(session, "show UI Root/Camera/Panel_Tab_GameMode", "no active object");
+			string score = Scores(session, "Label_Record_Score_Total_Title");
 			Assert.Contains("육식 리그 진입 이후", score);
 			Assert.DoesNotContain("Obj_Record_Character_1", score);
+
+			// A fox league (26) user with eight such matches behind: the ninth leaves them placed, the tenth opens the scores.
+			account.User["lpt"] = 2500;
+			account.CarnivorePlays = 8;
+			NormalMatch(session);
+			WinByThePassCode(session);
+			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_League");
+			Until(session, "show " + League + "Panel_Tab_League_MyInfo", "배치중 (1판 남음)");
+			session.Execute("wait 1"); // the panel's opening
+			session.Execute("tap " + League + "Btn_League_Close");
+			Until(session, "show " + League, "no active object");
+			Assert.Contains("육식 리그 진입 이후", Scores(session, "Label_Record_Score_Total_Title"));
+			NormalMatch(session);
+			WinByThePassCode(session);
+			Assert.Equal(10, account.CarnivorePlays);
+			Scores(session, "시즌3 랭크 대전 누적기록");
 		});
 	}
 

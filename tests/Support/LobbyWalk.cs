@@ -79,6 +79,37 @@ public static class LobbyWalk
 		Until(session, NickName, "label \"Tester\"");
 	}
 
+	// From the Lobby, a normal match by the game-mode taps, with the ready screen's items of those numbers chosen
+	// (0-3 the supply boxes, 4 the inventory extender), up to the match's first search.
+	public static void NormalMatch(PlayerSession session, params int[] readyItems)
+	{
+		session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_GameMode");
+		session.Execute("tap UI Root/Camera/Panel_Tab_GameMode/Obj_Tab_GameMode_Btn_List/Btn_Tab_GameMode_PVP");
+		session.Execute("wait 1");
+		session.Execute("tap UI Root/Camera/Panel_Tab_GameMode/Scroll_Select_GameMode/Grid_Select_GameMode/Obj_Select_GameMode_1/Btn_GameMode_Frame");
+		Until(session, "show UI Root/Camera/Panel_Ready_Duel/startbuttons", "btnStartDifiicultyRight");
+		foreach (int i in readyItems)
+			session.Execute("tap UI Root/Camera/Panel_Ready_Duel/UIPart_Ready_Duel_ItemBox_List/Obj_Ready_Duel_ItemBox_" + i + "/Btn_Ready_Duel_ItemBox");
+		session.Execute("tap UI Root/Camera/Panel_Ready_Duel/startbuttons/btnStartDifiicultyRight");
+		Until(session, () => SearchManager.inst != null && SearchManager.inst.GetSequence() == SearchManager.SequenceSearch.Ready, 300);
+	}
+
+	// In a match, the lab's clue (a first search there) and its pass code: every other player drops, and the won
+	// match's way back to the Lobby.
+	public static void WinByThePassCode(PlayerSession session)
+	{
+		session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
+		session.Execute("wait 1");
+		session.Execute("tap UI Root/Camera/Ingame_MiniMap/Map/11");
+		Until(session, () => SearchManager.inst.GetSequence() == SearchManager.SequenceSearch.Ready && Ingame.inst.player.currentFieldType == 11
+			&& !session.Execute("show UI Root/Camera/Ingame_Basic/SearchCollider").Contains("no active object"));
+		session.Execute("tap UI Root/Camera/Ingame_Basic/SearchCollider");
+		Until(session, () => Ingame_Panel<Ingame_Choices>.inst.IsOpened());
+		session.Execute("wait 2");
+		session.Execute("tap UI Root/Camera/Ingame_Choices/Select_01");
+		WonToLobby(session); // the hacking screen's clip sends the pass code, then the win shows
+	}
+
 	// The lobby tutorial that opens at once, tapped through to its end: the entered character, its profile
 	// in the picker, the free upgrade.
 	public static void FinishLobbyTutorial(PlayerSession session)
