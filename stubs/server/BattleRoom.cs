@@ -113,7 +113,7 @@ public class BattleRoom
     // ---- the waiting room
 
     /// <summary>A user with the ready items of their ticket: each supply box holds an item of its sbt drawn by sbp; the extender widens the bag by one.</summary>
-    public Fighter Add(Account a, List<string> products = null)
+    public Fighter Add(Account a, List<string> products)
     {
         JObject c = (JObject)a.Characters.First(x => (long)x["cnm"] == (long)a.User["acn"]).DeepClone();
         Fighter f = Add(new Fighter { Account = a, Nick = (string)a.User["nnm"] ?? "User " + a.Num, Character = c });
