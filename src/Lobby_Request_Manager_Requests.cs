@@ -11,7 +11,7 @@ public partial class Lobby_Request_Manager
 {
     #region EnterChar
     /// <summary>
-    /// Loads the lobby summary, then the character list, which fixes the entering and the selected
+    /// Loads the lobby summary (with whether the user is being placed in a league), then the character list, which fixes the entering and the selected
     /// character; action runs only when both succeeded.
     /// </summary>
     IEnumerator RequestEnterChar(Action action)
@@ -29,6 +29,8 @@ public partial class Lobby_Request_Manager
 
             LobbyResult.initData = result;
             LobbyResult.carnivorousTenPlay = result.carnivorousTenPlay;
+            // As a match's result sets it: a carnivore league user with fewer than ten such matches is being placed.
+            LobbyResult.isAssigningLeague = (int)LobbyResult.user.league > 25 && result.carnivorousTenPlay >= 0 && result.carnivorousTenPlay < 10;
             LobbyResult.goldReward = result.rewardGold;
             LobbyResult.boxReward = result.rewardBox;
         }

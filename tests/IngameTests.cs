@@ -55,6 +55,7 @@ public class IngameTests
 		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
 		Account account = server.Store.Accounts.Single();
 		Until(session, () => (string)account.User["nnm"] == "Tester");
+		account.User["lbx"] = 0; // a light lunch box chosen at the ready screen is bought there
 		session.Start(server.Url, data);
 		LobbyResult.scenarioData.Clear(); // a new process holds no scenario of the Story
 		Until(session, () => Shows(s, "show UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record", "Tester"));
@@ -249,6 +250,21 @@ public class IngameTests
 			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
 			// checkHackStatus, the casting, useMyItem, the hacking panel's progress, then unlockMap.
 			Until(session, () => me.Room.Warned.Count == 0 && me.Room.Restricted.Count == 0, 60);
+			// Given up, the match counts the hack in the records' scores, shown to a user placed in a carnivore league.
+			me.Account.User["lpt"] = 2500;
+			me.Account.CarnivorePlays = 10;
+			session.Execute("tap UI Root/Camera/Ingame_Basic/CharacterStatus/ProfileObject");
+			session.Execute("tap UI Root/Camera/Ingame_CharInfo/Btn_GiveUp");
+			session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+			session.Execute("wait 6"); // the lose screen waits out its five seconds while the hack is shown
+			LobbyWalk.Until(session, "show UI Root/Camera/GameOverEffect", "Btn_Confirm");
+			session.Execute("tap UI Root/Camera/GameOverEffect/Btn_Confirm");
+			LobbyWalk.Until(session, "show UI Root/Camera/Ingame_Result/BasicResult", "Btn_End");
+			session.Execute("tap UI Root/Camera/Ingame_Result/BasicResult/Btn_End");
+			LobbyWalk.Until(session, "show UI Root/Camera/PopUp", "로비로 이동하시겠습니까?");
+			session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+			LobbyWalk.Until(session, NickName, "label \"Tester\"");
+			Scores(session, "해킹 1회");
 		});
 	}
 
@@ -285,8 +301,13 @@ public class IngameTests
 			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
 			Until(session, () => me.Equips.Values.Any(i => (int)i["itm"] == code), 20);
 			ItemType[] slots = { ItemType.WEAPON, ItemType.ARM_PROTECTOR, ItemType.TRINKET, ItemType.HEAD_PROTECTOR, ItemType.CHEST_PROTECTOR, ItemType.LEG_PROTECTOR };
+			int worn = Array.IndexOf(slots, GameDB.item.Find(code).itemType) + 1;
+			// Shown by their fades only: the combat buttons outside a fight, the item popup after an empty slot.
+			Assert.EndsWith("CombatCommand/Button_03 is not visible", session.Execute("tap UI Root/Camera/Ingame_Basic/CombatCommand/Button_03"));
 			session.Execute("tap UI Root/Camera/Ingame_Basic/CharacterStatus/ProfileObject");
-			session.Execute("tap UI Root/Camera/Ingame_CharInfo/Equip/Equip_" + (Array.IndexOf(slots, GameDB.item.Find(code).itemType) + 1));
+			session.Execute("tap UI Root/Camera/Ingame_CharInfo/Equip/Equip_" + (worn == 2 ? 3 : 2));
+			Assert.EndsWith("ItemPopup/Btn_01 is not visible", session.Execute("tap UI Root/Camera/Ingame_CharInfo/ItemPopup/Btn_01"));
+			session.Execute("tap UI Root/Camera/Ingame_CharInfo/Equip/Equip_" + worn);
 			session.Execute("tap UI Root/Camera/Ingame_CharInfo/ItemPopup/Btn_01");
 			Until(session, () => !me.Equips.Values.Any(i => (int)i["itm"] == code) && me.Bag.Any(i => (int)i["itm"] == code), 20);
 		});

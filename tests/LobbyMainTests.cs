@@ -43,16 +43,7 @@ public class LobbyMainTests
 			Func<Newtonsoft.Json.Linq.JObject> active = () => account.Characters.Find(c => (long)c["cnm"] == (long)account.User["acn"]);
 			session.Execute("tap " + Camera + "Panel_Main/Btn_Main_Admin_Kill");
 			Until(session, () => (int)active()["ctt"] == 3, 10);
-			string language = Camera + "Panel_Setting/Panel_Setting_Main/Obj_Setting_Main_Options_Right/Obj_Setting_Language/";
-			session.Execute("tap " + Camera + "Panel_Main/Btn_Main_Setting");
-			session.Execute("tap " + language + "Btn_YN_Language");
-			session.Execute("tap " + language + "Obj_YN_Detail_Language/Btn_Detail_Korean");
-			Until(session, "show " + Camera + "Panel_PopUp", "Btn_2");
-			session.Execute(PopUpOk);
-			session.Execute("wait 2");
-			session.Execute(PopUpOk); // "changed": the game restarts from the title, which downloads that language's bundles
-			Until(session, "find", "Panel/Panel_PopUp/ButtonPivot/Btn_1");
-			session.Execute("tap " + Camera + "Panel/Panel_PopUp/ButtonPivot/Btn_1");
+			RestartByLanguage(session);
 			foreach (string area in new[] { "Frame", "SmallButon" })
 			{
 				Until(session, "show Lobby_Tutorial_Manager/touchCollider", area);

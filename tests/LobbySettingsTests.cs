@@ -106,19 +106,6 @@ public class LobbySettingsTests
 		});
 	}
 
-	// The records on recent games, then the scores' tab, shown until closed.
-	static string Scores(PlayerSession session, string wanted)
-	{
-		session.Execute("tap UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record");
-		Until(session, "show UI Root/Camera/Panel_Tab_Record", "Panel_Tab_Record_Recent");
-		session.Execute("tap UI Root/Camera/Panel_Tab_Record/Obj_Tab_Record_Btn_List/Btn_Tab_Record_SCORE");
-		string score = Until(session, "show UI Root/Camera/Panel_Tab_Record/Panel_Tab_Record_Score", wanted);
-		session.Execute("wait 1");
-		session.Execute("tap UI Root/Camera/Panel_Tab_Record/Panel_Tab_Record_Score/Btn_Score_Close");
-		Until(session, "show UI Root/Camera/Panel_Tab_Record", "no active object");
-		return score;
-	}
-
 	[Fact]
 	public void RecordsLockScoresUntilTenMatchesInACarnivorousLeague()
 	{
@@ -133,21 +120,26 @@ public class LobbySettingsTests
 			Assert.Contains("육식 리그 진입 이후", score);
 			Assert.DoesNotContain("Obj_Record_Character_1", score);
 
-			// A fox league (26) user with eight such matches behind: the ninth leaves them placed, the tenth opens the scores.
+			// A fox league (26) user with eight such matches behind is being placed, after a restart too; the tenth
+			// match opens the scores, where a character's own record counts its matches and wins.
 			account.User["lpt"] = 2500;
 			account.CarnivorePlays = 8;
-			NormalMatch(session);
-			WinByThePassCode(session);
+			RestartByLanguage(session);
+			Until(session, NickName, "label \"Tester\"");
 			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_League");
-			Until(session, "show " + League + "Panel_Tab_League_MyInfo", "배치중 (1판 남음)");
+			Until(session, "show " + League + "Panel_Tab_League_MyInfo", "배치중 (2판 남음)");
 			session.Execute("wait 1"); // the panel's opening
 			session.Execute("tap " + League + "Btn_League_Close");
 			Until(session, "show " + League, "no active object");
 			Assert.Contains("육식 리그 진입 이후", Scores(session, "Label_Record_Score_Total_Title"));
-			NormalMatch(session);
-			WinByThePassCode(session);
+			for (int i = 0; i < 2; i++)
+			{
+				NormalMatch(session);
+				WinByThePassCode(session);
+			}
 			Assert.Equal(10, account.CarnivorePlays);
-			Scores(session, "시즌3 랭크 대전 누적기록");
+			string character = Scores(session, "우승 2회", "Content_Scenario_Char_1");
+			Assert.Contains("Label_Record_Score_Total_Count_TotalGame  label \"2회\"", character);
 		});
 	}
 

@@ -2,7 +2,8 @@
 // build (method and path as they send them) answers in the envelope {cod, msg, eac, rst} (cod 200 is
 // OK) from the caller's state in the Store; the caller is known by the session key of the
 // X-Bs-Session header that sign-in handed out. Currency totals also go out as X-Bs-Gold/Gem/Bearpoint,
-// but for a task's clear, whose reply hands over the reward for the client to add.
+// but for a task's clear, whose reply hands over the reward for the client to add, and for a match's
+// request, whose ready items the waiting room takes off the purse itself.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -408,7 +409,7 @@ public class Api
             foreach (string id in ids) UseReadyItem(c.A, s.Product(id));
             return Obj("isChatRestricted", false, "isBattleRestricted", false,
                 "battleToken", c.A.Running = s.Token(c.A, c.Host, c.Int(0), c.Args[1] == "0" ? null : c.Args[1], 0, ids));
-        });
+        }, totals: false);
         Add("GET", "/battle/request", c => Obj("battleToken", c.A.Running = s.Token(c.A, c.Host, 1, null, 0, null)));
         Add("GET", "/battle/running/request", c => Obj("battleToken", c.A.Running, "isChatRestricted", false));
         Add("GET", "/battle/result", c => Obj("battleResult", c.A.LastResult ?? Obj("rnk", 0, "srk", 0, "pct", 0, "pkc", 0, "mkc", 0, "grp", 0, "ggd", 0,

@@ -24,7 +24,8 @@ public class Fighter
     /// <summary>A monster's class (0 for a player); a monster carries what it leaves in its Bag.</summary>
     public int Monster;
     public float Hp, MaxHp, Sta, MaxSta, Exp, Damage;
-    public bool Dead, Ready, Recorded, StartEquip;
+    /// <summary>Hacked: the fighter's laptop unlocked the map in this match.</summary>
+    public bool Dead, Ready, Recorded, StartEquip, Hacked;
     public long RestSince;
     /// <summary>Equipped items by slot (the item type), the bag, the remembered finds, the finds shown and not taken.</summary>
     public readonly Dictionary<int, JObject> Equips = new Dictionary<int, JObject>();
@@ -661,7 +662,7 @@ public class BattleRoom
         }
     }
 
-    /// <summary>The user's result, a history row and the record; gold for the rank and kills, league points in ranked play;
+    /// <summary>The user's result, a history row and the record (with the hack, and the match and win on the user's own character); gold for the rank and kills, league points in ranked play;
     /// a character that died, outside practice, is dead in the lobby until it recovers; a match played in a carnivore league
     /// (above 25) counts toward the ten that place the user (the result's cnt).</summary>
     void Record(Fighter f)
@@ -683,7 +684,9 @@ public class BattleRoom
         r["avg"] = ((long)r["avg"] * (battles - 1) + rank) / battles;
         r["btl"] = battles;
         Store.AddTo(r, "win", rank == 1 ? 1 : 0); Store.AddTo(r, "hrr", rank <= 3 ? 1 : 0); Store.AddTo(r, "ckl", f.Kills); Store.AddTo(r, "dea", f.Dead ? 1 : 0);
-        Store.AddTo(r, "fst", f.Moves);
+        Store.AddTo(r, "fst", f.Moves); Store.AddTo(r, "hss", f.Hacked ? 1 : 0);
+        JObject own = a.Characters.FirstOrDefault(x => (long)x["cnm"] == (long)f.Character["cnm"]);
+        if (own != null) { Store.AddTo(own, "bct", 1); Store.AddTo(own, "bwt", rank == 1 ? 1 : 0); }
         r["blp"] = Math.Max((int)r["blp"], (int)a.User["lpt"]);
         Func<int, int> slot = s => f.Equips.ContainsKey(s) ? Code(f.Equips[s]) : 0;
         a.Histories.Insert(0, new JObject

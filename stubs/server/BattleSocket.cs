@@ -256,7 +256,7 @@ public static class BattleSocket
                 return fight;
             case "useFieldSkill": return m.UseFieldSkill(f, Int(p, "specialty"));
             case "finishSkillDuration": return new JObject { ["me"] = m.Me(f), ["skillStatus"] = m.SkillStatus(f, Int(p, "specialty")) };
-            case "unlockMap": m.Restricted.Clear(); m.Warned.Clear(); break;
+            case "unlockMap": m.Restricted.Clear(); m.Warned.Clear(); f.Hacked = true; break;
             case "enterPassCode": return m.EnterPassCode(f);
             case "targetingEnemy": case "potentialDeactivate": case "makeWound": case "checkHackStatus": break;
             // The development build's buttons set a value of the character or its weapon.

@@ -80,17 +80,25 @@ public static class LobbyWalk
 	}
 
 	// From the Lobby, a normal match by the game-mode taps, with the ready screen's items of those numbers chosen
-	// (0-3 the supply boxes, 4 the inventory extender), up to the match's first search.
+	// (0-3 the supply boxes, 4 the inventory extender), up to the match's first search. The waiting room's purse
+	// is the ready screen's, the chosen items' prices taken off once.
 	public static void NormalMatch(PlayerSession session, params int[] readyItems)
 	{
+		const string Purse = "show UI Root/Camera/Panel_Main_Currency/Btn_Main_Currency_G";
 		session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_GameMode");
+		Until(session, "show UI Root/Camera/Panel_Tab_GameMode", "Grid_Select_GameMode");
 		session.Execute("tap UI Root/Camera/Panel_Tab_GameMode/Obj_Tab_GameMode_Btn_List/Btn_Tab_GameMode_PVP");
-		session.Execute("wait 1");
-		session.Execute("tap UI Root/Camera/Panel_Tab_GameMode/Scroll_Select_GameMode/Grid_Select_GameMode/Obj_Select_GameMode_1/Btn_GameMode_Frame");
+		string card = "UI Root/Camera/Panel_Tab_GameMode/Scroll_Select_GameMode/Grid_Select_GameMode/Obj_Select_GameMode_1";
+		Until(session, "show " + card, PlayMode.NORMAL.GetName());
+		session.Execute("tap " + card + "/Btn_GameMode_Frame");
 		Until(session, "show UI Root/Camera/Panel_Ready_Duel/startbuttons", "btnStartDifiicultyRight");
 		foreach (int i in readyItems)
 			session.Execute("tap UI Root/Camera/Panel_Ready_Duel/UIPart_Ready_Duel_ItemBox_List/Obj_Ready_Duel_ItemBox_" + i + "/Btn_Ready_Duel_ItemBox");
+		string gold = session.Execute(Purse + "old"), gem = session.Execute(Purse + "em");
 		session.Execute("tap UI Root/Camera/Panel_Ready_Duel/startbuttons/btnStartDifiicultyRight");
+		Until(session, "show UI Root/Camera/Panel_WaitRoom", "Label_WaitRoom_Status_Desc");
+		session.Execute("wait 1");
+		Assert.Equal(gold + gem, session.Execute(Purse + "old") + session.Execute(Purse + "em"));
 		Until(session, () => SearchManager.inst != null && SearchManager.inst.GetSequence() == SearchManager.SequenceSearch.Ready, 300);
 	}
 
@@ -108,6 +116,40 @@ public static class LobbyWalk
 		session.Execute("wait 2");
 		session.Execute("tap UI Root/Camera/Ingame_Choices/Select_01");
 		WonToLobby(session); // the hacking screen's clip sends the pass code, then the win shows
+	}
+
+	// The records on recent games, then the scores' tab (with a tap on one of its objects), shown until closed.
+	public static string Scores(PlayerSession session, string wanted, string tap = null)
+	{
+		const string Score = "UI Root/Camera/Panel_Tab_Record/Panel_Tab_Record_Score";
+		session.Execute("tap UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record");
+		Until(session, "show UI Root/Camera/Panel_Tab_Record", "Panel_Tab_Record_Recent");
+		session.Execute("tap UI Root/Camera/Panel_Tab_Record/Obj_Tab_Record_Btn_List/Btn_Tab_Record_SCORE");
+		if (tap != null)
+		{
+			Until(session, "show " + Score, tap);
+			session.Execute("tap " + Score + "/recordCharacters/Scroll_Record_Score_Character/Grid_Rcord_Score_Character/" + tap);
+		}
+		string score = Until(session, "show " + Score, wanted);
+		session.Execute("wait 1");
+		session.Execute("tap " + Score + "/Btn_Score_Close");
+		Until(session, "show UI Root/Camera/Panel_Tab_Record", "no active object");
+		return score;
+	}
+
+	// A change of the language to Korean restarts the game from the Title, into the Lobby by a guest sign-in.
+	public static void RestartByLanguage(PlayerSession session)
+	{
+		string language = "UI Root/Camera/Panel_Setting/Panel_Setting_Main/Obj_Setting_Main_Options_Right/Obj_Setting_Language/";
+		session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_Setting");
+		session.Execute("tap " + language + "Btn_YN_Language");
+		session.Execute("tap " + language + "Obj_YN_Detail_Language/Btn_Detail_Korean");
+		Until(session, "show UI Root/Camera/Panel_PopUp", "Btn_2");
+		session.Execute(PopUpOk);
+		session.Execute("wait 2");
+		session.Execute(PopUpOk); // "changed": the game restarts from the title, which downloads that language's bundles
+		Until(session, "find", "Panel/Panel_PopUp/ButtonPivot/Btn_1");
+		session.Execute("tap UI Root/Camera/Panel/Panel_PopUp/ButtonPivot/Btn_1");
 	}
 
 	// The lobby tutorial that opens at once, tapped through to its end: the entered character, its profile
