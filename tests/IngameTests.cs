@@ -43,6 +43,8 @@ public class IngameTests
 
 	static bool Shows(PlayerSession session, string command, string wanted) { return session.Execute(command).Contains(wanted); }
 
+	const string ActionLog = "show UI Root/Camera/Ingame_Basic/ActionLog";
+
 	// A nickname, a second start into the Lobby, then a normal match by the game-mode taps (with those ready
 	// items chosen); returns the player's character on the server once the match has started.
 	static Fighter Match(GameServer server, string data, out PlayerSession session, params int[] readyItems)
@@ -112,6 +114,12 @@ public class IngameTests
 			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_03");
 			Until(session, () => me.Found.Count == 0);
 			Assert.Equal(bag, me.Bag.Count);
+
+			// A body lying in the area is the next search's find, told in the action log by its name.
+			Fighter ai = me.Room.Alive.First(f => f.Ai);
+			lock (server.Store.Lock) { ai.Field = me.Field; me.Room.Die(ai, 3, null); }
+			Search(session, me, () => me.SeenBodies.Contains(ai));
+			LobbyWalk.Until(session, ActionLog, "You found the body of " + ai.Nick + ".");
 		});
 	}
 
@@ -144,12 +152,14 @@ public class IngameTests
 			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_Basic/InfoCommand/LeftTime/Label_Place", place));
 
 			// The AI moves now and then: follow it by the minimap, search until it is met (or its body is found),
-			// attack until it falls.
-			for (int round = 0; round < 60 && !Ingame_Corpse.inst.IsOpened(); round++)
+			// attack until it falls; another body opened on the way (a monster's met there too) is left.
+			for (int round = 0; round < 60 && !(me.SeenBodies.Contains(ai) && Ingame_Corpse.inst.IsOpened()); round++)
 			{
 				bool battle = Ingame.inst.game.gameStatus == GameContext.IngameStatus.Battle;
 				if (battle) Assert.StartsWith("show: no active object", session.Execute("show UI Root/Camera/Ingame_Basic/SearchCollider")); // the move's fade ended once
-				if (!battle && ai.Field != me.Field)
+				if (me.SeenBodies.Contains(ai)) session.Execute("wait 1"); // its body opens
+				else if (Ingame_Corpse.inst.IsOpened()) session.Execute("tap UI Root/Camera/Ingame_MainCollider");
+				else if (!battle && ai.Field != me.Field)
 				{
 					session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_01");
 					session.Execute("tap UI Root/Camera/Ingame_MiniMap/Map/" + ai.Field);
@@ -211,27 +221,52 @@ public class IngameTests
 		});
 	}
 
+	// A give-up from the character sheet, through the lose screen and the result (returned) to the Lobby.
+	static string GiveUpToLobby(PlayerSession session)
+	{
+		session.Execute("tap UI Root/Camera/Ingame_Basic/CharacterStatus/ProfileObject");
+		session.Execute("tap UI Root/Camera/Ingame_CharInfo/Btn_GiveUp");
+		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		session.Execute("wait 6"); // the lose screen waits out its five seconds while a hack is shown
+		LobbyWalk.Until(session, "show UI Root/Camera/GameOverEffect", "Btn_Confirm");
+		session.Execute("tap UI Root/Camera/GameOverEffect/Btn_Confirm");
+		string result = LobbyWalk.Until(session, "show UI Root/Camera/Ingame_Result/BasicResult", "Btn_End");
+		session.Execute("tap UI Root/Camera/Ingame_Result/BasicResult/Btn_End");
+		LobbyWalk.Until(session, "show UI Root/Camera/PopUp", "로비로 이동하시겠습니까?");
+		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
+		LobbyWalk.Until(session, NickName, "label \"Tester\"");
+		return result;
+	}
+
 	[Fact]
-	public void AMonsterIsFoughtAndItsItemTaken()
+	public void AMonsterIsFoughtItsItemTakenAndItsKillCounted()
 	{
 		InMatch((session, me, server) =>
 		{
 			// The second search of a visit meets the area's monster: one exchange a meeting, so again after a
-			// visit elsewhere until it dies.
+			// visit elsewhere until it dies. The action log tells the meeting and the blows.
 			Fighter monster = null;
 			for (int i = 0; i < 4 && (monster == null || !monster.Dead) && !me.Dead; i++)
 			{
 				MoveTo(session, me, 2 - i % 2);
 				SearchFor(session, me, () => Ingame.inst.game.gameStatus == GameContext.IngameStatus.Battle && me.Searches == 2);
 				monster = me.Room.Monsters.Single(m => m.Field == me.Field);
+				LobbyWalk.Until(session, ActionLog, "You ran into [FFFFFF]" + GameDB.monster.GetName(monster.Monster) + "[-].");
 				session.Execute("tap UI Root/Camera/Ingame_Basic/CombatCommand/Button_01");
 				Until(session, () => Ingame.inst.game.gameStatus != GameContext.IngameStatus.Battle, 20);
 			}
 			Assert.True(monster.Dead);
+			LobbyWalk.Until(session, ActionLog, "You killed " + GameDB.monster.GetName(monster.Monster) + ".");
 			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_Corpse/ItemParent/Inven_01", "Inven_01"), 20);
 			session.Execute("tap UI Root/Camera/Ingame_Corpse/ItemParent/Inven_01");
 			session.Execute("tap UI Root/Camera/Ingame_Corpse/buttonGet");
 			Until(session, () => !monster.Belongings.Any(), 10);
+
+			// The kill counts on the result and in the records' recent row.
+			Assert.Matches(@"몬스터 킬""\s+Label_Value  label ""1""", GiveUpToLobby(session));
+			session.Execute("tap UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record");
+			string recent = LobbyWalk.Until(session, "show UI Root/Camera/Panel_Tab_Record", "Label_Recent_Kill_Value");
+			Assert.Matches(@"Label_Recent_Kill_Value  label ""[^""]*\\n1""", recent);
 		});
 	}
 
@@ -245,25 +280,26 @@ public class IngameTests
 			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
 			Until(session, () => me.Bag.Any(i => (int)i["itm"] == 53009));
 			Assert.NotEmpty(me.Room.Warned);
-			int slot = me.Bag.FindIndex(i => (int)i["itm"] == 53009) + 1;
-			session.Execute("tap UI Root/Camera/Ingame_Basic/Inventory/InvenScroll/Inven_0" + slot);
-			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
+			Action useLaptop = () =>
+			{
+				Until(session, () => Ingame_Panel<Ingame_Basic>.inst.GetActiveSearch(), 10); // the move's fade ends
+				session.Execute("tap UI Root/Camera/Ingame_Basic/Inventory/InvenScroll/Inven_0" + (me.Bag.FindIndex(i => (int)i["itm"] == 53009) + 1));
+				session.Execute("wait 1"); // the popup's fade
+				session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
+			};
+			// Outside the lab the hack fails, as the action log tells.
+			MoveTo(session, me, Enumerable.Range(1, 10).First(a => !me.Room.Warned.Contains(a) && !me.Room.Restricted.Contains(a)));
+			useLaptop();
+			LobbyWalk.Until(session, ActionLog, "The hacking failed.");
+			MoveTo(session, me, 11);
+			useLaptop();
 			// checkHackStatus, the casting, useMyItem, the hacking panel's progress, then unlockMap.
 			Until(session, () => me.Room.Warned.Count == 0 && me.Room.Restricted.Count == 0, 60);
+			LobbyWalk.Until(session, ActionLog, "The hacking succeeded.");
 			// Given up, the match counts the hack in the records' scores, shown to a user placed in a carnivore league.
 			me.Account.User["lpt"] = 2500;
 			me.Account.CarnivorePlays = 10;
-			session.Execute("tap UI Root/Camera/Ingame_Basic/CharacterStatus/ProfileObject");
-			session.Execute("tap UI Root/Camera/Ingame_CharInfo/Btn_GiveUp");
-			session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-			session.Execute("wait 6"); // the lose screen waits out its five seconds while the hack is shown
-			LobbyWalk.Until(session, "show UI Root/Camera/GameOverEffect", "Btn_Confirm");
-			session.Execute("tap UI Root/Camera/GameOverEffect/Btn_Confirm");
-			LobbyWalk.Until(session, "show UI Root/Camera/Ingame_Result/BasicResult", "Btn_End");
-			session.Execute("tap UI Root/Camera/Ingame_Result/BasicResult/Btn_End");
-			LobbyWalk.Until(session, "show UI Root/Camera/PopUp", "로비로 이동하시겠습니까?");
-			session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
-			LobbyWalk.Until(session, NickName, "label \"Tester\"");
+			GiveUpToLobby(session);
 			Scores(session, "해킹 1회");
 		});
 	}
@@ -283,6 +319,10 @@ public class IngameTests
 
 			session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/SkillBtn");
 			Until(session, () => me.Skills.Count > 0, 10);
+			string skill = LocalizationDB.Dynamic("Character/Skill_Name/" + me.Skills.Keys.Single());
+			Assert.DoesNotContain("/", skill);
+			LobbyWalk.Until(session, ActionLog, "You used " + skill + ".");
+			Assert.Contains(skill + " worked in " + GameDB.fieldType.Find(me.Field).Name + ".", session.Execute(ActionLog));
 
 			session.Execute("tap UI Root/Camera/Ingame_Basic/InfoCommand/Alive/Btn_Alive");
 			session.Execute("tap UI Root/Camera/Ingame_AliveList/ListScroll/Grid/UserListInfo_01/Btn_Mute_01");
@@ -321,6 +361,7 @@ public class IngameTests
 		InMatch((session, me, server) =>
 		{
 			Func<int, string> slot = code => "tap UI Root/Camera/Ingame_Basic/Inventory/InvenScroll/Inven_0" + (me.Bag.FindIndex(i => (int)i["itm"] == code) + 1);
+			me.Hp = me.MaxHp - 1000; // room to eat
 			MoveTo(session, me, 4);
 			foreach (int food in new[] { 6001, 6003 })
 			{
@@ -338,6 +379,10 @@ public class IngameTests
 			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_02");
 			Assert.Contains("Sandwich", session.Execute("show UI Root/Camera/Ingame_MakeItem/MakeParent/CurrentItem/Name"));
 			session.Execute("back");
+			ItemData sandwich = GameDB.item.Find(6002);
+			session.Execute(slot(6002));
+			session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_01");
+			LobbyWalk.Until(session, ActionLog, "You ate [" + sandwich.GetGradeColor(false) + "]Sandwich[-]: " + sandwich.healthContribution + " health.");
 
 			session.Execute("tap UI Root/Camera/Ingame_Basic/CharacterStatus/ProfileObject");
 			session.Execute("tap UI Root/Camera/Ingame_CharInfo/Btn_GiveUp");

@@ -12,6 +12,7 @@ public class LobbyMatchTests
 	const string Cards = "UI Root/Camera/Panel_Tab_GameMode/Scroll_Select_GameMode/Grid_Select_GameMode/Obj_Select_GameMode_";
 	const string Room = "UI Root/Camera/Panel_WaitRoom/";
 	const string Owner = Room + "Obj_WaitRoom_Hidden/Obj_WatiRoom_Hidden_Owner/Obj_WaitRoom_Hidden_Owner_";
+	const string Boxes = "UI Root/Camera/Panel_Ready_Duel/UIPart_Ready_Duel_ItemBox_List/Obj_Ready_Duel_ItemBox_";
 
 	// A first start into the Lobby, whose tutorial runs by its touch areas to its end; then the game-mode
 	// panel on the tab the test names.
@@ -35,6 +36,16 @@ public class LobbyMatchTests
 		Until(session, "show UI Root/Camera/Panel_Practice_Detail", "Btn_Practice_Detail_Start");
 		session.Execute("tap UI Root/Camera/Panel_Practice_Detail/Btn_Practice_Detail_Start");
 		Until(session, "show UI Root/Camera/Ingame_Basic/CharacterStatus", "HealthObject");
+		WinByThePassCode(session);
+	}
+
+	// A match with a supply box chosen: its item, the first search's find, is dumped, then the lab's pass code wins.
+	static void WinPastTheSupplyBox(PlayerSession session)
+	{
+		Until(session, () => SearchManager.inst.GetSequence() == SearchManager.SequenceSearch.Ready, 300);
+		session.Execute("tap UI Root/Camera/Ingame_Basic/SearchCollider");
+		Until(session, "show UI Root/Camera/Ingame_ItemPopup", "보급 아이템을 발견!");
+		session.Execute("tap UI Root/Camera/Ingame_ItemPopup/ItemFrameBasic/Btn_03");
 		WinByThePassCode(session);
 	}
 
@@ -64,12 +75,36 @@ public class LobbyMatchTests
 
 			session.Execute("tap " + Cards + "1/Btn_GameMode_Frame");
 			Until(session, "show UI Root/Camera/Panel_Ready_Duel/summary", "title  label \"" + PlayMode.NORMAL.GetName() + "\"");
+			session.Execute("tap " + Boxes + "0/Btn_Ready_Duel_ItemBox"); // the lunch box and the extender the user holds
+			session.Execute("tap " + Boxes + "4/Btn_Ready_Duel_ItemBox");
 			session.Execute("tap UI Root/Camera/Panel_Ready_Duel/startbuttons/btnStartDifiicultyRight");
 			Until(session, "show " + Room + "Obj_WaitRoom_Rank", "Label_WaitRoom_Rank_NickName  label \"Tester\"");
 			Assert.Equal(0, RoomOf(server).Mode);
 			Until(session, "show UI Root/Camera/Ingame_Basic/CharacterStatus", "HealthObject", 200);
 			Assert.Equal("Ingame", SceneManager.GetActiveScene().name);
 			Assert.True(RoomOf(server).Started);
+			WinPastTheSupplyBox(session);
+
+			// The mail's closing takes the server's user; the next match buys the extender used up (the waiting room's
+			// purse is the ready screen's), leaves the purse as the server's and the ready screen the counts left.
+			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_MailBox");
+			Until(session, "show UI Root/Camera/Panel_Mail", "Btn_Mail_Close");
+			session.Execute("tap UI Root/Camera/Panel_Mail/Btn_Mail_Close");
+			session.Execute("wait 2");
+			Account account = server.Store.Accounts.Single();
+			Assert.Equal(0, (long)account.User["iex"]);
+			NormalMatch(session, 0, 4);
+			WinPastTheSupplyBox(session);
+			Until(session, "show UI Root/Camera/Panel_Main_Currency/Btn_Main_Currency_Gold", "label \"" + account.User["gld"] + "\"");
+			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_GameMode");
+			Until(session, "show UI Root/Camera/Panel_Tab_GameMode", "Grid_Select_GameMode");
+			session.Execute("tap UI Root/Camera/Panel_Tab_GameMode/Obj_Tab_GameMode_Btn_List/Btn_Tab_GameMode_PVP");
+			session.Execute("tap " + Cards + "1/Btn_GameMode_Frame");
+			foreach (string box in new[] { "0 lbx", "4 iex" })
+			{
+				long held = (long)account.User[box.Split(' ')[1]];
+				Until(session, "show " + Boxes + box.Split(' ')[0], "HaveCount  label \"" + (held > 0 ? "보유 " + held : "") + "\"");
+			}
 		}, "PVP");
 	}
 

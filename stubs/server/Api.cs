@@ -431,7 +431,7 @@ public class Api
     {
         JObject add = product["add"] as JObject;
         JProperty held = add == null ? null : add.Properties().FirstOrDefault(p => a.User[p.Name] != null && (int)a.User[p.Name] > 0 && p.Name.EndsWith("x"));
-        if (held != null) a.User[held.Name] = (int)a.User[held.Name] - 1;
+        if (held != null) Store.AddTo(a.User, held.Name, -1);
         else store.Pay(a, product);
     }
 

@@ -18,7 +18,7 @@ public class Fighter
     public BattleRoom Room;
     /// <summary>The Character the waiting room shows; Row is the class's ability row for its grade.</summary>
     public JObject Character, Row, DeadReason;
-    public int Field = 23, Stance = 1, Kills, Rank, Moves, ClueField;
+    public int Field = 23, Stance = 1, Kills, MonsterKills, Rank, Moves, ClueField;
     /// <summary>The searches since the fighter came to its area, and the monster class that killed it.</summary>
     public int Searches, KillerMonster;
     /// <summary>A monster's class (0 for a player); a monster carries what it leaves in its Bag.</summary>
@@ -339,7 +339,7 @@ public class BattleRoom
             if (body.Monster > 0) f.DeadMonster = body; else f.Corpse = body;
             r = body.Monster > 0
                 ? new JObject { ["searchResultType"] = 6, ["monsterClass"] = body.Monster, ["killerNickname"] = body.Killer, ["items"] = new JArray(body.Belongings) }
-                : new JObject { ["searchResultType"] = 5, ["deadNickname"] = body.Nick, ["killerNickname"] = body.Killer, ["enemySkinType"] = body.Character["ast"],
+                : new JObject { ["searchResultType"] = 5, ["deadNickname"] = body.Nick, ["enemyNickname"] = body.Nick, ["killerNickname"] = body.Killer, ["enemySkinType"] = body.Character["ast"],
                     ["killerMonsterClass"] = body.KillerMonster > 0 ? body.KillerMonster : (int?)null, ["items"] = new JArray(body.Belongings) };
         }
         else if (monster != null)
@@ -481,7 +481,7 @@ public class BattleRoom
         int damage = Math.Max(1, (int)(Offence(a) * 3 - Defence(d)) + random.Next(4));
         d.Hp = Math.Max(0, d.Hp - damage);
         a.Damage += damage;
-        if (d.Hp <= 0 && d.Monster > 0) { d.Dead = true; d.Killer = a.Nick; a.Exp += 10; }
+        if (d.Hp <= 0 && d.Monster > 0) { d.Dead = true; d.Killer = a.Nick; a.Exp += 10; a.MonsterKills++; }
         else if (d.Hp <= 0) Die(d, a.Monster > 0 ? 11 : 3, a);
         return damage;
     }
@@ -677,7 +677,7 @@ public class BattleRoom
         if (f.Dead && Mode != 5) store.Kill(a, (long)f.Character["cnm"]);
         a.User["lpt"] = Math.Max(0, (int)a.User["lpt"] + points);
         store.Sync(a);
-        a.LastResult = new JObject { ["rnk"] = rank, ["srk"] = rank, ["pct"] = players, ["pkc"] = f.Kills, ["mkc"] = 0, ["grp"] = points, ["ggd"] = gold,
+        a.LastResult = new JObject { ["rnk"] = rank, ["srk"] = rank, ["pct"] = players, ["pkc"] = f.Kills, ["mkc"] = f.MonsterKills, ["grp"] = points, ["ggd"] = gold,
             ["blg"] = before, ["alg"] = a.User["leg"], ["cnt"] = a.CarnivorePlays, ["com"] = false };
         JObject r = a.Record;
         long battles = (long)r["btl"] + 1;
@@ -692,7 +692,7 @@ public class BattleRoom
         a.Histories.Insert(0, new JObject
         {
             ["bdt"] = startedAt, ["pts"] = (Store.Now() - startedAt) / 1000, ["rnk"] = rank, ["pls"] = players, ["knn"] = f.Killer, ["rcn"] = f.Character["cnm"],
-            ["cab"] = Ability(f), ["lvl"] = Level(f), ["pkc"] = f.Kills, ["mkc"] = 0, ["gmd"] = Mode, ["wpn"] = slot(8), ["hed"] = slot(3), ["cst"] = slot(2),
+            ["cab"] = Ability(f), ["lvl"] = Level(f), ["pkc"] = f.Kills, ["mkc"] = f.MonsterKills, ["gmd"] = Mode, ["wpn"] = slot(8), ["hed"] = slot(3), ["cst"] = slot(2),
             ["arm"] = slot(1), ["lgi"] = slot(4), ["trk"] = slot(5), ["inv"] = new JArray(f.Bag.Select(i => i["itm"])),
         });
         if (a.Histories.Count > 20) a.Histories.RemoveAt(20);

@@ -279,7 +279,7 @@ public class Store
     {
         target[key] = (long)(target[key] ?? 0) + amount;
         string total = new Dictionary<string, string> { { "lbx", "tlb" }, { "obx", "tob" }, { "dbx", "tdb" }, { "ibx", "tib" }, { "iex", "tie" } }.GetValueOrDefault(key);
-        if (total != null && amount > 0) target[total] = (long)(target[total] ?? 0) + amount;
+        if (total != null) target[total] = (long)(target[total] ?? 0) + amount;
     }
 
     // ---- shop
