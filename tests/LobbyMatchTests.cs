@@ -100,10 +100,10 @@ public class LobbyMatchTests
 			Until(session, "show UI Root/Camera/Panel_Tab_GameMode", "Grid_Select_GameMode");
 			session.Execute("tap UI Root/Camera/Panel_Tab_GameMode/Obj_Tab_GameMode_Btn_List/Btn_Tab_GameMode_PVP");
 			session.Execute("tap " + Cards + "1/Btn_GameMode_Frame");
-			foreach (string box in new[] { "0 lbx", "4 iex" })
+			foreach (var (box, key) in new[] { (0, "lbx"), (4, "iex") })
 			{
-				long held = (long)account.User[box.Split(' ')[1]];
-				Until(session, "show " + Boxes + box.Split(' ')[0], "HaveCount  label \"" + (held > 0 ? "보유 " + held : "") + "\"");
+				long held = (long)account.User[key];
+				Until(session, "show " + Boxes + box, "HaveCount  label \"" + (held > 0 ? "보유 " + held : "") + "\"");
 			}
 		}, "PVP");
 	}
