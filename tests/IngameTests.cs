@@ -221,7 +221,8 @@ public class IngameTests
 		});
 	}
 
-	// A give-up from the character sheet, through the lose screen and the result (returned) to the Lobby.
+	// A give-up from the character sheet, through the lose screen and the result, its detail too (both returned),
+	// to the Lobby.
 	static string GiveUpToLobby(PlayerSession session)
 	{
 		session.Execute("tap UI Root/Camera/Ingame_Basic/CharacterStatus/ProfileObject");
@@ -231,6 +232,10 @@ public class IngameTests
 		LobbyWalk.Until(session, "show UI Root/Camera/GameOverEffect", "Btn_Confirm");
 		session.Execute("tap UI Root/Camera/GameOverEffect/Btn_Confirm");
 		string result = LobbyWalk.Until(session, "show UI Root/Camera/Ingame_Result/BasicResult", "Btn_End");
+		session.Execute("tap UI Root/Camera/Ingame_Result/BasicResult/Btn_Detail");
+		result += LobbyWalk.Until(session, "show UI Root/Camera/Ingame_Result/DetailResult", "Label_NickName  label \"Tester\"");
+		session.Execute("tap UI Root/Camera/Ingame_Result/DetailResult/Btn_End");
+		session.Execute("wait 1");
 		session.Execute("tap UI Root/Camera/Ingame_Result/BasicResult/Btn_End");
 		LobbyWalk.Until(session, "show UI Root/Camera/PopUp", "로비로 이동하시겠습니까?");
 		session.Execute("tap UI Root/Camera/PopUp/ButtonPivot/Btn_1");
@@ -244,7 +249,10 @@ public class IngameTests
 		InMatch((session, me, server) =>
 		{
 			// The second search of a visit meets the area's monster: one exchange a meeting, so again after a
-			// visit elsewhere until it dies. The action log tells the meeting and the blows.
+			// visit elsewhere until it dies. The action log tells the meeting and the blows. No game-over or win
+			// screen takes a tap before the match ends.
+			Assert.EndsWith("is not visible", session.Execute("tap UI Root/Camera/GameOverEffect/Btn_Confirm"));
+			Assert.EndsWith("is not visible", session.Execute("tap UI Root/Camera/GameWinEffect/Btn_Result"));
 			Fighter monster = null;
 			for (int i = 0; i < 4 && (monster == null || !monster.Dead) && !me.Dead; i++)
 			{
@@ -257,16 +265,32 @@ public class IngameTests
 			}
 			Assert.True(monster.Dead);
 			LobbyWalk.Until(session, ActionLog, "You killed " + GameDB.monster.GetName(monster.Monster) + ".");
+			// The first blow on each opponent activates the class's passive skill: its effect, then its log line.
+			string passive = System.Text.RegularExpressions.Regex.Match(session.Execute("show UI Root/Camera/Ingame_Basic/SkillEffect/skillName"), "label \"(.+)\"").Groups[1].Value;
+			Assert.NotEmpty(passive);
+			LobbyWalk.Until(session, ActionLog, passive + " took effect.");
 			Until(session, () => Shows(session, "show UI Root/Camera/Ingame_Corpse/ItemParent/Inven_01", "Inven_01"), 20);
 			session.Execute("tap UI Root/Camera/Ingame_Corpse/ItemParent/Inven_01");
 			session.Execute("tap UI Root/Camera/Ingame_Corpse/buttonGet");
 			Until(session, () => !monster.Belongings.Any(), 10);
 
-			// The kill counts on the result and in the records' recent row.
-			Assert.Matches(@"몬스터 킬""\s+Label_Value  label ""1""", GiveUpToLobby(session));
+			// The blows taken are rested off: the rest's end reaches the server, whose health the client shows.
+			float hurt = me.Hp;
+			session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_02");
+			session.Execute("wait 1");
+			session.Execute("tap UI Root/Camera/Ingame_Rest/Box_02");
+			Until(session, () => me.Hp > hurt && Math.Abs(Ingame.inst.player.GetHealth() - me.Hp) < 0.01f, 60);
+
+			// The kill, the level and the top mastery count on the result, its detail and the records' recent row.
+			int level = BattleRoom.Level(me);
+			KeyValuePair<int, float> top = me.Mastery.MaxBy(m => m.Value);
+			string result = GiveUpToLobby(session);
+			Assert.Matches(@"몬스터 킬""\s+Label_Value  label ""1""", result);
+			Assert.Matches(@"Label_NickName  label ""Tester""[\s\S]*?Label_Level\s+Label_Value  label """ + level + @"""\s+Label_Skill  label """
+				+ ((BlackSurvival.Model.WeaponType)top.Key).GetName() + @"""\s+Label_Value  label """ + (int)top.Value + @"""[\s\S]*?Label_MobKill\s+Label_KillCount  label ""1""", result);
 			session.Execute("tap UI Root/Camera/Panel_Main/Obj_Main_User_NickName_Record");
 			string recent = LobbyWalk.Until(session, "show UI Root/Camera/Panel_Tab_Record", "Label_Recent_Kill_Value");
-			Assert.Matches(@"Label_Recent_Kill_Value  label ""[^""]*\\n1""", recent);
+			Assert.Contains("Label_Recent_Kill_Value  label \"" + level + "\\n" + (int)top.Value + "\\n0\\n1\"", recent);
 		});
 	}
 

@@ -126,6 +126,7 @@ public class LobbySettingsTests
 			account.CarnivorePlays = 8;
 			RestartByLanguage(session);
 			Until(session, NickName, "label \"Tester\"");
+			Assert.Equal("Lobby_Tutorial_Manager\n  alphaMask\n  arrow\n  nadja", session.Execute("show Lobby_Tutorial_Manager")); // no tutorial due
 			session.Execute("tap UI Root/Camera/Panel_Main/Btn_Main_League");
 			Until(session, "show " + League + "Panel_Tab_League_MyInfo", "배치중 (2판 남음)");
 			session.Execute("wait 1"); // the panel's opening

@@ -71,7 +71,14 @@ UI Root/Camera:
     Pages/Page_Left/Type_0/Content:
     Pages/Page_Right/Type_0/Content:
 Lobby_Tutorial_Manager:
-  touchCollider:
+  alphaMask:
+    -texture:
+  arrow: Lobby_Arrow(arrow=go/arrow)
+    -go:
+  nadja: Lobby_Tutorial_Nadja(label=speechbubble/label)
+    -nadja:
+    -speechbubble:
+  -touchCollider:
     All: Lobby_Tutorial_Event
     Profile: Lobby_Tutorial_Event
     MailBox: Lobby_Tutorial_Event

@@ -23,7 +23,7 @@ public class Fighter
     public int Searches, KillerMonster;
     /// <summary>A monster's class (0 for a player); a monster carries what it leaves in its Bag.</summary>
     public int Monster;
-    public float Hp, MaxHp, Sta, MaxSta, Exp, Damage;
+    public float Hp, MaxHp, Sta, MaxSta, Exp, Damage, MonsterDamage;
     /// <summary>Hacked: the fighter's laptop unlocked the map in this match.</summary>
     public bool Dead, Ready, Recorded, StartEquip, Hacked;
     public long RestSince;
@@ -38,7 +38,7 @@ public class Fighter
     /// <summary>The bodies this fighter has found (a body is found once) and the field skills used: specialty to when its cooldown ends.</summary>
     public readonly HashSet<Fighter> SeenBodies = new HashSet<Fighter>();
     public readonly Dictionary<int, long> Skills = new Dictionary<int, long>();
-    public Fighter Corpse, DeadMonster;
+    public Fighter Corpse, DeadMonster, Struck;
     public bool Ai { get { return Account == null; } }
     public IEnumerable<JObject> Belongings { get { return Equips.Values.Concat(Bag); } }
 }
@@ -51,6 +51,8 @@ public class BattleRoom
     static readonly string[] masteryKeys = { null, "bld", "bow", null, "blt", "gun", "stb", "pch", "thr" };
     // The supply boxes of the ready screen, by the item table's sbt whose items they hold.
     static readonly Dictionary<string, int> supplyBoxes = new Dictionary<string, int> { { "SBGD001", 1 }, { "SBGM001", 2 }, { "SBGM002", 3 }, { "SBGM003", 4 } };
+    // The specialties that SpecialtyDB makes Passive with SkillEffectType.Activated.
+    static readonly int[] activatedPassives = { 1, 2, 3, 4, 6, 7, 8, 10, 12, 13, 17, 26, 35, 37, 48 };
     static readonly Random random = new Random();
 
     readonly Store store;
@@ -212,7 +214,7 @@ public class BattleRoom
             ["psi"] = f.Ai ? 0 : f.Account.User["aps"], ["ctt"] = f.Dead ? 3 : 1, ["cab"] = Ability(f), ["hst"] = Health(f), ["stc"] = f.Stance,
             ["cto"] = Offence(f), ["ctd"] = Defence(f), ["ckc"] = f.Kills, ["lfn"] = f.LastFight, ["wtp"] = new JArray(), ["eqp"] = Equipments(f),
             ["inv"] = new JObject { ["cpc"] = f.BagSize, ["fos"] = new JArray(f.Bag) }, ["mfi"] = new JArray(f.Memory), ["ssl"] = new JArray(f.Skills.Keys.Select(k => SkillStatus(f, k))),
-            ["wvg"] = new JArray(f.Mastery.Select(m => new JObject { ["wtp"] = m.Key, ["bfy"] = m.Value, ["afy"] = 0, ["vgd"] = 0 })),
+            ["wvg"] = Masteries(f),
             ["eis"] = new JObject(Fighters.Where(x => x != f).Select(x => new JProperty(x.Nick, Enemy(x, f)))),
         };
     }
@@ -231,8 +233,10 @@ public class BattleRoom
     JObject Ability(Fighter f)
     {
         return new JObject { ["hea"] = f.Hp, ["mht"] = f.MaxHp, ["imh"] = f.MaxHp, ["sta"] = f.Sta, ["msm"] = f.MaxSta, ["off"] = f.Row["off"], ["def"] = f.Row["def"],
-            ["lvl"] = Level(f), ["exp"] = f.Exp, ["ded"] = f.Dead };
+            ["lvl"] = Level(f), ["exp"] = f.Exp, ["ded"] = f.Dead, ["fam"] = Masteries(f) };
     }
+
+    static JArray Masteries(Fighter f) { return new JArray(f.Mastery.Select(m => new JObject { ["wtp"] = m.Key, ["bfy"] = m.Value, ["afy"] = 0, ["vgd"] = 0 })); }
 
     JObject Equipments(Fighter f) { return new JObject { ["itc"] = f.Equips.Count, ["eqp"] = new JObject(f.Equips.Select(e => new JProperty(e.Key.ToString(), e.Value))) }; }
 
@@ -248,7 +252,7 @@ public class BattleRoom
         return r;
     }
 
-    static int Level(Fighter f) { return 1 + (int)(f.Exp / 50); }
+    public static int Level(Fighter f) { return 1 + (int)(f.Exp / 50); }
     static int Health(Fighter f) { float r = f.Hp / f.MaxHp; return r > 0.8f ? 1 : r > 0.6f ? 2 : r > 0.4f ? 3 : r > 0.2f ? 4 : 5; }
     static JObject Weapon(Fighter f) { return f.Equips.GetValueOrDefault(8); }
     int WeaponType(Fighter f) { JObject w = Weapon(f); return w == null ? 7 : (int)ItemRow((int)w["itm"])["wtp"]; }
@@ -480,10 +484,23 @@ public class BattleRoom
         if (gun != null && (int)gun["lqt"] > 0) gun["lqt"] = (int)gun["lqt"] - 1;
         int damage = Math.Max(1, (int)(Offence(a) * 3 - Defence(d)) + random.Next(4));
         d.Hp = Math.Max(0, d.Hp - damage);
-        a.Damage += damage;
+        if (d.Monster > 0) a.MonsterDamage += damage; else a.Damage += damage;
+        if (a.Struck != d && a.Monster == 0) FirstBlow(a, d);
         if (d.Hp <= 0 && d.Monster > 0) { d.Dead = true; d.Killer = a.Nick; a.Exp += 10; a.MonsterKills++; }
         else if (d.Hp <= 0) Die(d, a.Monster > 0 ? 11 : 3, a);
         return damage;
+    }
+
+    /// <summary>A fighter's first blow on an opponent activates the first of its class's specialties in activatedPassives.</summary>
+    void FirstBlow(Fighter a, Fighter d)
+    {
+        a.Struck = d;
+        JToken cls = store.Tables["character"]["characters"].First(x => (int)x["cod"] == (int)a.Character["cls"]);
+        int specialty = cls["spc"].Select(x => (int)x).FirstOrDefault(activatedPassives.Contains);
+        if (specialty == 0) return;
+        JObject status = SkillStatus(a, specialty);
+        status["isa"] = true;
+        Push(a, "specialtyActivated", new JObject { ["skillStatus"] = status });
     }
 
     JObject Result(Fighter f, int damage, bool attacked, bool first)

@@ -203,7 +203,8 @@ public static class BattleSocket
                 return m.Act(f);
             case "showBattleStatus":
                 return new JObject { ["fieldCharacterStatus"] = new JArray(m.Fighters.Select(x => new JObject { ["unn"] = x.Nick, ["ast"] = x.Character["ast"],
-                    ["rnk"] = x.Rank, ["srk"] = x.Rank, ["tdc"] = x.Damage, ["tdm"] = 0, ["ckc"] = x.Kills, ["mkc"] = 0, ["knk"] = x.Killer, ["kmc"] = 0, ["drr"] = x.DeadReason })) };
+                    ["rnk"] = x.Rank, ["srk"] = x.Rank, ["tdc"] = x.Damage, ["tdm"] = x.MonsterDamage, ["ckc"] = x.Kills, ["mkc"] = x.MonsterKills, ["knk"] = x.Killer, ["kmc"] = 0, ["drr"] = x.DeadReason,
+                    ["lvl"] = BattleRoom.Level(x), ["bfw"] = x.Mastery.MaxBy(v => v.Value).Key, ["bft"] = x.Mastery.MaxBy(v => v.Value).Value })) };
             case "observerDetection":
                 return new JObject { ["enemyInformations"] = new JObject(m.Fighters.Where(x => x != f).Select(x => new JProperty(x.Nick, m.Enemy(x, f)))),
                     ["monsterMap"] = new JObject(), ["deadMonsterMap"] = new JObject() };
