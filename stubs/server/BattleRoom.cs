@@ -142,7 +142,7 @@ public class BattleRoom
 
     Fighter Add(Fighter f)
     {
-        JToken cls = store.Tables["character"]["characters"].First(x => (int)x["cod"] == (int)f.Character["cls"]);
+        JToken cls = Class(f);
         f.Row = (JObject)(cls["abl"].FirstOrDefault(x => (int)x["grd"] == (int)f.Character["crd"]) ?? cls["abl"][0]);
         f.Hp = (float)f.Row["hea"]; f.MaxHp = (float)f.Row["mhe"]; f.Sta = (float)f.Row["sta"]; f.MaxSta = (float)f.Row["mst"];
         for (int t = 1; t < masteryKeys.Length; t++) if (masteryKeys[t] != null) f.Mastery[t] = (float)(f.Row[masteryKeys[t]] ?? 0);
@@ -237,6 +237,9 @@ public class BattleRoom
     }
 
     static JArray Masteries(Fighter f) { return new JArray(f.Mastery.Select(m => new JObject { ["wtp"] = m.Key, ["bfy"] = m.Value, ["afy"] = 0, ["vgd"] = 0 })); }
+
+    /// <summary>The fighter's class row of the character table.</summary>
+    JToken Class(Fighter f) { return store.Tables["character"]["characters"].First(x => (int)x["cod"] == (int)f.Character["cls"]); }
 
     JObject Equipments(Fighter f) { return new JObject { ["itc"] = f.Equips.Count, ["eqp"] = new JObject(f.Equips.Select(e => new JProperty(e.Key.ToString(), e.Value))) }; }
 
@@ -495,7 +498,7 @@ public class BattleRoom
     void FirstBlow(Fighter a, Fighter d)
     {
         a.Struck = d;
-        JToken cls = store.Tables["character"]["characters"].First(x => (int)x["cod"] == (int)a.Character["cls"]);
+        JToken cls = Class(a);
         int specialty = cls["spc"].Select(x => (int)x).FirstOrDefault(activatedPassives.Contains);
         if (specialty == 0) return;
         JObject status = SkillStatus(a, specialty);
@@ -555,7 +558,7 @@ public class BattleRoom
     /// </summary>
     public JObject UseFieldSkill(Fighter f, int specialty)
     {
-        JToken cls = store.Tables["character"]["characters"].First(x => (int)x["cod"] == (int)f.Character["cls"]);
+        JToken cls = Class(f);
         if (!cls["spc"].Any(x => (int)x == specialty)) throw new ApiError(4042, "The class has no specialty " + specialty);
         if (f.Skills.GetValueOrDefault(specialty) > Store.Now()) throw new ApiError(4054, "The skill is cooling down");
         f.Skills[specialty] = Store.Now() + SkillCooldownSeconds * 1000;
