@@ -253,6 +253,7 @@ public class IngameTests
 			// screen takes a tap before the match ends.
 			Assert.EndsWith("is not visible", session.Execute("tap UI Root/Camera/GameOverEffect/Btn_Confirm"));
 			Assert.EndsWith("is not visible", session.Execute("tap UI Root/Camera/GameWinEffect/Btn_Result"));
+			Assert.EndsWith("is not visible", session.Execute("tap UI Root/Camera/Ingame_Result/BasicResult/Btn_Detail"));
 			Fighter monster = null;
 			for (int i = 0; i < 4 && (monster == null || !monster.Dead) && !me.Dead; i++)
 			{
@@ -279,7 +280,9 @@ public class IngameTests
 			session.Execute("tap UI Root/Camera/Ingame_Basic/FieldCommand/Button_02");
 			session.Execute("wait 1");
 			session.Execute("tap UI Root/Camera/Ingame_Rest/Box_02");
+			System.Threading.Thread.Sleep(1000); // the server counts the rest's whole seconds by its own clock
 			Until(session, () => me.Hp > hurt && Math.Abs(Ingame.inst.player.GetHealth() - me.Hp) < 0.01f, 60);
+			Assert.Equal(Math.Floor(Ingame.inst.player.GetHealth()), Ingame.inst.player.GetHealth());
 
 			// The kill, the level and the top mastery count on the result, its detail and the records' recent row.
 			int level = BattleRoom.Level(me);

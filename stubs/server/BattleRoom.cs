@@ -473,7 +473,7 @@ public class BattleRoom
 
     public void EndRest(Fighter f)
     {
-        float seconds = f.RestSince == 0 ? 0 : (Store.Now() - f.RestSince) / 1000f;
+        float seconds = f.RestSince == 0 ? 0 : (Store.Now() - f.RestSince) / 1000;
         f.Hp = Math.Min(f.MaxHp, f.Hp + 2 * seconds);
         f.Sta = Math.Min(f.MaxSta, f.Sta + 3 * seconds);
         f.RestSince = 0;
