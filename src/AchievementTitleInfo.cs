@@ -52,7 +52,7 @@ public struct AchievementTitleInfo
 
         this.IsHave = _Data.completed;
 
-        if ( SystemInfo.deviceType != DeviceType.Handheld )
+        if ( SystemInfo.deviceType == DeviceType.Handheld )
         {
             this.IsIncremental = GooglePlayGames.PlayGamesPlatform.Instance.GetAchievement( _Data.id ).IsIncremental;
             this.tName = GooglePlayGames.PlayGamesPlatform.Instance.GetAchievement( _Data.id ).Name;
