@@ -49,7 +49,11 @@ public class AdManager : MonoBehaviour
 
     public bool Init()
     {
+#if UNITY_IOS
+        gameId = iosGameId;
+#else
         gameId = androidGameId;
+#endif
 
         if (string.IsNullOrEmpty(gameId))
         {
@@ -110,6 +114,8 @@ public class AdManager : MonoBehaviour
         if (!Advertisement.isSupported)
         {
             ArchLogger.Warning("Unable to initialize Unity Ads. Platform not supported.");
+            MonoBehaviourInstance<Lobby_Request_Manager>.inst.LoadingOff();
+            yield break;
         }
 
         if (!Advertisement.isInitialized)
@@ -122,12 +128,13 @@ public class AdManager : MonoBehaviour
             Fetch();
         }
 
-        while (!Advertisement.isInitialized)
+        float deadline = Time.realtimeSinceStartup + waitSec;
+        while (!Advertisement.isInitialized && Time.realtimeSinceStartup < deadline)
         {
             yield return new WaitForEndOfFrame();
         }
 
-        while (!Advertisement.IsReady(zoneId))
+        while (!Advertisement.IsReady(zoneId) && Time.realtimeSinceStartup < deadline)
         {
             yield return new WaitForEndOfFrame();
         }
