@@ -98,7 +98,10 @@ public class ArchAndroidPermissions
         using (var unityInterface = new AndroidJavaClass("com.brinovan.utils.UnityInterface"))
         {
             // The helper's int is cast directly to StatusResponse with no range check.
-            return (StatusResponse)unityInterface.CallStatic<int>("getPermissionStatus", GetArchActivity(), permission);
+            using (AndroidJavaObject activity = GetArchActivity())
+            {
+                return (StatusResponse)unityInterface.CallStatic<int>("getPermissionStatus", activity, permission);
+            }
         }
     }
 
@@ -107,7 +110,10 @@ public class ArchAndroidPermissions
         using (var unityInterface = new AndroidJavaClass("com.brinovan.utils.UnityInterface"))
         {
             // Only starts the request and returns nothing. Outcomes come back as a string message.
-            unityInterface.CallStatic("requestPermission", GetArchActivity(), permissions);
+            using (AndroidJavaObject activity = GetArchActivity())
+            {
+                unityInterface.CallStatic("requestPermission", activity, permissions);
+            }
         }
     }
 
@@ -116,7 +122,7 @@ public class ArchAndroidPermissions
     /// </summary>
     public bool GetAndroidShouldShowPermissionRationale(string permission)
     {
-        AndroidJavaObject activity = GetArchActivity();
+        using (AndroidJavaObject activity = GetArchActivity())
         using (var unityInterface = new AndroidJavaClass("com.brinovan.utils.UnityInterface"))
         {
             return unityInterface.CallStatic<bool>("shouldShowRequestPermissionRationale", activity, permission);
@@ -235,7 +241,7 @@ public class ArchAndroidLibsBridge : SingletonMonoBehaviour<ArchAndroidLibsBridg
             {
                 using (var activity = jb.GetStatic<AndroidJavaObject>("activity"))
                 {
-                    unityInterface.CallStatic("share", handline, subject, text);
+                    unityInterface.CallStatic("share", activity, handline, subject, text);
                 }
             }
         }
