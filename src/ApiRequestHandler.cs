@@ -282,7 +282,7 @@ public class ApiRequestHandler : SingletonMonoBehaviour<ApiRequestHandler>
         if(string.IsNullOrEmpty(msg))
             msg = LocalizationDB.Dynamic("새로운 버전으로 업데이트가 필요합니다.");
         
-        PopUpControl.inst.Error(LocalizationDB.Dynamic("알림"), LocalizationDB.Dynamic("새로운 버전으로 업데이트가 필요합니다."), GameUtil.OpenStore);
+        PopUpControl.inst.Error(LocalizationDB.Dynamic("알림"), msg, GameUtil.OpenStore);
     }
 
     void OnTimedOut()
