@@ -87,6 +87,8 @@ public class AssetBundleManager : SingletonMonoBehaviour<AssetBundleManager>
 
     public void DeleteAllAsset()
     {
+        if (null == AllAssetBundleInfos) return;
+
         foreach (AssetBundle bundle in AllAssetBundleInfos)
         {
             bundle.Delete();
