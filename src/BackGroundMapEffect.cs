@@ -197,11 +197,23 @@ public class BackGroundMapEffect : MonoBehaviourInstance<BackGroundMapEffect> {
 		BackGround.sprite = null;
 	}
 
+	Sprite createdSprite;
+	Sprite CreateBGSprite(Texture2D texture){
+		if (createdSprite != null) {
+			Destroy (createdSprite);
+		}
+		createdSprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+		return createdSprite;
+	}
+
 	public void ChangeBackGround(int mapType) {
 		if (shader.IsUsingShader2) {
+			hasPendingMap = true;
+			pendingMapType = mapType;
 			StartCoroutine (WaitingChange (mapType));
 			return;
 		}
+		hasPendingMap = false;
 		ArchLogger.Debug ("[Background] ChangeBackGround = {0}", mapType);
 		FieldTypeData data = GameDB.fieldType.Find (mapType);
 		currentField = data;
@@ -216,7 +228,7 @@ public class BackGroundMapEffect : MonoBehaviourInstance<BackGroundMapEffect> {
 
 		textureDayTime = AssetBundleManager.Instance.LoadFrom<Texture2D> ("Background", data.MapCode);
 		shader.SetTexture ("_MainTex", textureDayTime);
-		BackGround.sprite = Sprite.Create (textureDayTime, new Rect (0, 0, textureDayTime.width, textureDayTime.height), new Vector2(0.5f, 0.5f));
+		BackGround.sprite = CreateBGSprite (textureDayTime);
 		var size = BackGround.sprite.bounds;
 		float w = bgRect.width/size.size.x;
 		float h = bgRect.height/size.size.y;
@@ -294,8 +306,12 @@ public class BackGroundMapEffect : MonoBehaviourInstance<BackGroundMapEffect> {
 	}
 
 	bool isBlendingNight;
+	float blendNightTarget;
+	bool hasPendingMap;
+	int pendingMapType;
 	IEnumerator BlendNight(float toAmount, float duration){
 		isBlendingNight = true;
+		blendNightTarget = toAmount;
 		float currentDuration = 0;
 		float timeValue = 0;
 		if(duration > 0f){ timeValue = 1 / duration; }
@@ -374,6 +390,7 @@ public class BackGroundMapEffect : MonoBehaviourInstance<BackGroundMapEffect> {
 				wasShownResult = true;
 				currentSequence = SequenceBG.None;
 				StopAllCoroutines ();
+				RestartStoppedRoutines ();
 				InitLamp (0);
 				Init ();
 				SearchManager.inst.End ();
@@ -383,8 +400,19 @@ public class BackGroundMapEffect : MonoBehaviourInstance<BackGroundMapEffect> {
 
 	public void CancelSearch(){
 		StopAllCoroutines ();
+		RestartStoppedRoutines ();
 		InitLamp (0);
 		Init ();
+	}
+
+	void RestartStoppedRoutines(){
+		if (isBlendingNight) {
+			isBlendingNight = false;
+			StartCoroutine (BlendNight (blendNightTarget, 2));
+		}
+		if (hasPendingMap) {
+			StartCoroutine (WaitingChange (pendingMapType));
+		}
 	}
 
 	void MoveLamp(float searchTimeScale){
@@ -433,7 +461,7 @@ public class BackGroundMapEffect : MonoBehaviourInstance<BackGroundMapEffect> {
 	IEnumerator Walk1(float timeScale){
 		float currentTime = 0;
 		float duration = 0.7f*timeScale;					// shader lens dist 1 이동 소요 시간 ( 120배 빠르기 )
-		float startBlendTime = duration * 0.643f*timeScale;	// 0.45f : blend 시작 시점 (Duration 70%)
+		float startBlendTime = duration * 0.643f;	// 0.45f : blend 시작 시점 (Duration 70%)
 		float timeValue = 0;
 		if(duration > 0f){ timeValue = 1 / duration; }
 
@@ -584,7 +612,7 @@ public class BackGroundMapEffect : MonoBehaviourInstance<BackGroundMapEffect> {
 					texture = textureDayTime;
 				}
 				shader.SetTexture ("_MainTex", texture);
-				BackGround.sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+				BackGround.sprite = CreateBGSprite (texture);
 			}
 		} else {
 			shader.SetShader (false);
@@ -596,7 +624,7 @@ public class BackGroundMapEffect : MonoBehaviourInstance<BackGroundMapEffect> {
 				shader.SetFloat ("_NightAmount", 0);
 			}
 			shader.SetTexture ("_MainTex", textureDayTime);
-			BackGround.sprite = Sprite.Create (textureDayTime, new Rect (0, 0, textureDayTime.width, textureDayTime.height), new Vector2(0.5f, 0.5f));
+			BackGround.sprite = CreateBGSprite (textureDayTime);
 		}
 	}
 
