@@ -90,10 +90,11 @@ public class BackKeyControl : MonoBehaviourInstance<BackKeyControl>
 
 			case BackKeyStatus.QUIT:
 				ArchLogger.Debug("[BackKey] QUIT[" + Lobby_WaitRoom.Instance.Wait_Room_Status + "]");
-				if (!PopUpControl.inst.gameObject.activeSelf)
+				if (!PopUpControl.inst.gameObject.activeSelf && !Lobby_WaitingMatch.Instance.IsWaiting())
 				{
 					PopUpControl.inst.TwoButtonAlert(LocalizationDB.Dynamic("종료"), LocalizationDB.Dynamic("게임을 종료하시겠습니까?"), Lobby_Main.Instance.QuitApplication, null);
 					GlobalData.BackKeyStatusInScence = BackKeyStatus.CLOSE;
+					break;
 				}
 
 				if (MonoBehaviourInstance<LayerControl>.Instance.layerList.Count > 0)
@@ -179,7 +180,7 @@ public class BackKeyControl : MonoBehaviourInstance<BackKeyControl>
 					}
 					else
 					{
-						ArchLogger.Debug("[BackKey] CLOSE 2 [" + Lobby_WaitRoom.Instance.Wait_Room_Status + "]");
+						ArchLogger.Debug("[BackKey] CLOSE 2 [" + (Lobby_WaitRoom.Instance != null ? Lobby_WaitRoom.Instance.Wait_Room_Status.ToString() : "null") + "]");
 
 						if (PopUpControl.inst.gameObject.activeSelf)
 						{
