@@ -18,6 +18,8 @@ public class BattleManager : SingletonMonoBehaviour<BattleManager>
 
 	private BattleManager.Sequence currentSequence = BattleManager.Sequence.None;
 
+	private Coroutine battleSequenceCoroutine;
+
 	public BattleManager()
 	{
 		this.battleActionLogger = new BattleActionLogger();
@@ -152,7 +154,7 @@ public class BattleManager : SingletonMonoBehaviour<BattleManager>
 				Ingame_Socket.Instance.ShowSkillEffect(confirmEffData.GetSkillName());
 			}
 		}
-		base.StartCoroutine(this.BattleSequence(myResult, enemyResult, items, enemyNameForLog, weaponType));
+		this.battleSequenceCoroutine = base.StartCoroutine(this.BattleSequence(myResult, enemyResult, items, enemyNameForLog, weaponType));
 	}
 
 	private bool IsAttackSucceed(FightResult fightResult)
@@ -288,6 +290,11 @@ public class BattleManager : SingletonMonoBehaviour<BattleManager>
 		}
 		if (this.currentSequence < BattleManager.Sequence.PostProcess)
 		{
+			if (this.battleSequenceCoroutine != null)
+			{
+				base.StopCoroutine(this.battleSequenceCoroutine);
+				this.battleSequenceCoroutine = null;
+			}
 			this.PostProcessBattle(this.savedMyResult, this.savedEnemyResult);
 		}
 		MonoBehaviourInstance<BattleCharacter>.inst.EndBattle(delegate

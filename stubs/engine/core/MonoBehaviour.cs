@@ -45,6 +45,7 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) { Stop(c => c.method == methodName); }
         public void StopCoroutine(IEnumerator routine) { Stop(c => c.routine == routine); }
+        public void StopCoroutine(Coroutine routine) { Stop(c => c == routine); }
         public void StopAllCoroutines() { Stop(c => true); }
 
         void Stop(Predicate<Coroutine> match)
