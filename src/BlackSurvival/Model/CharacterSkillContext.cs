@@ -193,6 +193,7 @@ namespace BlackSurvival.Model
             {
                 StartCooltime(skillStatus.remainCooltime);
             }
+            UpdateStatus();
         }
 
         private void StartCooltime(float cooltime)
@@ -208,7 +209,7 @@ namespace BlackSurvival.Model
         {
             if (isCooltimeRunning && cooltime > 0) {
                 cooltime -= tick;
-                if (cooltime < 0) {
+                if (cooltime <= 0) {
                     cooltime = 0;
                     OnFinishCooltime();
                 }
@@ -216,7 +217,7 @@ namespace BlackSurvival.Model
 
             if (isDurationRunning && duration > 0) {
                 duration -= tick;
-                if (duration < 0) {
+                if (duration <= 0) {
                     duration = 0;
                     OnFinishDuration();
                 }
