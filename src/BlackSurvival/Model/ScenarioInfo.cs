@@ -37,7 +37,7 @@ namespace BlackSurvival.Model
             }
             catch
             {
-                for (var i = 0; i < LobbyResult.taskSummaries.Count; i++)
+                for (var i = 0; LobbyResult.taskSummaries != null && i < LobbyResult.taskSummaries.Count; i++)
                 {
                     ArchLogger.Error("리스트 : {0}" + LobbyResult.taskSummaries[i].taskNum);
                 }
