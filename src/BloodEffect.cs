@@ -100,7 +100,7 @@ public class BloodEffect : Ingame_Panel<BloodEffect>
 	{
         bool isDeadBefore = false;
         
-        if(this.curHealthStatus > HealthStatus.SLIGHT)
+        if(this.curHealthStatus >= HealthStatus.SLIGHT)
         {
             isDeadBefore = true;
         }
