@@ -286,6 +286,6 @@ public class CastingUI : MonoBehaviourInstance<CastingUI> {
     }
 
     private void RefreshRemainTime() {
-        this.lbRestTime.text = string.Format("{0:00}:{1:00}", (int)(remainRestTime / 60), (int)(Mathf.CeilToInt(remainRestTime % 60)));
+        this.lbRestTime.text = string.Format("{0:00}:{1:00}", Mathf.CeilToInt(remainRestTime) / 60, Mathf.CeilToInt(remainRestTime) % 60);
     }
 }
