@@ -35,7 +35,7 @@ public class CharAnimationControl : MonoBehaviour
 	{
 		if (MaxIdleCount == 1)
 			return 1;
-		return Random.Range(1, MaxIdleCount);
+		return Random.Range(1, MaxIdleCount + 1);
 	}
 
 }
