@@ -366,7 +366,7 @@ public class ChattingManager : Ingame_Panel<ChattingManager> {
 			tween.PlayForward();
 		}
 
-		if (IsOpened() && opened) {
+		if (IsOpened() && opened && tween != null) {
             tween.transform.localPosition = new Vector3(0f, -44f, 0f);
 			tween.transform.DOLocalMoveY(0f, 0.05f);
 		}
