@@ -37,7 +37,7 @@ namespace Crosstales.BadWord
 
             string resultText = BadWordManager.ReplaceAll(_inputText, new string[] { sourceName });
 
-            if (resultText.Contains("*"))
+            if (resultText != _inputText)
             {
                 Result = true;
             }
