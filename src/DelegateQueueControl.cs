@@ -80,7 +80,7 @@ public class DelegateQueueControl : MonoBehaviour
 
 	public void EnqueByTimeTable()
 	{
-		if (IsEndExcute && queue.Count > 0)
+		if (IsEndExcute && queue.Count > 0 && isActiveAndEnabled)
 		{
 			IsEndExcute = false;
 
@@ -119,15 +119,15 @@ public class DelegateQueueControl : MonoBehaviour
 
 	public void DequeueSceanrioStep()
 	{
-		if (queue.Count < 2)
-		{
-			IsEndExcute = true;
-		}
 		Entry entry = queue.Dequeue();
 		entry._method.Invoke(entry._targetObj, entry._params);
 		if (queue.Count > 0 && isActiveAndEnabled)
 		{
 			StartCoroutine(ExcuteEnqueByTimeTable());
+		}
+		else
+		{
+			IsEndExcute = true;
 		}
 	}
 }
