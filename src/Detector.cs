@@ -43,6 +43,8 @@ public class ArchHackProcessDetector
         foreach (var hackProcessName in array)
         {
             Process[] processes = Process.GetProcessesByName(hackProcessName);
+            foreach (var process in processes)
+                process.Dispose();
             
             if(processes.Length > 0)
             {
@@ -397,11 +399,13 @@ public class RootedDeviceDetector
         }
         catch (System.Exception)
         {
+            process.Dispose();
             return false;
         }
 
         string stdout = process.StandardOutput.ReadToEnd();
         process.WaitForExit();
+        process.Dispose();
         if (string.IsNullOrEmpty(stdout))
         {
             return false;
@@ -425,6 +429,7 @@ public class RootedDeviceDetector
 
         string output = process.StandardOutput.ReadToEnd();
         process.WaitForExit();
+        process.Dispose();
 
         return output;
     }
