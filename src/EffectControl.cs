@@ -7,7 +7,7 @@ public static class EffectControl
     public static void Init_Obj_Before_Play(GameObject _gameObject, int _sizeX =0 , int _szieY = 0)
     {
         _gameObject.SetActive(false);
-        _gameObject.transform.localPosition = Vector3.one;
+        _gameObject.transform.localPosition = Vector3.zero;
         _gameObject.transform.localRotation = Quaternion.Euler(0, 0, 0);
         _gameObject.transform.localScale = Vector2.one;
 
