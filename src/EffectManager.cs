@@ -260,13 +260,17 @@ public class EffectManager : Ingame_Panel<EffectManager> {
 		{
 			HitSprite.alpha = 0.4f;
 			HitSprite.spriteName = "Fx_Battle_Attacked";
-			StartCoroutine(IeHitEffect());
+			StopCoroutine("IeAttackEffect");
+			StopCoroutine("IeHitEffect");
+			StartCoroutine("IeHitEffect");
 		}
 		else
 		{
 			HitSprite.alpha = 0f;
 			HitSprite.spriteName = "Fx_Battle_Hit";
-			StartCoroutine(IeAttackEffect());
+			StopCoroutine("IeHitEffect");
+			StopCoroutine("IeAttackEffect");
+			StartCoroutine("IeAttackEffect");
 		}
     }
 
@@ -462,7 +466,8 @@ public class EffectManager : Ingame_Panel<EffectManager> {
 	public void OnStartGetExpEffect()
 	{
 		SoundManager.Instance.PlaySoundFX(SoundFXType.SEARCH_EXP);
-		StartCoroutine(ExpEffect());
+		StopCoroutine("ExpEffect");
+		StartCoroutine("ExpEffect");
 	}
 	
 	void SetCoinPos(int nSelect)
