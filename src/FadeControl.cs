@@ -118,13 +118,15 @@ public class FadeControl : MonoBehaviour {
 
         if (!onFadeEffect)
         {
+            if (!gameObject.activeSelf)
+                gameObject.SetActive(true);
             return;
         }
         if(isSoundOn && SoundManager.Instance != null)
             SoundManager.Instance.PlaySoundFX(SoundFXType.UI_POPUP_OPEN);
+		IsFading = true;
         if (!gameObject.activeSelf)
             gameObject.SetActive(true);
-		IsFading = true;
 		InitAlphaAtFadeStart(0f);
 		
 		SetFinishCallBack(Event_Target_Class_Fade_In, Method_Onfinished_Fade_In, null);
