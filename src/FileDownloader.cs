@@ -179,11 +179,11 @@ public class FileDownloader : MonoBehaviour
 
     public static bool DownloadFile(string url, string path, DownloadType downloadType = DownloadType.DOWNLOAD, bool overwrite = true)
     {
-        string[] parts = url.Split(new char[] { '.' });
+        string[] parts = new Uri(url).AbsolutePath.Split(new char[] { '.' });
         Debug.Log("Extension :: " + parts[parts.Length - 1]);
         if (parts[parts.Length - 1] == "zip")
             downloadType = DownloadType.UNZIP;
-        else
+        else if (downloadType != DownloadType.UNZIP)
             downloadType = DownloadType.DOWNLOAD;
 
         RequestState rs = new RequestState();
