@@ -10,8 +10,8 @@ public class FrameChecker : MonoBehaviour
 	private Color color_Log;
 	private float msec;
 	private float fps;
-	private int w = Screen.width;
-	private int h = Screen.height;
+	private int w;
+	private int h;
 
 	public FrameChecker ()
 	{
@@ -19,6 +19,8 @@ public class FrameChecker : MonoBehaviour
 
 	void Start()
 	{
+		w = Screen.width;
+		h = Screen.height;
 		style = new GUIStyle();
 		style.alignment = TextAnchor.UpperLeft;
 		style.fontSize = h * 2 / 100;
