@@ -242,6 +242,7 @@ public class GM_BattleResult : MonoBehaviour
 			trapNameLabel.text = string.Format("[{0}]{1}[-]", GameDB.item.Find(trapCode).GetGradeColor(false), GameDB.item.GetItemName(trapCode));
 			deathMark.SetActive(isTrapDead);
 			number.text = string.Format("{0}", (int)damage);
+			number.gameObject.SetActive(true);
 		}
 
 	    public string GetSprite(int characterCode, int monsterCode)
