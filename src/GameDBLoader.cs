@@ -46,10 +46,15 @@ public class GameDBLoader : SingletonMonoBehaviour<GameDBLoader>
     private void AddEntry<TypeDB, TypeModel>(string key, Action<TypeDB> callback) where TypeModel : class
     {
         this.maxJobCount++;
+        GameDBPersist owner = this.persist;
         this.jobQueue.Enqueue(() =>
         {
             this.persist.Load<TypeModel>(key, (TypeModel data) =>
             {
+                if (owner != this.persist)
+                {
+                    return;
+                }
                 callback((TypeDB)Activator.CreateInstance(typeof(TypeDB), data));
                 this.concurrentJob--;
             });
@@ -80,6 +85,7 @@ public class GameDBLoader : SingletonMonoBehaviour<GameDBLoader>
     private IEnumerator _Load()
     {
         this.persist = new GameDBPersist();
+        GameDBPersist current = this.persist;
         this.jobQueue = new Queue<Action>();
 
 
@@ -144,6 +150,11 @@ public class GameDBLoader : SingletonMonoBehaviour<GameDBLoader>
 
         while (true)
         {
+            if (current != this.persist)
+            {
+                yield break;
+            }
+
             // Counts jobs already started, not finished. For example, with 9 jobs queued and 3
             // dequeued, the bar shows 3/9.
             var remainJobCount = this.maxJobCount - this.jobQueue.Count;
