@@ -401,7 +401,7 @@ public class GameInitializeEntry_InitApp : GameInitializeEntryBase
 
 		PopUpControl.inst.Error (LocalizationDB.Dynamic ("알림"), LocalizationDB.Dynamic ("리소스 다운로드에 실패했습니다.\\n네트워크 연결을 확인해주세요."),
 			() => {
-				UnityEngine.Object.Destroy (downloader);
+				UnityEngine.Object.Destroy (downloader.gameObject);
 				progress.SetProgressValue (1);
 
 				if (initResult != null) {
