@@ -28,16 +28,18 @@ public class GameInitializeEntry_Login : GameInitializeEntryBase
             cb(false);
             return;
         }
-        GlobalData.RemoveUserNum();       
 
         RequestDelegate.request(UserApi.checkUserNum(userNum), (RequestDelegateError err, UserApi.LoginResult res) =>
         {
             if (err != null)
             {
+                if (err.type == RequestDelegateError.Type.ClientError)
+                    GlobalData.RemoveUserNum();
                 progress.SetSubTitle(LocalizationDB.Dynamic("재시도중. 네트워크 연결을 확인해주세요."));
                 DelayCall(TryLogin);
                 return;
             }
+            GlobalData.RemoveUserNum();
             if (res.userIdentity != null && res.userIdentity.authProvider == AuthProvider.NONE)
             {
                 cb(true);
@@ -209,7 +211,7 @@ public class GameInitializeEntry_Login : GameInitializeEntryBase
         }
 
         ArchLogger.Log("[SceneTitle.RequestLogin] Success: SeveUserNum {0}", res.user.userNum);
-        ArchLogger.DebugHighlight(res.userIdentity.authProvider.ToString());
+        ArchLogger.DebugHighlight(res.userIdentity != null ? res.userIdentity.authProvider.ToString() : string.Empty);
         LobbyResult.userLoginInfo.userIdentity = res.userIdentity;
         LobbyResult.shardNum = res.user.shardNum;
         LobbyResult.SetUser(res.user);

@@ -170,4 +170,29 @@ public class NetworkTests : IDisposable
         Assert.Equal(key, (string)session["sessionKey"]);
         Assert.Equal(ApiConstants.AppClientVersion, (string)session["appVersion"]);
     }
+
+    // A guest's check that meets a server failure is asked again, and the guest still signs in as the guest.
+    [Fact]
+    public void AFailedGuestCheckIsAskedAgainForTheSameGuest()
+    {
+        int checks = 0;
+        Serve(req =>
+        {
+            if (req.Path == "/users/77/check")
+                return checks++ == 0 ? LoopbackServer.Reply.Text("down", 500)
+                    : LoopbackServer.Reply.Api(JToken.Parse("{'session':{'shardNum':1,'sessionKey':'old'},'userIdentity':{'unm':77,'apd':0}}"));
+            return LoopbackServer.Reply.Api(JToken.Parse("{'session':{'shardNum':2,'sessionKey':'new'},'userIdentity':{'unm':77,'apd':0},"
+                + "'user':{'unm':77,'sdn':2,'nnm':'guest'},'encryptedUserNum':'enc-77'}"));
+        });
+        PlayerPrefs.SetInt("UserNum", 77);
+        LobbyResult.userLoginInfo = null;
+
+        var entry = new GameInitializeEntry_Login();
+        entry.Init(SingletonMonoBehaviour<GameInitializeHelper_Mono>.Instance, new InitializeProgressUIDelegate());
+        entry.Start();
+        Assert.True(LoopbackServer.StepUntil(entry.IsDone), string.Join(", ", server.Requests.Select(x => x.Path)));
+
+        Assert.Equal(new[] { "/users/77/check", "/users/77/check", "/users/authenticate" }, server.Requests.Select(x => x.Path));
+        Assert.Equal((int)AuthProvider.NONE, (int)JObject.Parse(server.Requests[2].Body)["authProvider"]);
+    }
 }
