@@ -302,7 +302,7 @@ public class GameOverEffect : Ingame_Panel<GameOverEffect>
 		}
 		finally
 		{
-			this.SetLabelDeadInfoText(text);
+			this.lbDeadReason.text = text;
 		}
 	}
 
