@@ -154,7 +154,7 @@ public static class GlobalData
 
     public static void UnbindAtlasTexture(Material targetMaterial)
     {
-        if (AttackEffect != null && AttackEffect.mainTexture != null)
+        if (targetMaterial == null || targetMaterial.mainTexture == null)
             return;
 
         Resources.UnloadAsset(targetMaterial.mainTexture);
@@ -205,6 +205,7 @@ public static class GlobalData
         UnbindAtlasTexture(EventEffect);
         UnbindAtlasTexture(IngameUI_1st);
         UnbindAtlasTexture(IngameUI_2nd);
+        UnbindAtlasTexture(IngameUI_3rd);
 
         Resources.UnloadUnusedAssets();
     }
