@@ -178,7 +178,7 @@ public class Ingame_AliveList : Ingame_Panel<Ingame_AliveList>
                      {
                             var span = DateTime.Now - MeetTime;
                             ArchLogger.Debug("Span :: " + span.Value.Seconds);
-                            SetLabelMeetInfo(span.Value.Minutes, ShowMap);
+                            SetLabelMeetInfo((int)span.Value.TotalSeconds, ShowMap);
                      }
               }
                
