@@ -950,7 +950,7 @@ public class Ingame_Basic : Ingame_Panel<Ingame_Basic>
 		this.sprStaminaBar.gameObject.SetActive(this.CheckStaminaEffect(this.beforeStaminaPoint - _Current));
 		this.beforeStaminaPoint = _Current;
 		this.lbStaminaValue.text = string.Format("{0} / {1}", (int)_Current, (int)_Max);
-		this.fStaminaPercent = (float)((float)this.CurrentStaminaPoint / (float)this.MaxStaminaPoint);
+		this.fStaminaPercent = (float)((float)_Current / (float)this.MaxStaminaPoint);
 		this.MoveStaminaBar(this.fStaminaPercent);
 	}
 
@@ -1349,6 +1349,8 @@ public class Ingame_Basic : Ingame_Panel<Ingame_Basic>
 			eventManager13.OnUpdateEquipFamiliarity = (IngameEventManager.FamiliarityEvent)Delegate.Remove(eventManager13.OnUpdateEquipFamiliarity, new IngameEventManager.FamiliarityEvent(this.SetFamiliarity));
 			IngameEventManager eventManager14 = Ingame.inst.eventManager;
 			eventManager14.OnUpdateCharacterOffenceAndDeffence = (IngameEventManager.UpdateCharacterOffenceAndDeffenceHandler)Delegate.Remove(eventManager14.OnUpdateCharacterOffenceAndDeffence, new IngameEventManager.UpdateCharacterOffenceAndDeffenceHandler(this.UpdateBattleAbility));
+			Ingame.inst.eventManager.OnStatusEffectActivated -= new IngameEventManager.StatusEffectHandler(this.CheckDebugEffect);
+			Ingame.inst.eventManager.OnStatusEffectDeactivated -= new IngameEventManager.StatusEffectTypeHandler(this.RemoveDebufMsg);
 		}
 		this.myCharacter.mainTexture = null;
 	}
@@ -1450,6 +1452,7 @@ public class Ingame_Basic : Ingame_Panel<Ingame_Basic>
 			this.FieldSkillIcon.spriteName = icon;
 			break;
 		case SkillActivateType.Combat:
+			this.CombatSpecialty = data;
 			this.CombatSkillName = name;
 			this.lbCombatSkillBtn.text = this.CombatSkillName;
 			this.CombatSkillIcon.spriteName = icon;
@@ -2145,9 +2148,10 @@ public class Ingame_Basic : Ingame_Panel<Ingame_Basic>
 			return;
 		}
 		bool flag = itemData.IsStackableItem();
+		bool merged = false;
 		for (int i = 0; i < this.MaxInvenCount; i++)
 		{
-			if (this.InventoryItems[i].item == 0)
+			if (this.InventoryItems[i] == null || this.InventoryItems[i].item == 0)
 			{
 				this.InventoryItems[i] = _NewItem;
 				break;
@@ -2157,11 +2161,12 @@ public class Ingame_Basic : Ingame_Panel<Ingame_Basic>
 				if (this.InventoryItems[i].item == _NewItem.item)
 				{
 					this.InventoryItems[i].quantity += _NewItem.quantity;
+					merged = true;
 					break;
 				}
 			}
 		}
-		if (Ingame.inst.player.inventory.FieldItems != null)
+		if (Ingame.inst.player.inventory.FieldItems != null && !merged)
 		{
 			if (!Ingame.inst.player.inventory.FieldItems.Contains(_NewItem))
 			{
