@@ -325,13 +325,15 @@ public class Ingame_Corpse : Ingame_Panel<Ingame_Corpse>
 		{
 			EnemySkin = 0;
 
-			Ingame_Socket.Instance.AbandonDeadEnemy();
+			if (null != Ingame_Socket.Instance)
+				Ingame_Socket.Instance.AbandonDeadEnemy();
 		}
         else if (MonsterType != 0)
         {
             MonsterType = 0;
 
-            Ingame_Socket.Instance.AbandonDeadMonster();
+            if (null != Ingame_Socket.Instance)
+                Ingame_Socket.Instance.AbandonDeadMonster();
         }
 	}
 
