@@ -52,14 +52,16 @@ public class Ingame_MainCollider : MonoBehaviourInstance<Ingame_MainCollider>
 	{
 		Singleton<IngamePanelManager>.inst.closeAllPopupPanel();
 		
-		this.gameObject.SetActive(false);
+		if (this.gameObject.activeSelf)
+			SetActiveMainCollider(false);
 	}
 
 	public void CloseAllPanel()
 	{
 		Singleton<IngamePanelManager>.inst.closeAll();
 		
-		this.gameObject.SetActive(false);
+		if (this.gameObject.activeSelf)
+			SetActiveMainCollider(false);
 	}
 	
 }
