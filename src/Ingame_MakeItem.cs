@@ -439,6 +439,14 @@ public class Ingame_MakeItem : Ingame_Panel<Ingame_MakeItem>
 			UpdateSearchListPage(0);
 			
 		}
+		else
+		{
+			SearchMaxPage = 1;
+			for (int i = 0; i < Circle.Length; i++)
+				Circle[i].SetActive(false);
+			SearchCurPage = 0;
+			UpdateSearchListPage(0);
+		}
 		
 	}
 	
@@ -934,8 +942,8 @@ public class Ingame_MakeItem : Ingame_Panel<Ingame_MakeItem>
 		{
 			for(int i = 2; i < placeCount; i++)
 			{
-				PlacedItemData.Entry entry = placedData.AtIndex(i);
-				dropPlaceNames.Add(entry.GetFieldName());
+				PlacedItemData.Entry entry = placedData.AtIndexExclude(i, Ingame.inst.game.GetRestrictedFieldTypes());
+				if(entry != null) dropPlaceNames.Add(entry.GetFieldName());
 			}
 		}
 		
@@ -1457,7 +1465,6 @@ public class Ingame_MakeItem : Ingame_Panel<Ingame_MakeItem>
 		{
 			if(SearchObjects[checkArray].GetItemData() != null)
 			{
-				EnqueueItem();
 				OnOpenItemTree(SearchObjects[checkArray].GetItemData());
 			}
 			else
