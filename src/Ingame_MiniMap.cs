@@ -70,11 +70,13 @@ public class Ingame_MiniMap : Ingame_Panel<Ingame_MiniMap>
 
             PositionMark.gameObject.SetActive(false);
 
-            SetupMapStatus(FieldStatus.Normal, false);
-
             skillIconPos = new Dictionary<MinimapSkillType, Transform>();
             skillIconDepth = new Dictionary<int, Transform>();
             grid_count = 0;
+            this.namePosition = this.mapName.transform.localPosition;
+            this.panelAppend = 24;
+
+            SetupMapStatus(FieldStatus.Normal, false);
 
             mapName.effectStyle = UILabel.Effect.Outline8;
             var bounds = this.mapName.CalculateBounds();
@@ -467,8 +469,8 @@ public class Ingame_MiniMap : Ingame_Panel<Ingame_MiniMap>
         {
             FieldMapSkillIcon icon = SkillObjects[key].Find(data => data.GetSkillType() == type);
             SkillObjects[key].Remove(icon);
-            CurrentFieldStatus[key].RemoveSkillIcon(type);
             DestroyImmediate(icon.gameObject);
+            CurrentFieldStatus[key].RemoveSkillIcon(type);
         }
     }
 
@@ -538,6 +540,8 @@ public class Ingame_MiniMap : Ingame_Panel<Ingame_MiniMap>
 
         for (int i = 0; i < enemyInformations.Count; i++)
         {
+            if (aiCharacters.Count < enemyInformations[i].lastEncounteredFieldType)
+                continue;
             if (enemyFindInField[enemyInformations[i].lastEncounteredFieldType] == 1)
             {
                 aiCharacters[enemyInformations[i].lastEncounteredFieldType - 1].alpha = 1;
