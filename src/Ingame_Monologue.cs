@@ -160,6 +160,11 @@ public class Ingame_Monologue : MonoBehaviour
         GetMonoTitle    = LocalizationControl.GetTextData( eTextPath_01.Game_Log, eTextPath_02.Logue_Search, textKeyTitle );
         GetMonoSubTitle = LocalizationControl.GetTextData( eTextPath_01.Game_Log, eTextPath_02.Logue_Search, textKeySubTitle );
 
+        monologueLifeTime = FADE_OUT_DELAY_TIME;
+
+        // 위치 조정 X
+        lbMonologueTitle.transform.localPosition = new Vector2( 0.0f, MONO_TITLE_BASIC_POSITION_Y );
+
         // 모노로그 텍스트 설정
         lbMonologueTitle.text     = GetMonoTitle;
         lbMonologueSubstance.text = GetMonoSubTitle;
