@@ -89,7 +89,7 @@ public class Ingame_Panel<T> : MonoBehaviour, Ingame_Panel_Interface where T : I
 		{
 			Debug.LogError( "MonoBehaviourInstance could not make duplicated instance" );
 
-			_instance = this as T;
+			Destroy( this );
 
 			return;
 		}
