@@ -1010,7 +1010,7 @@ public class Ingame_Result : Ingame_Panel<Ingame_Result>
 
     private void SetRewardImg()
     {
-        SetRewardImg(Result_Status.SCENARIO);
+        SetRewardImg(ResultStatus);
     }
 
     private void SetRewardImg(Result_Status status)

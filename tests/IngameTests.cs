@@ -288,6 +288,7 @@ public class IngameTests
 			int level = BattleRoom.Level(me);
 			KeyValuePair<int, float> top = me.Mastery.MaxBy(m => m.Value);
 			string result = GiveUpToLobby(session);
+			Assert.Matches(@"sprite Common_League\b", result); // a versus result's reward icon
 			Assert.Matches(@"몬스터 킬""\s+Label_Value  label ""1""", result);
 			Assert.Matches(@"Label_NickName  label ""Tester""[\s\S]*?Label_Level\s+Label_Value  label """ + level + @"""\s+Label_Skill  label """
 				+ ((BlackSurvival.Model.WeaponType)top.Key).GetName() + @"""\s+Label_Value  label """ + (int)top.Value + @"""[\s\S]*?Label_MobKill\s+Label_KillCount  label ""1""", result);
