@@ -3043,9 +3043,9 @@ public class Ingame_Socket : MonoBehaviour{
                             break;
                         case BattleActionErrorType.DEAD_CHARACTER:
                             {
+                                RealError = true;
                                 StartCoroutine(WaitDequeNotifications(delegate ()
                                 {
-                                    RealError = true;
                                     if (GlobalData.ModeStatus != GameMode.PLAYEND)
                                     {
                                         if(BanExitResult == false)
@@ -3372,6 +3372,7 @@ public class Ingame_Socket : MonoBehaviour{
         ingameClientComp.ReviveForPractice((req, result) => {
             if (result == null)
             {
+                SetMovingMap(false);
                 DebugIngameRequestFailed(req, "reviveForPractice");
                 return;
             }
