@@ -109,6 +109,11 @@ public class IntroEffect : MonoBehaviourInstance<IntroEffect>
 		else
 		{
 			isPlayingIntro = false;
+			if (Ingame_Socket.Instance == null)
+			{
+				ArchLogger.Error("[IntroEffect.Start] socket is null");
+				return;
+			}
 			Ingame_Socket.Instance.Ready(delegate(bool wasStarted)
 			{
 				if (wasStarted)
