@@ -20,7 +20,7 @@ public static class LanguageHelper
             case SystemLanguage.Basque:
                 twoLetterIso = "eu";			break;
             case SystemLanguage.Belarusian:
-                twoLetterIso = "by";			break;
+                twoLetterIso = "be";			break;
             case SystemLanguage.Bulgarian:
                 twoLetterIso = "bg";			break;
             case SystemLanguage.Catalan:
@@ -49,6 +49,8 @@ public static class LanguageHelper
                 twoLetterIso = "el";			break;
             case SystemLanguage.Hebrew:
                 twoLetterIso = "iw";			break;
+            case SystemLanguage.Hungarian:
+                twoLetterIso = "hu";			break;
             case SystemLanguage.Icelandic:
                 twoLetterIso = "is";			break;
             case SystemLanguage.Indonesian:
