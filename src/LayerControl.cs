@@ -167,7 +167,7 @@ public class LayerControl : MonoBehaviourInstance<LayerControl>
 
     bool IsLayerExistByIndex( int _index)
     {
-        if (layerList.Count > _index)
+        if (_index >= 0 && layerList.Count > _index)
             return true;
         else
             return false;
