@@ -275,7 +275,8 @@ public class Lobby_Ani_Promotion : Lobby_Panel_Parent
 	{
 		transSubject.DOKill();
 		transSubjectFrame.DOKill();
-		sprClip.DOKill();
+		sprClip.transform.DOKill();
+		objLope.transform.DOKill();
 		
 		SoundManager.Instance.PlaySoundFX(SoundFXType.UPGRADE_START);
 		
@@ -628,7 +629,8 @@ public class Lobby_Ani_Promotion : Lobby_Panel_Parent
 		transSpinLight_Back.DOKill();		
 		
 		transSubject.DOKill();
-		sprClip.DOKill();
+		sprClip.transform.DOKill();
+		objLope.transform.DOKill();
 		sprSubjectEffect_White.DOKill();		
 		transSubjectFrame.DOKill();
 		sprCharProfileImg.DOKill();		
