@@ -251,6 +251,10 @@ public class Lobby_Data_Checker : MonoBehaviourInstance<Lobby_Data_Checker>
         }
         else
         {
+            if (!IsAutoPopUp)
+            {
+                return false;
+            }
             Lobby_UIData_Refresher.Instance.RefreshUIDataInMainCurrency();
             if (PopUpControl.inst.GetComponent<FadeControl>().IsFading)
             {
@@ -652,7 +656,7 @@ public class Lobby_Data_Checker : MonoBehaviourInstance<Lobby_Data_Checker>
         string result = string.Empty;
         TimeSpan _remainTimeSpan = TimeSpan.FromSeconds(_second);
 
-        if (_remainTimeSpan > TimeSpan.FromMinutes(1))
+        if (_remainTimeSpan >= TimeSpan.FromMinutes(1))
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(LocalizationDB.StringFormat("몇분남음", _remainTimeSpan.Minutes));
