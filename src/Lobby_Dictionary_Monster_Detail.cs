@@ -72,7 +72,7 @@ public class Lobby_Dictionary_Monster_Detail : Lobby_Panel_Parent {
         string placeString = string.Empty;
         for (int k = 0; k < data.Count; k++) {
             placeString += data[k].monsterPlaceDesc;
-            if (data.Count > 1 && k < 1) {
+            if (k < data.Count - 1) {
                 placeString += ", ";
             }
         }
