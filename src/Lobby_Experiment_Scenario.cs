@@ -73,6 +73,7 @@ public class Lobby_Experiment_Scenario : Lobby_Panel_Parent
     private GameObject currentLayer;
     public TouchGesture.GestureSettings gestureSetting;
     private TouchGesture touchGesture;
+    private int imageLoadingCount;
 
     #endregion
 
@@ -183,6 +184,18 @@ public class Lobby_Experiment_Scenario : Lobby_Panel_Parent
             // Left
             OnClickPrev();
         }));
+    }
+
+    private void OnDisable()
+    {
+        if (imageLoadingCount <= 0)
+            return;
+
+        for (; imageLoadingCount > 0; imageLoadingCount--)
+        {
+            Lobby_Request_Manager.Instance.LoadingOff();
+        }
+        touchGesture.SetEnabled(true);
     }
 
     #region Interface
@@ -761,13 +774,14 @@ public class Lobby_Experiment_Scenario : Lobby_Panel_Parent
             }
             var readList = LobbyResult.selectCharacterRecord.GetSelectList();
 
-            for (i = current_book_number * select_button_label.Count; i < readList.Count; i++)
+            int offset = current_book_number * select_button_label.Count;
+            for (i = 0; i < select_button_label.Count && i + offset < readList.Count; i++)
             {
-                SelectButtonGrayScale(select_button[i], !readList[i + current_book_number * select_button_label.Count]);
+                SelectButtonGrayScale(select_button[i], !readList[i + offset]);
 
-                if (!readList[i])
+                if (!readList[i + offset])
                 {
-                    string text = LobbyResult.selectCharacterRecord.GetString(i);
+                    string text = LobbyResult.selectCharacterRecord.GetString(i + offset);
 
                     if (string.IsNullOrEmpty(text))
                         continue;
@@ -1113,9 +1127,11 @@ public class Lobby_Experiment_Scenario : Lobby_Panel_Parent
 
         Lobby_Request_Manager.Instance.LoadingOn();
         touchGesture.SetEnabled(false);
+        imageLoadingCount++;
 
         StartCoroutine(LoadTexutureImage(url, page, tex =>
         {
+            imageLoadingCount--;
             callback(tex);
             Lobby_Request_Manager.Instance.LoadingOff();
             touchGesture.SetEnabled(true);
