@@ -96,7 +96,7 @@ public class Lobby_Fade : MonoBehaviourInstance<Lobby_Fade>
             to = 0f;
         }
 
-        while (currentDuration <= duration)
+        while (currentDuration < duration)
         {
             float t = currentDuration * timeValue;
 
@@ -107,6 +107,8 @@ public class Lobby_Fade : MonoBehaviourInstance<Lobby_Fade>
             yield return new WaitForEndOfFrame();
             currentDuration += Time.deltaTime;
         }
+
+        this.texture.alpha = to;
     }
 
     private IEnumerator StartFades(IEnumerator[] fade, Action callback)
@@ -118,17 +120,17 @@ public class Lobby_Fade : MonoBehaviourInstance<Lobby_Fade>
             yield return fade[i];
         }
 
-        if (callback != null)
-        {
-            callback();
-        }
-
         this.isFading = false;
 
 
-        if (this.fadeObject.activeSelf == true)
+        if (this.fadeObject.activeSelf == true && this.texture.alpha <= 0f)
         {
             this.fadeObject.SetActive(false);
+        }
+
+        if (callback != null)
+        {
+            callback();
         }
     }
 
