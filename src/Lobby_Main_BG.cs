@@ -104,7 +104,7 @@ public class Lobby_Main_BG : MonoBehaviour
 		this.objIntroBg_Top.transform.DOLocalRotate(new Vector3(0f, 0f, 6f), this.slowLastMoveTime, RotateMode.Fast);
 		this.objIntroBg_Bottom.transform.DOLocalRotate(new Vector3(0f, 0f, -7f), this.slowLastMoveTime, RotateMode.Fast);
 		this.objIntroBg_Top.transform.DOLocalMove(new Vector2(-696f, 469f), this.slowLastMoveTime, false);
-		this.objIntroBg_Bottom.transform.DOLocalMove(new Vector2(-464f, 62f), this.tearTime, false);
+		this.objIntroBg_Bottom.transform.DOLocalMove(new Vector2(-464f, 62f), this.slowLastMoveTime, false);
 		if (!isWaitingLobby)
 		{
 			SoundManager.Instance.StopSoundBGM();
