@@ -23,6 +23,9 @@ public class Lobby_Notice : Lobby_Panel_Parent
 
     private string ImgeLoadURL = string.Empty;
 
+    private int loadRequestId;
+    private Texture2D loadedTexture;
+
     public TouchGesture.GestureSettings GestureSetting;
     private TouchGesture touch;
 
@@ -146,17 +149,26 @@ public class Lobby_Notice : Lobby_Panel_Parent
     {
         MonoBehaviourInstance<Lobby_Request_Manager>.Instance.LoadingOn();
 
+        int requestId = ++loadRequestId;
         ImgeLoadURL = ApiConstants.url_CDN + string.Format("/Promotion/{0}/Big/{1}",SupportLanguageExtension.FromAppLanguageCode(Selected_Notice.locale).ToString(), Selected_Notice.bigSizeImage);
         using (WWW www1 = new WWW(ImgeLoadURL))
         {
             yield return www1;
+            if (requestId != loadRequestId)
+            {
+                yield break;
+            }
             if (www1.error != null)
             {
                 textureNotcie.mainTexture = null;
+                ReleaseLoadedTexture();
             }
             else
             {
-                textureNotcie.mainTexture = www1.texture;
+                Texture2D loaded = www1.texture;
+                textureNotcie.mainTexture = loaded;
+                ReleaseLoadedTexture();
+                loadedTexture = loaded;
                 textureNotcie.enabled = false;
                 textureNotcie.enabled = true;
             }
@@ -165,6 +177,15 @@ public class Lobby_Notice : Lobby_Panel_Parent
         MonoBehaviourInstance<Lobby_Request_Manager>.Instance.LoadingOff();
 
         SetButtonFormat();
+    }
+
+    private void ReleaseLoadedTexture()
+    {
+        if (loadedTexture != null)
+        {
+            Destroy(loadedTexture);
+            loadedTexture = null;
+        }
     }
 
     public void SetMainTexture(Texture2D _Texture)
