@@ -267,8 +267,9 @@ public class Lobby_PopUp_Select_Promotion : Lobby_Panel_Parent {
 
         // 숙련도 종류가 5개 이상인 경우, Mastery_All 처리
         if (tempAddibleMasteryTypeCount >= 5) {
+            int allMasteryValue = dictTemp.Values.Max();
             dictTemp.Clear();
-            dictTemp.Add(MasteryType.Mastery_ALL, tempAddibleMasteryBlade);
+            dictTemp.Add(MasteryType.Mastery_ALL, allMasteryValue);
         }
 
         var sortedDict = from entry in dictTemp orderby entry.Value descending select entry;
