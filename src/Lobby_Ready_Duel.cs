@@ -411,7 +411,7 @@ public class Lobby_Ready_Duel : Lobby_Panel_Parent {
 		}
 		bonusInfoTotal.Append(LocalizationDB.StringFormat("금화 보너스 [FFDC50]+{0}%[-]", MonoBehaviourInstance<Lobby_Data_Checker>.Instance.GetTotalBonusAddPercentGold()));
 		if (MonoBehaviourInstance<Lobby_Data_Checker>.Instance.GetTotalBonusAddPercentExp() > 0) {
-			bonusInfoTotal.Append(LocalizationDB.StringFormat("경험치 보너스 [4CF0F2]+{0}%[-]", MonoBehaviourInstance<Lobby_Data_Checker>.Instance.GetTotalBonusAddPercentExp()));
+			bonusInfoTotal.Append("\n").Append(LocalizationDB.StringFormat("경험치 보너스 [4CF0F2]+{0}%[-]", MonoBehaviourInstance<Lobby_Data_Checker>.Instance.GetTotalBonusAddPercentExp()));
 			lbTooltipItemBonusExpTitle.gameObject.SetActive(true);
 		} else {
 			lbTooltipItemBonusExpTitle.gameObject.SetActive(false);
@@ -419,7 +419,7 @@ public class Lobby_Ready_Duel : Lobby_Panel_Parent {
 
 		if (LobbyResult.freeReviveExpirationTime > DateTime.Now) {
 			string freeReviveTime_2 = MonoBehaviourInstance<Lobby_Data_Checker>.inst.GetBoosterItemRemainTime(LobbyResult.freeReviveExpirationTime);
-			bonusInfoTotal.Append(LocalizationDB.StringFormat("보조 연구원 [4CF0F2]{0}[-]", freeReviveTime_2));
+			bonusInfoTotal.Append("\n").Append(LocalizationDB.StringFormat("보조 연구원 [4CF0F2]{0}[-]", freeReviveTime_2));
 		}
 		lbTooltipItemBonusInfo.text = bonusInfoTotal.ToString();
 	}
