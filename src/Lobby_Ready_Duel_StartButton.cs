@@ -244,7 +244,7 @@ public class Lobby_Ready_Duel_StartButton : MonoBehaviour {
 			string sublate = difficulty.IsSublatedToEnter((int)LobbyResult.enterChar.characterGrade);
 			if(!string.IsNullOrEmpty(sublate))
 			{
-				PopUpControl.inst.Alert(LocalizationDB.Dynamic("출전 등급제한 안내"), sublate, ()=>{ConnectWaitRoom(false);});
+				PopUpControl.inst.Alert(LocalizationDB.Dynamic("출전 등급제한 안내"), sublate, ()=>{ if(CheckEnterableStatus()) ConnectWaitRoom(false); });
 				return;
 			}
 		}
