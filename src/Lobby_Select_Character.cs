@@ -523,6 +523,7 @@ public struct SelectCharacter
 	{
 		CheckRecoverAtTheTimeAndReduceRemainSeconds();
 		Select_Char_Status = MonoBehaviourInstance<Lobby_Data_Checker>.Instance.GetCharStatusPerSecond(toSelectCharNormalRemainSeconds);
+		SetSelectCharImageColorPerSecond();
 		SetSelectCharRemianTime(toSelectCharNormalRemainSeconds);
 	}
 
