@@ -117,7 +117,13 @@ public class Lobby_Setting_Device_Copy_ID : Lobby_Panel_Parent
 
 			GlobalData.RemoveEncryptedUserNum();
 
+			if (!isActiveAndEnabled)
+				return;
+
 			labelInstantKey.text = res.validationCode;
+
+			if (enumProcessExpireTime != null)
+				StopCoroutine(enumProcessExpireTime);
 
 			expireTime = TimeSpan.FromMinutes(3);
 			enumProcessExpireTime = ProcessExpireTime();
