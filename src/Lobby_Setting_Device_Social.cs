@@ -330,7 +330,8 @@ public class Lobby_Setting_Device_Social : MonoBehaviour {
 
 							Singleton<ArchFabric>.inst.logCustomException("Social.RequestLogin.CustomException", err.message);
 							Singleton<EventLogger>.inst.LogLogin(authProvider.ToString(), false, err.message);
-							RequestLogin(provider, userNum);
+							BlockingTouch(false);
+							ApiErrorHandler.Popup(ApiErrorHandler.MSG_NETWORK_ERROR, err.message, () => { });
 
 							return;
 						}
