@@ -22,6 +22,7 @@ public class Lobby_Tab_Control : MonoBehaviour {
 
     void OnEnable() {
         deAtiveTabNumb = 0;
+        isDoingAni = false;
     }
 
 	public void InitDepthSettingAndXPos(int _nFrontDepth, int _nBackDepth, GameObject _ObjTabParent){
