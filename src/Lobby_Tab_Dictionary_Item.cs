@@ -194,6 +194,19 @@ public class Lobby_Tab_Dictionary_Item : MonoBehaviour {
 			CircleParent.GetComponent<UIGrid>().Reposition();
 			CircleParent.localPosition = new Vector2(515, -362);
 		}
+		else
+		{
+			SearchMaxPage = 1;
+			SearchCurPage = 0;
+			for(int i = 0; i < Circle.Length; i++)
+			{
+				Circle[i].SetActive(false);
+			}
+			for(int i = 0; i < MaxPageCount; i++)
+			{
+				SearchObjects[i].SetupInfo(null);
+			}
+		}
 	}
 
 	private void SearchNextPage(){
