@@ -60,6 +60,8 @@ public class Lobby_Tab_League_Fame : MonoBehaviour
 	public void RefeshTotalUIDataInThisPanel(LeagueFameType leagueFameType)
     {
 		MakeLeagueFameList(leagueFameType);
+		if (fameRankingList == null)
+			return;
         CheckAbleScollFunctionByLeagueFameCount();
         RefeshScrollView_Focus();
 	}
@@ -84,7 +86,6 @@ public class Lobby_Tab_League_Fame : MonoBehaviour
 				// 명예의 전당에서 받은 리스트의 인원이 짝수일 때만 검사하도록 한다.
 				if(LobbyResult.lastSeasonHonorList.Count % 2 != 0)
 				{
-					PopUpControl.inst.Warning(LocalizationDB.Dynamic("데이터가 올바르지 않습니다."));
 					return null;
 				}
 
@@ -186,6 +187,8 @@ public class Lobby_Tab_League_Fame : MonoBehaviour
 
 		if (fameRankingList == null)
 		{
+			wrapLeagueFame.onInitializeItem = null;
+			scrollViewLeagueFame.enabled = false;
 			PopUpControl.inst.Warning(LocalizationDB.Dynamic("데이터가 올바르지 않습니다."));
 			return;
 		}
