@@ -68,7 +68,7 @@ public class Lobby_Tab_Record_Score : MonoBehaviour
 	{
 		ArchLogger.Debug("[BattleRecord] RefreshUIDataTotalRecord  / isSelectedCharacterRecord = " + isSelectedCharacterRecord);
 		BattleRecord battleRecord;
-		Character character = LobbyResult.battleRecordCharacters[this.recordCharacters.selectedCharIndex];
+		Character character = isSelectedCharacterRecord ? LobbyResult.battleRecordCharacters[this.recordCharacters.selectedCharIndex] : null;
 		if (isSelectedCharacterRecord)
 		{
 			battleRecord = new BattleRecord();
