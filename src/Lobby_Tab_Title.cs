@@ -64,7 +64,7 @@ public class Lobby_Tab_Title : MonoBehaviour
             Achievement = GooglePlayGames.PlayGamesPlatform.Instance;
 
         //Exception Check : Android
-        if ( SystemInfo.deviceType != DeviceType.Handheld )
+        if ( SystemInfo.deviceType == DeviceType.Handheld )
         {
             #region AndroidOnly
 

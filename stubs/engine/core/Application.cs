@@ -81,7 +81,8 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static DeviceType deviceType { get { return DeviceType.Desktop; } }
+        // A phone, as isMobilePlatform says.
+        public static DeviceType deviceType { get { return DeviceType.Handheld; } }
         public static int processorCount { get { return Environment.ProcessorCount; } }
 
         // Stable for a machine and data folder, so a test's own data folder makes it a new device.
