@@ -73,6 +73,8 @@ public class Lobby_Tutorial_Upgrade : Lobby_Tutorial, Lobby_Tutorial_Interface
 			if (err != null)
 			{
 				ArchLogger.Error(err.message);
+				manager.Close();
+				MonoBehaviourInstance<BackKeyControl>.inst.ignoreBackKey = false;
 			}
 			else
 			{
