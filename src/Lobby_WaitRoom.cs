@@ -445,7 +445,7 @@ public class Lobby_WaitRoom : Lobby_Panel_Parent
         if (GlobalData.playMode.IsQueueMatch())
         {
             WaitingTime = DateTime.Now - WaitStartTime.Value;
-            if (WaitingTime.Seconds > 0)
+            if (WaitingTime.TotalSeconds >= 1)
             {
                 string sec = string.Format("{0}:{1}", WaitingTime.Minutes.ToString("D2"), WaitingTime.Seconds.ToString("D2"));
 
