@@ -9,12 +9,12 @@ public class MicrosecondEpochConverter : DateTimeConverterBase
     public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
     {
         DateTime dt = (DateTime)value;
-        writer.WriteRawValue(((dt.ToUniversalTime() - _epoch).TotalMilliseconds).ToString());
+        writer.WriteRawValue(((dt.ToUniversalTime() - _epoch).TotalMilliseconds).ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
     {
         if (reader.Value == null) { return null; ; }
-        return _epoch.AddMilliseconds((long)reader.Value).ToLocalTime();
+        return _epoch.AddMilliseconds(Convert.ToDouble(reader.Value)).ToLocalTime();
     }
 }
