@@ -42,7 +42,6 @@ public class MonoBehaviourInstance<T> : MonoBehaviour where T : MonoBehaviourIns
 		else if ( _instance != this )
 		{
 			// 새로 생성된 인스턴스는 _Awake() 작업을 하지 않는다.
-			_instance = this as T; 
 			return;
 		}
 		
