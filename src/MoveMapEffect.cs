@@ -54,7 +54,7 @@ public class MoveMapEffect : Ingame_Panel<MoveMapEffect>
         }
 
         if (_Target != null && _SendMsg != string.Empty)
-            SendMessage(_SendMsg, _Target);
+            _Target.SendMessage(_SendMsg);
     }
 
     public void OnFadeIn(float _Time, bool isAllCover = true)

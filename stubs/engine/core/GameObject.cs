@@ -118,6 +118,8 @@ namespace UnityEngine
             return null;
         }
 
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+
         // Calls the method on every behaviour of this active object; an exception in it is logged.
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
