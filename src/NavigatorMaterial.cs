@@ -61,6 +61,7 @@ public class NavigatorMaterialTarget : System.IComparable<NavigatorMaterialTarge
                 {
                     if (this.makableItem.data.TreeGrade == a.makableItem.data.TreeGrade)
                     {
+                        if (this.makableItem.data.item.code == a.makableItem.data.item.code) return 0;
                         if (this.makableItem.data.item.code > a.makableItem.data.item.code) return -1;
                         return 1;
                     }
