@@ -338,6 +338,15 @@ public class NavigatorTargetList : MonoBehaviour
 			pageIconParent.GetComponent<UIGrid> ().Reposition ();
 			pageIconParent.localPosition = new Vector2 (554f, -270.6f);
 		}
+		else
+		{
+			maxPage = 1;
+			for (int i = 0; i < pageIcon.Length; i++) 
+			{
+				pageIcon [i].SetActive (false);
+			}
+			UpdateSearchListPage (0, maxPage);
+		}
 	}
 
 	void SearchNextPage()
