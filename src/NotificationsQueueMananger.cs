@@ -83,7 +83,6 @@ public class NotificationsQueueMananger : SingletonMonoBehaviour<NotificationsQu
             }
             catch (Exception e)
             {
-                isRunningDeque = false;
                 ArchLogger.Error("[Noti_Que] Dequeue.Exception = " + e.Message);
             }
 
