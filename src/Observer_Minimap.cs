@@ -79,7 +79,7 @@ public class Observer_Minimap : Ingame_Panel<Observer_Minimap>
             if (SkillObjects[map.Key].Exists(x => x.GetSkillType() == MinimapSkillType.SuperEye))
             {
                 FieldMapSkillIcon smil = SkillObjects[map.Key].Find(data => data.GetSkillType() == MinimapSkillType.SuperEye);
-                if (deadMonsterMap.Keys.Contains(map.Key))
+                if (deadMonsterMap != null && deadMonsterMap.Keys.Contains(map.Key))
                 {
                     smil.SetGrayScale(true);
                 }
