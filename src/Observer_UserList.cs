@@ -147,7 +147,7 @@ public class Observer_UserList : Ingame_Panel<Observer_UserList>
 			{
 				this.SetWounds(pInfo.woundedTypes);
 			}
-			this.SetBrokenMark(pInfo.equipments.GetEquipItem(ItemType.WEAPON));
+			this.SetBrokenMark((pInfo.equipments != null) ? pInfo.equipments.GetEquipItem(ItemType.WEAPON) : null);
 			this.lbLastTime.transform.GetComponent<Lobby_SkinName_Anim>().Init_Observer();
 		}
 
@@ -206,6 +206,7 @@ public class Observer_UserList : Ingame_Panel<Observer_UserList>
 				{
 					this.ItemList[i].mainTexture = null;
 				}
+				this.ItemCode[i] = 0;
 			}
 		}
 
@@ -233,6 +234,7 @@ public class Observer_UserList : Ingame_Panel<Observer_UserList>
 			}
 			else
 			{
+				this.hp.gameObject.SetActive(true);
 				this.DeadImg.gameObject.SetActive(false);
 				this.UserName.color = GlobalConfig.color32_AliveList_Init;
 				this.UserLevel.color = GlobalConfig.color32_AliveList_Init;
