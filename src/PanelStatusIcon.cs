@@ -112,6 +112,7 @@ public class PanelStatusIcon : MonoBehaviourInstance<PanelStatusIcon> {
       Ingame.inst.eventManager.OnStatusEffectDeactivated -= StatusEffectDeactivated;
       Ingame.inst.eventManager.OnFieldStatusActivated -= FieldControlActivated;
       Ingame.inst.eventManager.OnFieldStatusDeactivated -= FieldControlDeactivated;
+      Ingame.inst.eventManager.OnEquipmentsUpdated -= UpdateWeaponStatus;
     }
   }
 
@@ -436,6 +437,7 @@ public class PanelStatusIcon : MonoBehaviourInstance<PanelStatusIcon> {
           group = IconGroup.StatusBuff;
         }
         statusIcon = CreateIcon(statusEffectStatus.GetIconSprite(), (int)group, statusEffectStatus.GetName(), string.Empty, statusEffectStatus.GetDesc(), statusEffectStatus.GetDesc_Add());
+        statusEffects[statusEffectStatus.statusEffectType] = statusIcon;
       }
       statusIcon.SetStack(statusEffectStatus.stack, 99999);
       if (statusEffectStatus.duration > 0) {
