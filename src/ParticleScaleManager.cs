@@ -81,6 +81,7 @@ public class ParticleScaleManager : MonoBehaviour
         private Vector3[] originScales;
         private float[] originStartSize;
         private float startSpeed = 1f;
+        private float[] originStartSpeed;
 
         public ScaleParticle(ParticleSystem mainParticle)
         {
@@ -88,12 +89,14 @@ public class ParticleScaleManager : MonoBehaviour
             particleSystems = mainParticle.GetComponentsInChildren<ParticleSystem>();
             originScales = new Vector3[particleSystems.Length];
             originStartSize = new float[particleSystems.Length];
+            originStartSpeed = new float[particleSystems.Length];
 
             for (int i = 0; i < particleSystems.Length; i++)
             {
                 Vector3 temp = particleSystems[i].transform.localScale;
                 originScales[i] = temp;
                 originStartSize[i] = particleSystems[i].startSize;
+                originStartSpeed[i] = particleSystems[i].startSpeed;
             }
         }
 
@@ -108,7 +111,7 @@ public class ParticleScaleManager : MonoBehaviour
                         ScaleValueZ = temp.gameObject.transform.localScale.z * scale;
                 temp.transform.localScale = new Vector3(ScaleValeX, ScaleValueY, ScaleValueZ);
                 float avg = (temp.transform.localScale.x + temp.transform.localScale.y + temp.transform.localScale.z) / 3;
-                temp.startSpeed = startSpeed * avg;
+                temp.startSpeed = originStartSpeed[i] * avg;
                 temp.startSize *= avg;
             }
 
