@@ -95,10 +95,13 @@ public class PlayerContext
         if (potentialSkill != null)
         {
             var characterSkillContext = AddSkillContext(potentialSkill);
-            fieldCharacter.FindSkillStatus(characterSkillContext.GetSpecialty(), status =>
+            if (characterSkillContext != null)
             {
-                characterSkillContext.Init(status);
-            });
+                fieldCharacter.FindSkillStatus(characterSkillContext.GetSpecialty(), status =>
+                {
+                    characterSkillContext.Init(status);
+                });
+            }
         }
 
         foreach (var skillStatus in fieldCharacter.skillStatusList)
@@ -163,12 +166,11 @@ public class PlayerContext
 
             if (fieldCharacter.woundTypes != null)
             {
-                foreach (var woundType in woundTypes)
+                foreach (var woundType in new List<WoundType>(woundTypes))
                 {
                     if (!fieldCharacter.woundTypes.Contains(woundType))
                     {
                         RemoveWound(woundType);
-                        break;
                     }
                 }
                 
@@ -177,7 +179,6 @@ public class PlayerContext
                     if (!woundTypes.Contains(woundType))
                     {
                         AddWound(woundType);
-                        break;
                     }
                 }
             }
@@ -196,13 +197,20 @@ public class PlayerContext
                         UpdateMemoryFieldItem(fieldCharacter.memoryFieldItem);
                     }
                 }
+                foreach (var fieldItem in fieldCharacter.memoryFieldItem)
+                {
+                    if (this.fieldCharacter.memoryFieldItem.Find(target => target.fieldItemCode == fieldItem.fieldItemCode) == null)
+                    {
+                        UpdateMemoryFieldItem(fieldCharacter.memoryFieldItem);
+                    }
+                }
             }
 
             if (topFamiliarityType != fieldCharacter.GetTopFamiliarityType())
             {
                 topFamiliarityType = fieldCharacter.GetTopFamiliarityType();
 
-                int value = (int)System.Math.Truncate(Ingame.inst.player.fieldCharacter.GetFamiliarity(topFamiliarityType));
+                int value = (int)System.Math.Truncate(fieldCharacter.GetFamiliarity(topFamiliarityType));
                 eventManager.UpdateTopFamiliarity(topFamiliarityType, value);
             }
 
@@ -217,7 +225,7 @@ public class PlayerContext
             characterSkillContext.UpdateStatus();
         }
         
-        eventManager.UpdateHealthStatus(fieldCharacter.characterHealthStatus);
+        eventManager.UpdateHealthStatus(this.fieldCharacter.characterHealthStatus);
     }
     
     public void UpdateFamiliarity(WeaponType weaponType, float value)
@@ -234,7 +242,7 @@ public class PlayerContext
 
     public void UpdateCharacterHealth(float current, float max)
     {
-        float past = current;
+        float past = ability.health;
         ability.health = current;
         ability.maxHealth = max;
         eventManager.UpdateCharacterHealth(past - ability.health, ability.health, ability.maxHealth);
@@ -242,7 +250,7 @@ public class PlayerContext
 
     public void UpdateCharacterStamina(float current, float max)
     {
-        float past = current;
+        float past = ability.stamina;
         ability.stamina = current;
         ability.maxStamina = max;
         eventManager.UpdateCharacterStamina(past - ability.stamina, ability.stamina, ability.maxStamina);
@@ -306,6 +314,7 @@ public class PlayerContext
     {
         ability.stamina += stamina;
         ability.maxStamina += max;
+        ability.stamina = Mathf.Min(ability.stamina, ability.maxStamina);
         eventManager.UpdateCharacterStamina(stamina, ability.stamina, ability.maxStamina);
     }
     
