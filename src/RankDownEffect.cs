@@ -35,6 +35,7 @@ public class RankDownEffect : MonoBehaviourInstance<RankDownEffect>
         sprRankIcon_After.gameObject.SetActive(true);
 
         lbRankDownDesc.gameObject.SetActive(true);
+        objBackShade.SetActive(true);
 
         sprRankIcon_Before.transform.localPosition = new Vector2(0, 18f);
         sprRankIcon_After.transform.localPosition = new Vector2(0, 600f);
