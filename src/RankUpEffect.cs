@@ -185,7 +185,7 @@ public class RankUpEffect : MonoBehaviourInstance<RankUpEffect>
         EffectControl.Play_Alpha_From_To(arrFeather[featherIndex], 3f, 1f, 0f, UITweener.Style.Once);
 
         yield return new WaitForSeconds(6f);
-        if (this.gameObject.GetComponent<UIPanel>().alpha == 1)
+        if (this.gameObject.GetComponent<UIPanel>().alpha == 1 && objBackShade.activeSelf)
         {
             OnClickCloseRankUpEffect();
         }
