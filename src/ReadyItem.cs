@@ -240,7 +240,7 @@ public struct ReadyItem{
 				else
 				{
 					int decreaseHaveCount = Ready_Item_Have_Count - 1;
-					if(decreaseHaveCount == 0)
+					if(decreaseHaveCount <= 0)
 					{
 						lbReadyItemHaveCount.text = string.Empty;
 					}
