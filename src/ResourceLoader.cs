@@ -131,6 +131,9 @@ public class ResourceLoader : MonoBehaviour
         string szName = _szSelect.Substring(0, 3);
         GameObject DownLoadObject = LoadFrom<GameObject>(string.Format("CharAni_{0:000}", szName), szFullInfo);
 
+        if (DownLoadObject == null)
+            return null;
+
         return Instantiate(DownLoadObject);
     }
 
