@@ -73,7 +73,9 @@ public class RestrictionAlertControl : MonoBehaviour
 			ArchLogger.Log("[RestrictionAlertControl] There is no coroutine flickering");
 			return;
 		}
-		bg.color = originColor;
+		if (isPlaying){
+			bg.color = originColor;
+		}
 		label.gameObject.SetActive(false);
 		StopCoroutine(coFlickering);
 		isPlaying = false;
