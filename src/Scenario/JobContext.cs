@@ -152,7 +152,7 @@ namespace Scenario
 			{
 				ArchLogger.Error("Not registered type of scenario method: {0}", icName);
 				host.Report();
-				host = null;
+				this.host = null;
 				return;
 			}
 
