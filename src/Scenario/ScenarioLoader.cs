@@ -45,7 +45,9 @@ namespace Scenario
 	// 추가 후 재생한 시나리오 정보는 제거
 	public void SubScenario(ScenarioInfo info)
 	{
-			scenarioData.RemoveAt(scenarioData.FindIndex(x => x.id == info.id));
+			int index = scenarioData.FindIndex(x => x.id == info.id);
+			if (index >= 0)
+				scenarioData.RemoveAt(index);
 	}
 	// 스테이지 시나리오 정보 초기화
 	public void Clear()
