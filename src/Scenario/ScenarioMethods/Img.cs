@@ -29,11 +29,11 @@ namespace Scenario.ScenarioMethods
 			{
 				switch (Img_Path [0]) {
 				case "CharFull":
-					texture.mainTexture = AssetBundleManager.Instance.LoadFrom<Texture2D> ("Character", string.Format("CharFull_{0:00000}", Img_Path [1]));
+					texture.mainTexture = AssetBundleManager.Instance.LoadFrom<Texture2D> ("Character", string.Format("CharFull_{0}", Img_Path [1].PadLeft(5, '0')));
 					texture.material = null;
 					break;
 				case "MobFull":
-					texture.mainTexture = AssetBundleManager.Instance.LoadFrom<Texture2D> ("Monster", string.Format("MobFull_{0:000}", Img_Path [1]));
+					texture.mainTexture = AssetBundleManager.Instance.LoadFrom<Texture2D> ("Monster", string.Format("MobFull_{0}", Img_Path [1].PadLeft(3, '0')));
 					texture.material = null;
 					break;
 				case "Background":
@@ -41,7 +41,7 @@ namespace Scenario.ScenarioMethods
 					texture.material = null;
 					break;
 				case "Scenario":
-					texture.mainTexture = AssetBundleManager.Instance.LoadFrom<Texture2D> ("CutScene", string.Format("Scenario_Cut_{0:0000}", Img_Path [2]));
+					texture.mainTexture = AssetBundleManager.Instance.LoadFrom<Texture2D> ("CutScene", string.Format("Scenario_Cut_{0}", Img_Path [2].PadLeft(4, '0')));
 					texture.material = null;
 					break;
 				case "Resource":
@@ -60,7 +60,7 @@ namespace Scenario.ScenarioMethods
 					screenCapture.Capture(texture);
 					texture.alpha 			   = context.GetValue<float>("a");
 					texture.depth   		   = context.GetValue<int>("z");
-					texture.color              = new Color(255, 255, 255);
+					texture.color              = new Color(1, 1, 1, texture.alpha);
 					texture.transform.localPosition = new Vector3(context.GetValue<float>("x"), -context.GetValue<float>("y"), 0);
 					endTime                    = Time.time;
 					return;
