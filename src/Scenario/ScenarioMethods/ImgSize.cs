@@ -49,7 +49,10 @@ namespace Scenario.ScenarioMethods
 		public override bool Update (JobContext context)
 		{
 			if(endTime <= Time.time)
+			{
+				UITexturePool.inst.GetTexture(context.GetValue("id")).SetDimensions((int)width, (int)height);
 				return true;
+			}
 
 			float time = (Time.time - startTime) / duration;
 			UITexture texture = UITexturePool.inst.GetTexture(context.GetValue("id"));
