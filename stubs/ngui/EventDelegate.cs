@@ -15,6 +15,9 @@ public class EventDelegate
     string mMethodName;
     Callback mCallback;
 
+    // Removed from its list once it has run.
+    public bool oneShot;
+
     public EventDelegate() { }
     public EventDelegate(Callback call) { mCallback = call; }
 
@@ -73,6 +76,7 @@ public class EventDelegate
                 del.Execute();
                 if (i >= list.Count) break;
                 if (list[i] != del) continue;
+                if (del.oneShot) { list.RemoveAt(i); continue; }
             }
             ++i;
         }

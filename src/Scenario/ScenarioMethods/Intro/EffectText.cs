@@ -51,7 +51,7 @@ namespace Scenario.ScenarioMethods.Intro
 			shadowLabel.text = text;
 			effectLabel.text = text;
 			TweenAlpha ta = effectLabel.GetComponent<TweenAlpha>();
-			ta.AddOnFinished(new EventDelegate(FadeOutText));
+			ta.AddOnFinished(new EventDelegate(FadeOutText) { oneShot = true });
 			ta.delay = 0;
 			EffectControl.Play_Alpha (effectLabel.gameObject, duration, 1.0f, UITweener.Style.Once);
 			endTime = Time.time + duration*2 + delay;
@@ -85,7 +85,7 @@ namespace Scenario.ScenarioMethods.Intro
 		void FadeOutText() {
 			TweenAlpha ta = effectLabel.GetComponent<TweenAlpha>();
 			ta.delay = delay;
-			TweenAlpha.Begin(effectLabel.gameObject, 1.0f, 0.0f);
+			TweenAlpha.Begin(effectLabel.gameObject, duration, 0.0f);
 		}
 	}
 }
