@@ -41,7 +41,7 @@ namespace Scenario.ScenarioMethods.Intro
 			float duration = context.GetValue<float> ("ms") * 0.001f;
 			int x = 0;
 			int y = 0;
-			startTime = context.GetValue<float>("startTime");
+			startTime = Time.time;
 			endTime = context.GetValue<float>("endTime");
 			fq = context.GetValue<float>("fq");
 			speed = context.GetValue<float>("speed");
@@ -64,8 +64,10 @@ namespace Scenario.ScenarioMethods.Intro
 		
 		public override bool Update (JobContext context)
 		{
-			if(endTime <= Time.time)
+			if(endTime <= Time.time) {
+				MonoBehaviourInstance<ScenarioManager>.Instance.transform.localPosition = Vector3.zero;
 				return true;
+			}
 			
 			float time = Time.time - startTime;  
 			
