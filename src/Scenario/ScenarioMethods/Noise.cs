@@ -48,9 +48,15 @@ namespace Scenario.ScenarioMethods
 			UITexture texture = UITexturePool.inst.GetTexture(id);
 			if(endTime <= Time.time)
 			{
-				texture.drawCall.dynamicMaterial.SetFloat("_GrayScale", 0f);
+				if(texture.drawCall == null)
+					texture.material.SetFloat("_GrayScale", 0f);
+				else
+					texture.drawCall.dynamicMaterial.SetFloat("_GrayScale", 0f);
 				texture.uvRect = new Rect(0, 0, 1, 1);
-				texture.drawCall.dynamicMaterial.SetFloat("_Noise", 0f);
+				if(texture.drawCall == null)
+					texture.material.SetFloat("_Noise", 0f);
+				else
+					texture.drawCall.dynamicMaterial.SetFloat("_Noise", 0f);
 				return true;
 			}
 
