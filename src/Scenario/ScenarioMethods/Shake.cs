@@ -38,7 +38,10 @@ namespace Scenario.ScenarioMethods
 		public override bool Update (JobContext context)
 		{
 			if(endTime <= Time.time)
+			{
+				MonoBehaviourInstance<ScenarioManager>.Instance.transform.localPosition = Vector3.zero;
 				return true;
+			}
 			
 			float time = Time.time - startTime;  
 			
