@@ -46,6 +46,8 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
 
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
         public static Object[] FindObjectsOfType(Type type)
         {
             List<Object> found = new List<Object>();

@@ -35,6 +35,11 @@ namespace Scenario.ScenarioMethods.Tutorial
 				return;
 			}
 
+			if (actionLogUI == null)
+				actionLogUI = UnityEngine.Object.FindObjectOfType<ActionLogUI>();
+			if (actionLogUI == null)
+				return;
+
 			actionLogUI.showLog(AllLogType.LOG, text, string.Empty);
 		}
 
