@@ -157,6 +157,7 @@ public struct SelectedCharSkin
 				case SelectedCharSkinStatus.BUY_DEFAULT_SKIN:
 					
 					objSelectedCharSkin_Status_Buy_Default_Skin.SetActive(true);
+					lbSelectedCharSkinPrice = objSelectedCharSkin_Status_Buy_Default_Skin.transform.FindChild("Label_Character_Skin_Buy_Price").GetComponent<UILabel>();
 					objSelectedCharSkin_Status_Buy_Skin.SetActive(false);
 					objSelectedCharSkin_Status_Selected.SetActive(false);
 					objSelectedCharSkin_Status_Have.SetActive(false);
