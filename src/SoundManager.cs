@@ -86,7 +86,12 @@ public class SoundManager : MonoBehaviour
                 if (eBgm.isValid() == false)
                 {
                     ArchLogger.Debug("[SoundManager] current bgm is null {0} : isValid = false", _soundTpye);
-                    eBgm.start();
+                    eBgm = GetBgmInstance(_soundTpye);
+                    if (eBgm != null)
+                    {
+                        eBgm.setVolume(1);
+                        eBgm.start();
+                    }
                 }
                 else
                 {
@@ -251,7 +256,7 @@ public class SoundManager : MonoBehaviour
             return;
         }
 
-        if (!LobbyResult.user.soundEffect)
+        if (!LobbyResult.user.soundEffect && !loopSounds.ContainsKey(soundType))
         {
             ArchLogger.Debug("[StopSoundLoop] soundEffect is off", soundType.ToString());
             return;
@@ -273,6 +278,7 @@ public class SoundManager : MonoBehaviour
         else
         {
             ArchLogger.Error("[StopSoundLoop] {0} stopEvent is null ", soundType.ToString());
+            loopSounds.Remove(soundType);
         }
     }
 
@@ -351,6 +357,7 @@ public class SoundManager : MonoBehaviour
                 CheckEventInstanceAndPlaySound_Fx("event:/SFX/Ready", 9);
                 pFx = loader.GetFX().GetEvent("event:/SFX/Ready");
                 pFx.setTimelinePositionBySecond(9);
+                pFx.release();
                 break;
             case SoundFXType.WAITROOM_READY_FOX:
                 CheckEventInstanceAndPlaySound_Fx("event:/SFX/Ready", 11);
