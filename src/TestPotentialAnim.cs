@@ -20,6 +20,7 @@ public class TestPotentialAnim : MonoBehaviour
 
     void Stop()
     {
+        StopAllCoroutines();
         if (PotentialEffect.isPlaying == true)
         {
             PotentialEffect.Stop();
@@ -32,6 +33,7 @@ public class TestPotentialAnim : MonoBehaviour
 
     IEnumerator Show()
     {
+        PotentialEffect.gameObject.SetActive(true);
         PotentialEffect.Play();
         yield return new WaitForSeconds(0.5f);
         EffectControl.Play_Alpha_From_To(effect.gameObject, 0.5f, 0.0f, 1.0f, UITweener.Style.Once, null, null, null);
