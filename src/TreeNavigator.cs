@@ -53,7 +53,8 @@ public class NaviTreeItem : IComparable<NaviTreeItem>
             if (this.isHaveItem == a.isHaveItem)
             {
                 if (this.item.code > a.item.code) return -1;
-                return 1;
+                if (this.item.code < a.item.code) return 1;
+                return 0;
             }
             else
             {
