@@ -163,13 +163,17 @@ namespace Valvador.Http
                 }
 
                 var responseHeaders = new Dictionary<string, string>();
-                // Header keys are read by index until Java returns null; a repeated key keeps a
-                // single entry, because the dictionary entry is overwritten.
+                // Header keys are read by index until Java returns null for both key and value; a
+                // repeated key keeps a single entry, because the dictionary entry is overwritten.
                 for( int i = 0;; ++i )
                 {
                     var key = urlConnection.Call<string>( "getHeaderFieldKey", i );
                     if( key == null )
-                        break;
+                    {
+                        if( urlConnection.Call<string>( "getHeaderField", i ) == null )
+                            break;
+                        continue;
+                    }
 
                     var value = urlConnection.Call<string>( "getHeaderField", key );
                     responseHeaders[ key ] = value;
