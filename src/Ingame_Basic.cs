@@ -1172,9 +1172,9 @@ public class Ingame_Basic : Ingame_Panel<Ingame_Basic>
 		if (_LeftTime > 0)
 		{
 			this.realLeftTime = _LeftTime;
-			int num = _LeftTime / 60;
-			int num2 = _LeftTime % 60;
-			this.TimeLeft.text = string.Format("{0}:{1:00}", num, num2);
+			int minutes = _LeftTime / 60;
+			int seconds = _LeftTime % 60;
+			this.TimeLeft.text = string.Format("{0}:{1:00}", minutes, seconds);
 			if (_LeftTime == 10)
 			{
 				Ingame_Panel<EventEffect>.inst.AddNewEventEffect(EventEffectType.BAN_MAP_SIREN);
