@@ -130,6 +130,18 @@ public class NetworkTests : IDisposable
         Assert.Equal(LocalizationDB.Dynamic(popupTitle), TitlePopup.Title);
     }
 
+    // The login entry's run, from a saved guest number 77 to its end.
+    void LogInAsSavedGuest()
+    {
+        PlayerPrefs.SetInt("UserNum", 77);
+        LobbyResult.userLoginInfo = null;
+
+        var entry = new GameInitializeEntry_Login();
+        entry.Init(SingletonMonoBehaviour<GameInitializeHelper_Mono>.Instance, new InitializeProgressUIDelegate());
+        entry.Start();
+        Assert.True(LoopbackServer.StepUntil(entry.IsDone), string.Join(", ", server.Requests.Select(x => x.Path)));
+    }
+
     // A new install of an old guest account: the login entry checks the saved guest number, takes a
     // guest token made from the device id, signs in with it, and from then on every request to the
     // server carries the session that the sign-in answered with.
@@ -146,13 +158,7 @@ public class NetworkTests : IDisposable
                     + "'user':{'unm':77,'sdn':2,'nnm':'guest'},'encryptedUserNum':'enc-77'}"));
             return LoopbackServer.Reply.Api(JToken.Parse("{'user':{'unm':77}}"));
         });
-        PlayerPrefs.SetInt("UserNum", 77);
-        LobbyResult.userLoginInfo = null;
-
-        var entry = new GameInitializeEntry_Login();
-        entry.Init(SingletonMonoBehaviour<GameInitializeHelper_Mono>.Instance, new InitializeProgressUIDelegate());
-        entry.Start();
-        Assert.True(LoopbackServer.StepUntil(entry.IsDone), string.Join(", ", server.Requests.Select(x => x.Path)));
+        LogInAsSavedGuest();
 
         Assert.Equal(new[] { "/users/77/check", "/users/authenticate" }, server.Requests.Select(x => x.Path));
         JObject body = JObject.Parse(server.Requests[1].Body);
@@ -184,13 +190,7 @@ public class NetworkTests : IDisposable
             return LoopbackServer.Reply.Api(JToken.Parse("{'session':{'shardNum':2,'sessionKey':'new'},'userIdentity':{'unm':77,'apd':0},"
                 + "'user':{'unm':77,'sdn':2,'nnm':'guest'},'encryptedUserNum':'enc-77'}"));
         });
-        PlayerPrefs.SetInt("UserNum", 77);
-        LobbyResult.userLoginInfo = null;
-
-        var entry = new GameInitializeEntry_Login();
-        entry.Init(SingletonMonoBehaviour<GameInitializeHelper_Mono>.Instance, new InitializeProgressUIDelegate());
-        entry.Start();
-        Assert.True(LoopbackServer.StepUntil(entry.IsDone), string.Join(", ", server.Requests.Select(x => x.Path)));
+        LogInAsSavedGuest();
 
         Assert.Equal(new[] { "/users/77/check", "/users/77/check", "/users/authenticate" }, server.Requests.Select(x => x.Path));
         Assert.Equal((int)AuthProvider.NONE, (int)JObject.Parse(server.Requests[2].Body)["authProvider"]);
