@@ -1,8 +1,8 @@
 /*
  * Wraps the Helpshift SDK behind the support desk and FAQ entry points. Init installs the SDK only
- * once and only on mobile platforms. Most other entry points call Init when the instance is still
+ * once and only on mobile platforms. The other entry points call Init when the instance is still
  * null, so the first login or FAQ call can also do the setup. On non-mobile platforms Init returns
- * early and helpshiftSdk stays null.
+ * early, helpshiftSdk stays null and the entry points show nothing.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -61,7 +61,7 @@ public class HelpShiftObject : Singleton<HelpShiftObject> {
 			Init();	
 		}
 		Debug.Log( "[Helpshift] onShowFAQsClick" );
-		helpshiftSdk.showFAQs();
+		helpshiftSdk?.showFAQs();
 	}
 
 	/**
@@ -73,7 +73,7 @@ public class HelpShiftObject : Singleton<HelpShiftObject> {
 		}
 
 		ArchLogger.Log( "[Helpshift] onShowConversationClick" );
-		helpshiftSdk.showConversation();
+		helpshiftSdk?.showConversation();
 	}
 
 	/**
@@ -145,9 +145,10 @@ public class HelpShiftObject : Singleton<HelpShiftObject> {
 	}
 
 	public void onShowReviewReminderClick() {
-		// Unlike the other entry points, this one does not call Init first, so it relies on an
-		// earlier setup.
-		helpshiftSdk.showAlertToRateAppWithURL ("market://details?id=com.examplestudio.bs");
+		if (helpshiftSdk == null) {
+			Init();	
+		}
+		helpshiftSdk?.showAlertToRateAppWithURL ("market://details?id=com.examplestudio.bs");
 	}
 
 }

@@ -1,6 +1,7 @@
 /*
- * Gives spawn and despawn access to PathologicalGames pools by fixed prefab names. EffectPool is
- * looked up in Start from the pool named PoolEffect, so effect calls need Start to have run.
+ * Gives spawn and despawn access to PathologicalGames pools by fixed prefab names. Each pool is
+ * looked up in Start by its name (PoolEffect, PoolActionLog, PoolSearchItem, PoolMiniMap), so every
+ * call needs Start to have run.
  */
 using UnityEngine;
 using PathologicalGames;
@@ -19,6 +20,9 @@ public class PoolObjManager : MonoBehaviourInstance<PoolObjManager>
 
 	void Start () {
 		EffectPool = PoolManager.Pools ["PoolEffect"];
+		ActionLogPool = PoolManager.Pools ["PoolActionLog"];
+		SearchItemPool = PoolManager.Pools ["PoolSearchItem"];
+		MiniMapPool = PoolManager.Pools ["PoolMiniMap"];
 	}
 
 	/// <summary>

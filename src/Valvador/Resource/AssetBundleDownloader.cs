@@ -238,9 +238,9 @@ namespace Valvador.Resource
 				// Bytes to megabytes: 5,242,880 bytes gives 5.00.
 				float nowMB = totalRead / ( 1024 * 1024.0f );
 				float totalMB = totalSize / ( 1024 * 1024.0f );
-				SceneTitle.Instance.SetSubText( string.Format( "{0:0.00}/{1:0.00}MB ({2}%)" , nowMB , totalMB , Mathf.FloorToInt( (nowMB / totalMB) * 100 ) ) );
 				if ( SceneTitle.Instance != null )
 				{
+					SceneTitle.Instance.SetSubText( string.Format( "{0:0.00}/{1:0.00}MB ({2}%)" , nowMB , totalMB , Mathf.FloorToInt( (nowMB / totalMB) * 100 ) ) );
 					SceneTitle.Instance.SetProgressBar( nowMB / totalMB );
 				}
 				// Tops up the open requests to the concurrency limit. Each one streams to the
